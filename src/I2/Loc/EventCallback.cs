@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace I2.Loc
+{
+	
+	[System.Serializable]
+	public class EventCallback
+	{
+		public MonoBehaviour	Target;
+		public string 			MethodName = string.Empty;
+
+		public void Execute( UnityEngine.Object Sender = null )
+		{
+			if (Target && Application.isPlaying)
+				Target.SendMessage (MethodName, Sender, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

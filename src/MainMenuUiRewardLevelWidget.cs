@@ -1,0 +1,23 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+[Serializable]
+public class MainMenuUiRewardLevelWidget : MonoBehaviour
+{
+    public Image _levelImage;
+    public Text _levelText;
+    public Text _levelExpiriencesCap;
+
+    /// <summary>
+    /// Fills the rank badge for a level: its icon, its number and the experience tied to that
+    /// level.
+    /// </summary>
+    public void SetLevel(int level)
+    {
+        _levelImage.sprite = Utilities.GetRankIcon(level);
+        _levelText.text = level.ToString();
+        _levelExpiriencesCap.text = BB_PlayerInfo.instance.GetRankExpiriences(level).ToString();
+    }
+}

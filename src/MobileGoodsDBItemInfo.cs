@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MobileGoodsDBItemInfo
+{
+    public string item;
+    public int price;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ODKGoodsDBItemInfo
+{
+    public string code;
+    public int price;
+}
