@@ -20,7 +20,7 @@ public class Preloader : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		dt += Time.time;
+		dt += Time.deltaTime;
 		
 		if (dt > timeToChange && !sceneLoaded)
 		{
@@ -28,7 +28,7 @@ public class Preloader : MonoBehaviour
 			sceneLoaded = true;
 			
 			_trainingWasCompleted = PlayerPrefs.HasKey("TrainingCompleted");
-			if (!_trainingWasCompleted && TournamentBuildType.Type == BuildType.Normal)
+			if (!_trainingWasCompleted && TournamentBuildType.Type == TournamentBuildTypeEnum.Normal)
 			{
 				// The flag is written before loading, so training opens only once even if it is
 				// left early. This happens only in Normal builds.

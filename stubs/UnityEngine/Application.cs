@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine's Application: scene loading through the scenes the host registered, quitting,
+// and the platform the game runs on (a standalone player).
+using System;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+	}
+
+	public static class Application
+	{
+		public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
+		public static int loadedLevel { get { return Engine.LoadedLevel; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isLoadingLevel { get; internal set; }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+		public static string version { get; set; } = "1.0";
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static string persistentDataPath { get { return System.IO.Path.GetDirectoryName(PlayerPrefs.FilePath); } }
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+
+		public static void LoadLevel(string name) { Engine.LoadLevel(name, null); }
+		public static void LoadLevel(int index) { LoadLevel(Engine.SceneName(index) ?? ("#" + index)); }
+		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.LoadLevel(name, op); return op; }
+		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Engine.SceneName(index) ?? ("#" + index)); }
+
+		public static void Quit()
+		{
+			if (Engine.QuitRequested) return;
+			foreach (var o in Object.FindObjectsOfType<MonoBehaviour>()) Engine.Call(o, "OnApplicationQuit");
+			Engine.QuitRequested = true;
+		}
+	}
+
+	public enum SystemLanguage
+	{
+		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
+		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hugarian = 18, Icelandic = 19,
+		Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28,
+		Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
+		Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+	}
+}
