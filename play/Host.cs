@@ -2,6 +2,8 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Play
 {
@@ -36,6 +38,9 @@ namespace Play
 				case "key": Key(arg, rest); break;
 				case "axis": Input.SetAxis(arg, Number(rest)); Engine.Frame(); break;
 				case "click": Click(arg); break;
+				case "type": Type(arg, rest ?? ""); break;
+				case "toggle": SetToggle(arg, rest); break;
+				case "select": Select(arg, rest); break;
 				case "screen": Screen(); break;
 				case "tree": Tree(); break;
 				case "scene":
@@ -64,7 +69,10 @@ namespace Play
 			Console.WriteLine("key KEYCODE [SECONDS] hold a key (Escape, Space, A, Mouse0 ...) for a frame or for SECONDS");
 			Console.WriteLine("axis NAME VALUE       set an input axis (Horizontal, Vertical ...)");
 			Console.WriteLine("click OBJECT          click the button named OBJECT (a name or a path a/b/c)");
-			Console.WriteLine("screen                the texts shown now");
+			Console.WriteLine("type OBJECT TEXT      type TEXT into the input field OBJECT");
+			Console.WriteLine("toggle OBJECT on|off  set the toggle or checkbox OBJECT");
+			Console.WriteLine("select OBJECT ITEM    pick ITEM in the popup list OBJECT");
+			Console.WriteLine("screen                the texts, toggles and lists shown now");
 			Console.WriteLine("tree                  the objects of the scene and their components");
 			Console.WriteLine("scene [NAME]          the loaded scene, or load NAME");
 			Console.WriteLine("quit                  leave");
@@ -108,14 +116,59 @@ namespace Play
 		{
 			var go = Find(name);
 			if (go == null) { Console.WriteLine("no active object named " + name); return; }
+			foreach (var handler in go.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToList())
+				handler.OnPointerClick(new PointerEventData());
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.Frame();
+		}
+
+		static void Type(string name, string text)
+		{
+			var go = Find(name);
+			var field = go == null ? null : go.GetComponent<InputField>();
+			var input = go == null ? null : go.GetComponent<UIInput>();
+			if (field != null) { field.text = text; field.onEndEdit.Invoke(field.text); }
+			else if (input != null) input.text = text;
+			else { Console.WriteLine("no input field named " + name); return; }
+			Engine.Frame();
+		}
+
+		static void SetToggle(string name, string value)
+		{
+			var go = Find(name);
+			bool on = value == "on";
+			var toggle = go == null ? null : go.GetComponent<Toggle>();
+			var box = go == null ? null : go.GetComponent<UICheckbox>();
+			if (toggle != null) toggle.isOn = on;
+			else if (box != null) box.isChecked = on;
+			else { Console.WriteLine("no toggle named " + name); return; }
+			Engine.Frame();
+		}
+
+		static void Select(string name, string item)
+		{
+			var go = Find(name);
+			var popup = go == null ? null : go.GetComponent<UIPopupList>();
+			if (popup == null) { Console.WriteLine("no list named " + name); return; }
+			if (!popup.items.Contains(item)) { Console.WriteLine(name + " has no item " + item + " (" + string.Join(", ", popup.items) + ")"); return; }
+			popup.selection = item;
 			Engine.Frame();
 		}
 
 		static void Screen()
 		{
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
+				if (t.isActiveAndEnabled && t.text.Length > 0) Console.WriteLine(Path(t.transform) + ": " + t.text);
+			foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				if (l.isActiveAndEnabled && l.text.Length > 0) Console.WriteLine(Path(l.transform) + ": " + l.text);
 			foreach (var t in UnityEngine.Object.FindObjectsOfType<GUIText>())
 				if (t.isActiveAndEnabled && t.text.Length > 0) Console.WriteLine(Path(t.transform) + ": " + t.text);
+			foreach (var t in UnityEngine.Object.FindObjectsOfType<Toggle>())
+				if (t.isActiveAndEnabled) Console.WriteLine(Path(t.transform) + ": [" + (t.isOn ? "on" : "off") + "]");
+			foreach (var b in UnityEngine.Object.FindObjectsOfType<UICheckbox>())
+				if (b.isActiveAndEnabled) Console.WriteLine(Path(b.transform) + ": [" + (b.isChecked ? "on" : "off") + "]");
+			foreach (var p in UnityEngine.Object.FindObjectsOfType<UIPopupList>())
+				if (p.isActiveAndEnabled) Console.WriteLine(Path(p.transform) + ": <" + p.selection + "> of " + string.Join(", ", p.items));
 			foreach (var label in GUI.LastLabels) Console.WriteLine("gui: " + label);
 		}
 
@@ -127,7 +180,8 @@ namespace Play
 
 		static void Tree(Transform t, int depth)
 		{
-			var comps = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
+			var comps = t.GetComponents<Component>().Where(c => !(c is Transform))
+				.Select(c => c.GetType().Name + (c is AudioSource a ? (a.isPlaying ? " playing" : " silent") : ""));
 			Console.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)")
 				+ " [" + string.Join(", ", comps) + "]");
 			foreach (Transform child in t) Tree(child, depth + 1);

@@ -41,11 +41,6 @@ namespace Play
 			new GameObject("BB_Preloader").AddComponent<BB_Preloader>();
 		}
 
-		static void MainMenu()
-		{
-			MainCamera();
-		}
-
 		static void Training()
 		{
 			MainCamera();

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
-using System.Net.Sockets;
 using System;
 
-using Lidgren.Network;
 using JsonFx.Json;
 
 public enum AritifitialInteligenceType

@@ -128,6 +128,7 @@ public class BB_Settings : MonoBehaviour
 
     public void ChangeVoiceState(bool state) 
     {
+        _voicesEnable = state;
         TriggerOption();
     }
 

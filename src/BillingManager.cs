@@ -1,4 +1,3 @@
-using ArabicSupport;
 using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using System;

@@ -1,4 +1,3 @@
-using Colorful;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;

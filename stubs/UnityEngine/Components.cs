@@ -86,7 +86,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (startedAt < 0f || paused || clip == null || !isActiveAndEnabled) return false;
+				if (startedAt < 0f || paused || clip == null || !isActiveAndEnabled || AudioListener.pause) return false;
 				return loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f);
 			}
 		}

@@ -177,7 +177,9 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+			if (type == typeof(RectTransform) && !(go.transform is RectTransform)) return ReplaceTransform(go, new RectTransform());
 			var c = (Component)Activator.CreateInstance(type, true);
+			InitSerialized(c);
 			Attach(go, c);
 			if (c is MonoBehaviour mb)
 			{
@@ -185,6 +187,43 @@ namespace UnityEngine
 				else Activate(mb);
 			}
 			return c;
+		}
+
+		static Component ReplaceTransform(GameObject go, Transform t)
+		{
+			var old = go.transform;
+			t.owner = go;
+			t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
+			t.parentT = old.parentT;
+			if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = t;
+			foreach (var child in old.children) { child.parentT = t; t.children.Add(child); }
+			old.destroyed = true;
+			go.components[0] = t;
+			return t;
+		}
+
+		/// <summary>As the engine's serializer does, serialized fields left null become empty strings, lists, arrays and objects.</summary>
+		static void InitSerialized(object o, int depth = 0)
+		{
+			if (depth > 7) return;
+			for (var type = o.GetType(); type != null && type.Assembly != typeof(Engine).Assembly; type = type.BaseType)
+			{
+				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(o) != null) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+					var t = f.FieldType;
+					if (t == typeof(string)) f.SetValue(o, "");
+					else if (t.IsArray && Serializable(t)) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t)) f.SetValue(o, Activator.CreateInstance(t));
+					else if (!t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsClass && Serializable(t) && t.GetConstructor(Type.EmptyTypes) != null)
+					{
+						var value = Activator.CreateInstance(t);
+						InitSerialized(value, depth + 1);
+						f.SetValue(o, value);
+					}
+				}
+			}
 		}
 
 		static void Activate(MonoBehaviour mb)
@@ -470,7 +509,9 @@ namespace UnityEngine
 			go.tag = src.tag; go.layer = src.layer; go.activeSelfFlag = src.activeSelfFlag; go.isStatic = src.isStatic;
 			go.hideFlags = src.hideFlags;
 			map[src] = go;
+			if (from is RectTransform) ReplaceTransform(go, new RectTransform());
 			var t = go.transform;
+			if (from is RectTransform rf) ((RectTransform)t).CopyFrom(rf);
 			t.localPosition = from.localPosition; t.localRotation = from.localRotation; t.localScale = from.localScale;
 			if (parent != null) { t.parentT = parent; parent.children.Add(t); }
 			map[from] = t;
@@ -478,6 +519,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				InitSerialized(copy);
 				Attach(go, copy);
 				map[c] = copy;
 			}
