@@ -163,6 +163,8 @@ namespace Play
 				if (l.isActiveAndEnabled && l.text.Length > 0) Console.WriteLine(Path(l.transform) + ": " + l.text);
 			foreach (var t in UnityEngine.Object.FindObjectsOfType<GUIText>())
 				if (t.isActiveAndEnabled && t.text.Length > 0) Console.WriteLine(Path(t.transform) + ": " + t.text);
+			foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>())
+				if (b.isActiveAndEnabled && !b.interactable) Console.WriteLine(Path(b.transform) + ": [disabled]");
 			foreach (var t in UnityEngine.Object.FindObjectsOfType<Toggle>())
 				if (t.isActiveAndEnabled) Console.WriteLine(Path(t.transform) + ": [" + (t.isOn ? "on" : "off") + "]");
 			foreach (var b in UnityEngine.Object.FindObjectsOfType<UICheckbox>())

@@ -26,6 +26,19 @@ namespace Play
 			audio._soundTrack = new[] { new AudioClip { name = "MenuTheme", length = 90f } };
 			settings.AddComponent<MainMenuSettingsApplyer>().Settings = settings.AddComponent<bl_AllOptions>();
 
+			var profile = new GameObject("Profile");
+			var wallet = profile.AddComponent<CurrencyBehaviour>();
+			foreach (var type in new[] { CurrencyType.SOFT, CurrencyType.HARD, CurrencyType.EXPIRIENCE })
+				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
+			profile.AddComponent<PlayerName>()._instructions = PlayerNameInstructions.GENERATE;
+			profile.AddComponent<AnalyticsBehaviour>();
+			profile.AddComponent<AdsBehaviour>();
+			profile.AddComponent<MainMenuUiDayTimer>();
+			profile.AddComponent<MainMenuUIGetGoldFromAdsPanel>();
+			profile.AddComponent<ChatTest>();
+			new GameObject("SkillSystem").AddComponent<SkillSystem>();
+			new GameObject("SkillPoints").AddComponent<SkillSystemPointsCollector>();
+
 			var language = new GameObject("Language");
 			language.AddComponent<i2SetLangugage>();
 			language.AddComponent<I2.Loc.LanguageSource>();
@@ -39,10 +52,25 @@ namespace Play
 			var topBar = Ui.Node("TopBar", c);
 			Ui.Button("PremiumButton", topBar.transform, "PREMIUM", transfer.OpenGCPacks);
 			Ui.Button("CreditsButton", topBar.transform, null, transfer.OpenCCPacks);
+			foreach (var type in new[] { CurrencyType.SOFT, CurrencyType.HARD })
+			{
+				var view = Ui.Node(type == CurrencyType.SOFT ? "Credits" : "Gold", topBar.transform).AddComponent<CurrencyUiView>();
+				view.Type = type;
+				view.Icon = Ui.Node("Icon", view.transform).AddComponent<Image>();
+				view.Value = Ui.Label("Value", view.transform, null);
+			}
+			var getGold = Ui.Node("GetGold", topBar.transform).AddComponent<MainMenuUiGetGoldButton>();
+			getGold.Button = Ui.Button("GetGoldButton", getGold.transform, null, getGold.TryPlay);
+			getGold.Text = Ui.Label("Text", getGold.Button.transform, null);
+			getGold.CurrencyIcon = Ui.Node("Icon", getGold.Button.transform).AddComponent<Image>();
+			getGold.CurrencyIcon.gameObject.AddComponent<CurrencyIcon>()._currencyType = CurrencyType.HARD;
+			getGold._effectAnimator = getGold.gameObject.AddComponent<Animator>();
 
 			var main = Ui.Node("MainMenu", c);
 			Ui.Button("PlayButton", main.transform, "PLAY", () => state.ChangeState(UiState.PlayGame, true));
 			Ui.Button("SettingsButton", main.transform, "SETTINGS", () => state.ChangeState(UiState.Settings, true));
+			Ui.Button("DailyRewardButton", main.transform, "DAILY REWARD", () => state.ChangeState(UiState.DailyReward, true));
+			Ui.Button("SkillsButton", main.transform, "SKILLS", () => state.ChangeState(UiState.PlayerInfo, true));
 
 			var play = Ui.Node("PlayGame", c);
 			Ui.Label("Title", play.transform, "PLAY");
@@ -50,6 +78,11 @@ namespace Play
 
 			var settingsPanel = SettingsPanel(c, state);
 			var premium = PremiumPanel(c);
+			var daily = Ui.Node("DailyReward", c);
+			Ui.Label("Title", daily.transform, "DAILY REWARD");
+			var reward = daily.AddComponent<MainMenuUiDialyRewardBehaviour>();
+			reward.ResetButton = Ui.Button("ResetButton", daily.transform, null, null);
+			var skills = SkillsPanel(c);
 
 			menu.PanelsList = new List<MainMenuUiPanel>
 			{
@@ -58,8 +91,11 @@ namespace Play
 				new MainMenuUiPanel { PanelId = "PlayGame", Panel = play, AdditionPanels = new List<GameObject>() },
 				new MainMenuUiPanel { PanelId = "Settings", Panel = settingsPanel, AdditionPanels = new List<GameObject> { topBar } },
 				new MainMenuUiPanel { PanelId = "PremiumMenu", Panel = premium, AdditionPanels = new List<GameObject>() },
+				new MainMenuUiPanel { PanelId = "DailyReward", Panel = daily, AdditionPanels = new List<GameObject> { topBar } },
+				new MainMenuUiPanel { PanelId = "PlayerInfo", Panel = skills, AdditionPanels = new List<GameObject> { topBar } },
 			};
 
+			Chat(c);
 			MessageBox(canvas);
 			canvas.AddComponent<MainMenuUiExitFromMessageBox>();
 			var loading = canvas.AddComponent<MainMenuUiLoadingBoxBehaviour>();
@@ -122,6 +158,55 @@ namespace Play
 				Ui.Label(name + "Page", pages.transform, null).text = name + " packs";
 			}
 			return panel;
+		}
+
+		static GameObject SkillsPanel(Transform canvas)
+		{
+			var panel = Ui.Node("PlayerInfo", canvas);
+			var ui = panel.AddComponent<SkillUIBehaviour>();
+			ui.SkillIcon = Ui.Node("SkillIcon", panel.transform).AddComponent<Image>();
+			ui.SkillName = Ui.Label("SkillName", panel.transform, null);
+			ui.SkillRank = Ui.Label("SkillRank", panel.transform, null);
+			ui.SkillDescription = Ui.Label("SkillDescription", panel.transform, null);
+			ui.IncreseButton = Ui.Button("IncreseButton", panel.transform, "UPGRADE", ui.IncreseSelectedSkill);
+			var points = panel.AddComponent<SkillPointsUI>();
+			points.SkillPointCountText = Ui.Label("SkillPoints", panel.transform, null);
+			var list = Ui.Node("SkillList", panel.transform).AddComponent<SkillScrollRectUI>();
+			ui.ScrollRects.Add(list);
+			foreach (var id in new[] { "Experience", "Armor", "Gunnery" })
+			{
+				var item = Ui.Node(id, list.transform).AddComponent<SkillItemUI>();
+				item.Id = id;
+				item.SkillIcon = item.gameObject.AddComponent<Image>();
+				item.Selected = Ui.Node("Selected", item.transform, false).AddComponent<Image>();
+				item.gameObject.AddComponent<Button>().onClick.AddListener(item.Select);
+				item.SkillLevelConroller = Ui.Node("Level", item.transform).AddComponent<SkillLevelUI>();
+				for (int i = 1; i <= SkillBase.MaxLevel; i++)
+				{
+					var rect = Ui.Node("Level" + i, item.SkillLevelConroller.transform);
+					rect.AddComponent<Image>();
+					item.SkillLevelConroller.Rects.Add((RectTransform)rect.transform);
+				}
+			}
+			var dialog = Ui.Node("GetSkillPoints", panel.transform, false).AddComponent<BE.UISkillPointsGet>();
+			dialog.Dialog = dialog.gameObject.AddComponent<Image>();
+			Ui.Button("WatchAdButton", dialog.transform, null, dialog.ShowAds);
+			Ui.Button("CancelButton", dialog.transform, "CANCEL", dialog.OnButtonCancel);
+			Ui.Button("GetPointsButton", panel.transform, null, dialog._Show);
+			return panel;
+		}
+
+		static void Chat(Transform canvas)
+		{
+			var chat = Ui.Node("Chat", canvas).AddComponent<MainMenuUIChatWindow>();
+			chat._animator = chat.gameObject.AddComponent<Animator>();
+			chat._scrollView = (RectTransform)Ui.Node("Messages", chat.transform).transform;
+			chat._messageReference = Ui.Node("MessageTemplate", chat.transform, false).AddComponent<MainMenuUiChatMessage>();
+			chat._messageReference._messageText = chat._messageReference.gameObject.AddComponent<Text>();
+			chat._InputField = Ui.Node("ChatInput", chat.transform).AddComponent<InputField>();
+			chat._sendButtpn = Ui.Button("SendButton", chat.transform, "SEND", chat.OnSendChat);
+			chat._scrollBar = Ui.Node("Scrollbar", chat.transform).AddComponent<Scrollbar>();
+			chat._newMessageHighlight = Ui.Node("NewMessage", chat.transform, false).AddComponent<Image>();
 		}
 
 		static void MessageBox(GameObject canvas)

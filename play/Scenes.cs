@@ -12,6 +12,7 @@ namespace Play
 
 		public static void Register()
 		{
+			Catalogue.Register();
 			Engine.RegisterScene("Preloader", Preloader);
 			Engine.RegisterScene("MainMenu", MainMenu);
 			Engine.RegisterScene("Training", Training);

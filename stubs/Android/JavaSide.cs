@@ -1,5 +1,5 @@
 // Stand-in for the Java side of the Android build (the ad and exit SDK behind the class edu.Ka): it logs what it was asked
-// and does what the host can do of it. exit ends the player.
+// and does what the host can do of it. exit ends the player; there is never an ad to show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,9 @@ namespace Android
 		{
 			{ "edu.Ka.closeBanner", args => null },
 			{ "edu.Ka.exit", args => { Application.Quit(); return null; } },
+			{ "edu.Ka.toast", args => { Debug.Log("[java] toast: " + args[0]); return null; } },
+			{ "edu.Ka.isKdsReady", args => false },
+			{ "edu.Ka.showKds", args => { Debug.Log("[java] no ad to show"); return null; } },
 		};
 
 		public static object CallStatic(string className, string methodName, object[] args)

@@ -86,6 +86,7 @@ namespace UnityEngine
 
 		/// <summary>Registers an asset under a path of a Resources folder (host side).</summary>
 		public static void Add(string path, Object asset) { assets.Add(new KeyValuePair<string, Object>(path, asset)); }
+		internal static void Clear() { assets.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)

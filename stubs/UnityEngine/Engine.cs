@@ -42,7 +42,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f;
 			QuitRequested = false; LoadedLevelName = ""; LoadedLevel = -1;
-			Time.Reset(); Input.Reset(); GUI.Reset(); PlayerPrefs.Load();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); PlayerPrefs.Load();
 		}
 
 		/// <summary>A prefab: an object that is kept out of the scene and only copied by Instantiate.</summary>
@@ -69,7 +69,7 @@ namespace UnityEngine
 			foreach (var mb in Snapshot()) if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
 
 			fixedAccumulator += Time.deltaTime;
-			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
+			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - Time.Tolerance / 60f)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
@@ -277,7 +277,7 @@ namespace UnityEngine
 
 		static void ProcessDestroys()
 		{
-			var due = destroyQueue.Where(p => p.Value <= Time.time + 1e-5f).ToList();
+			var due = destroyQueue.Where(p => p.Value <= Time.time + Time.Tolerance).ToList();
 			foreach (var p in due) { destroyQueue.Remove(p); if (!p.Key.destroyed) DestroyNow(p.Key); }
 		}
 
@@ -395,7 +395,7 @@ namespace UnityEngine
 			{
 				foreach (var inv in mb.invokes.ToList())
 				{
-					if (mb.destroyed || !mb.invokes.Contains(inv) || Time.time + 1e-5f < inv.at) continue;
+					if (mb.destroyed || !mb.invokes.Contains(inv) || Time.time + Time.Tolerance < inv.at) continue;
 					if (inv.rate > 0f) inv.at += inv.rate; else mb.invokes.Remove(inv);
 					if (mb.owner.activeInHierarchy) Call(mb, inv.method);
 				}
@@ -432,7 +432,7 @@ namespace UnityEngine
 				foreach (var co in mb.routines.ToList())
 				{
 					if (co.done || !kind(co.waitFor)) continue;
-					if (co.waitFor is WaitForSeconds && Time.time + 1e-5f < co.resumeAt) continue;
+					if (co.waitFor is WaitForSeconds && Time.time + Time.Tolerance < co.resumeAt) continue;
 					if (co.waitFor is Coroutine inner && !inner.done) continue;
 					if (co.waitFor is AsyncOperation op && !op.isDone) continue;
 					if (co.waitFor is IEnumerator wait && wait.MoveNext()) continue;

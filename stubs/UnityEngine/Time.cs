@@ -20,17 +20,24 @@ namespace UnityEngine
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }
 		static float levelLoadTime;
 
+		static double exactTime, exactUnscaled;
+
+		/// <summary>Half a frame: waits and delays end in the frame nearest to their time.</summary>
+		internal const float Tolerance = FrameStep / 2f;
+
 		internal static void Advance()
 		{
 			frameCount++;
 			deltaTime = FrameStep * _timeScale;
-			time += deltaTime;
-			unscaledTime += FrameStep;
+			exactTime += (double)FrameStep * _timeScale;
+			exactUnscaled += FrameStep;
+			time = (float)exactTime;
+			unscaledTime = (float)exactUnscaled;
 		}
 		internal static void LevelLoaded() { levelLoadTime = time; }
 		internal static void Reset()
 		{
-			time = 0f; deltaTime = 0f; unscaledTime = 0f; frameCount = 0; _timeScale = 1f;
+			time = 0f; deltaTime = 0f; unscaledTime = 0f; exactTime = 0; exactUnscaled = 0; frameCount = 0; _timeScale = 1f;
 			fixedDeltaTime = FrameStep; levelLoadTime = 0f;
 		}
 	}

@@ -1,0 +1,7 @@
+public enum CurrencyType {
+    SOFT,
+    HARD,
+    REAL,
+    LEVEL,
+    EXPIRIENCE
+}

@@ -1,0 +1,5 @@
+public enum PlayerNameInstructions
+{
+   NONE,
+   GENERATE
+}
