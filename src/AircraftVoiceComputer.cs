@@ -85,6 +85,7 @@ public class AircraftVoiceComputer : MonoBehaviour
 		// Throws if id is outside the list.
 		return VoicesReference[id];
 	}
+	public AircraftVoice GetVoice(AircraftVoiceType type) { return GetVoice((int)type); }
 
 	/// <summary>
 	/// Adds the voice.

@@ -22,6 +22,7 @@ public enum AritifitialInteligenceBehaviour
 
 public enum AritifitialInteligenceMovementType
 {
+    DEFAULT,
     NAVMESH
 }
 
@@ -420,7 +421,7 @@ public class AritifitialInteligence : MonoBehaviour
         yield return StartCoroutine(GameMode.instance.PerformActionOnAllTargetable((target) => {
             if (IsIgnoreTarget(target)) return;
 
-            AddTarget(new VehicelTargetibles(target));
+            AddTarget(new VehicelTargetibles(null, target));
         }));
     }
 

@@ -1,3 +1,4 @@
+using bl_Common;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -57,6 +57,15 @@ public class GameMode : Photon.MonoBehaviour
         instance                = this;
     }
 
+    public System.Collections.IEnumerator PerformActionOnAllTargetable(System.Action<Targetable> action)
+    {
+        foreach (Targetable target in Targets.ToList())
+        {
+            action(target);
+        }
+        yield return null;
+    }
+
 	// Use this for initialization
 	void Start () 
     {

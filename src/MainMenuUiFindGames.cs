@@ -327,7 +327,7 @@ public class MainMenuUiFindGames : MonoBehaviour
             string aircraftDbx = (string) serverItem.Reference.customProperties["aircraft"];
             if (!string.IsNullOrEmpty(aircraftDbx))
             {
-                BB_Item item = BB_Customizer.instance.UseItemByDBX(aircraftDbx, string.Empty, true, true, false);
+                BB_Customizer.instance.UseItemByDBX(aircraftDbx, string.Empty, true, true, false);
             }
         }
 
@@ -336,7 +336,7 @@ public class MainMenuUiFindGames : MonoBehaviour
             string gunDbx = (string) serverItem.Reference.customProperties["guns"];
             if (!string.IsNullOrEmpty(gunDbx))
             {
-                BB_Item item = BB_Customizer.instance.UseItemByDBX(gunDbx, string.Empty, true, true, false);
+                BB_Customizer.instance.UseItemByDBX(gunDbx, string.Empty, true, true, false);
             }
         }
 
@@ -345,7 +345,7 @@ public class MainMenuUiFindGames : MonoBehaviour
             string missileDbx = (string) serverItem.Reference.customProperties["missiles"];
             if (!string.IsNullOrEmpty(missileDbx))
             {
-                BB_Item item = BB_Customizer.instance.UseItemByDBX(missileDbx, string.Empty, true, true, false);
+                BB_Customizer.instance.UseItemByDBX(missileDbx, string.Empty, true, true, false);
             }
         }
 

@@ -22,7 +22,7 @@ public class MainMenuUiMessageBox : MonoBehaviour {
 		_window.SetActive(false);
 	}
 
-	public void ShowMessageBox(string title, string text, MainMenuUiMessageBoxType type, Action onAccept, Action onCancel, bool showOnTop=false){
+	public void ShowMessageBox(string title, string text, MainMenuUiMessageBoxType type, Action onAccept=null, Action onCancel=null, bool showOnTop=false){
 		_title.text = title;
 		_text.text = text;
 		_onAccept = onAccept;

@@ -100,7 +100,7 @@ public class OdnoklassnikiAPI : SocialAPI
         {
             return user;
         }
-        user = new OdnoklassnikiUser(this, userId);
+        user = new MMUser(this, userId);
         usersToLoad.Add(userId);
         return user;
     }

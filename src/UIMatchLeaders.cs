@@ -34,14 +34,14 @@ public class UIMatchLeaders : MonoBehaviour
         GameObject leaderboardPlayer = null;
         switch (GameMode.instance.GetCurrentMode())
         {
-            case (int)GameMode.GameModes.DM:
+            case (int)RoundType.BB_DEATHMATCH:
                 {
                     leaderboardPlayer = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity) as GameObject;
                     leaderboardPlayer.transform.parent = UILeadersGrid.gameObject.transform;
                     break;
                 }
 
-            case (int)GameMode.GameModes.TDM:
+            case (int)RoundType.BB_TEAMDEATHMATCH:
                 {
                     leaderboardPlayer = Instantiate(UITDMLeadersPrefab, Vector3.zero, Quaternion.identity) as GameObject;
                     leaderboardPlayer.transform.parent = UITDMLeadersGrid[team].gameObject.transform;
@@ -101,12 +101,12 @@ public class UIMatchLeaders : MonoBehaviour
     {
         switch (GameMode.instance.GetCurrentMode())
         {
-            case (int)GameMode.GameModes.DM:
+            case (int)RoundType.BB_DEATHMATCH:
                 {
                     UILeadersGrid.repositionNow = true;
                     break;
                 }
-            case (int)GameMode.GameModes.TDM:
+            case (int)RoundType.BB_TEAMDEATHMATCH:
                 {
                     for (int i = 0; i < UITDMLeadersGrid.Length; i++)
                     {
@@ -124,14 +124,14 @@ public class UIMatchLeaders : MonoBehaviour
     {
         switch (GameMode.instance.GetCurrentMode())
         {
-            case (int)GameMode.GameModes.DM:
+            case (int)RoundType.BB_DEATHMATCH:
                 {
 
                     DMLeads.gameObject.SetActive(state);
                     break;
                 }
 
-            case (int)GameMode.GameModes.TDM:
+            case (int)RoundType.BB_TEAMDEATHMATCH:
                 {
 
                     TDMLeads.gameObject.SetActive(state);

@@ -1,3 +1,4 @@
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -260,7 +261,7 @@ public class VehShip : Photon.MonoBehaviour
         }
         else
         {
-            if (GameMode.instance.GetCurrentMode() == RoundType.BB_TEAMDEATHMATCH)
+            if (GameMode.instance.GetCurrentMode() == (int)RoundType.BB_TEAMDEATHMATCH)
             {
                 GetComponent<Player>().Plyer_SetTeam((int)photonView.owner.customProperties["team"]);
             }
@@ -1387,7 +1388,7 @@ public class VehShip : Photon.MonoBehaviour
                 continue;
             }
 
-            if (t._targetibleType != TargetibleType.VEHICLE)
+            if (t._targetibleType != TargetibleType.ENEMY)
             {
                 continue;
             }
@@ -3534,7 +3535,7 @@ public class VehShip : Photon.MonoBehaviour
     /// <summary>
     /// SERVICE
     /// </summary>
-    public void HitHighlight(GameObject damagedObject, float damage)
+    public void HitHighlight(GameObject damagedObject, float damage = 0f)
     {
         if (damagedObject != null)
         {

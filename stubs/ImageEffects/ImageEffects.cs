@@ -12,3 +12,5 @@ public class BloomAndLensFlares : PostEffectsBase { }
 public class DepthOfFieldScatter : PostEffectsBase { }
 public class Easyflow : MonoBehaviour { }
 public class EasyflowPostProcess : MonoBehaviour { }
+public class BlurEffect : MonoBehaviour { }
+public class DepthOfField34 : PostEffectsBase { public Transform objectFocus; }

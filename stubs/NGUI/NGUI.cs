@@ -114,6 +114,8 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
+public class UITable : UIGrid { }
+
 public class UIScrollBar : MonoBehaviour
 {
 	float mScroll;

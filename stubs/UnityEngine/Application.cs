@@ -32,6 +32,11 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return System.IO.Path.GetDirectoryName(PlayerPrefs.FilePath); } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
+		public static string absoluteURL { get { return Browser.Page.Url; } }
+		public static void OpenURL(string url) { Browser.Page.OpenURL(url); }
+		public static void ExternalCall(string functionName, params object[] args) { Browser.Page.Call(functionName, args); }
+		public static void ExternalEval(string script) { Browser.Page.Eval(script); }
+
 		public static void LoadLevel(string name) { Engine.LoadLevel(name, null); }
 		public static void LoadLevel(int index) { LoadLevel(Engine.SceneName(index) ?? ("#" + index)); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.LoadLevel(name, op); return op; }
@@ -42,6 +47,21 @@ namespace UnityEngine
 			if (Engine.QuitRequested) return;
 			foreach (var o in Object.FindObjectsOfType<MonoBehaviour>()) Engine.Call(o, "OnApplicationQuit");
 			Engine.QuitRequested = true;
+		}
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				using (var sha = System.Security.Cryptography.SHA1.Create())
+				{
+					var hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+					return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
+				}
+			}
 		}
 	}
 

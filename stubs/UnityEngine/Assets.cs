@@ -32,6 +32,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
 		public Texture2D texture { get; set; }
 		public Rect rect { get; set; }
 	}

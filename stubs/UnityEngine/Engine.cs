@@ -42,7 +42,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f;
 			QuitRequested = false; LoadedLevelName = ""; LoadedLevel = -1;
-			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); PlayerPrefs.Load();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); PlayerPrefs.Load();
 		}
 
 		/// <summary>A prefab: an object that is kept out of the scene and only copied by Instantiate.</summary>
@@ -73,11 +73,12 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
-				if (PhysicsStep != null) PhysicsStep();
+				Physics.Step(Time.fixedDeltaTime);
 				Resume(w => w is WaitForFixedUpdate);
 			}
 
 			foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
+			NavMeshAgent.StepAll(Time.deltaTime);
 			RunInvokes();
 			Resume(w => !(w is WaitForEndOfFrame) && !(w is WaitForFixedUpdate));
 			foreach (var mb in Snapshot()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
@@ -87,9 +88,6 @@ namespace UnityEngine
 			ProcessDestroys();
 			ProcessLevelLoad();
 		}
-
-		/// <summary>Called once per fixed step after FixedUpdate; the physics stand-in hooks in here.</summary>
-		internal static Action PhysicsStep;
 
 		internal static void LoadLevel(string name, AsyncOperation op)
 		{

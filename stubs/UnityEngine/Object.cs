@@ -222,6 +222,7 @@ namespace UnityEngine
 		public Transform transform { get { return owner == null ? null : owner.transform; } }
 		public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		[Obsolete] public bool active { get { return owner.activeInHierarchy; } set { owner.SetActive(value); } }
 		public bool CompareTag(string t) { return owner.tag == t; }
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }

@@ -1,4 +1,8 @@
-// Stand-in for the Unity engine's physics types: colliders as boxes and spheres, rigidbodies that keep their settings.
+// Stand-in for the Unity engine's physics: colliders as boxes and spheres, rigidbodies that move by their velocity,
+// raycasts, and trigger and collision messages when colliders start or stop to overlap (one of them with a rigidbody).
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -62,8 +66,116 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
+	public struct ContactPoint
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public Collider thisCollider { get; set; }
+		public Collider otherCollider { get; set; }
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 relativeVelocity { get; internal set; }
+		public ContactPoint[] contacts { get; internal set; }
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+	}
+
 	public static class Physics
 	{
+		static HashSet<long> touching = new HashSet<long>();
+
+		internal static void Reset() { touching.Clear(); }
+
+		/// <summary>One fixed step: rigidbodies move by their velocity, then new and ended overlaps send their messages.</summary>
+		internal static void Step(float dt)
+		{
+			foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+			{
+				if (body.isKinematic) continue;
+				if (body.useGravity) body.velocity += gravity * dt;
+				body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
+				body.angularVelocity *= Mathf.Clamp01(1f - body.angularDrag * dt);
+				body.transform.position += body.velocity * dt;
+				if (!body.freezeRotation && body.angularVelocity.sqrMagnitude > 0f)
+					body.transform.rotation = Quaternion.Euler(body.angularVelocity * Mathf.Rad2Deg * dt) * body.transform.rotation;
+			}
+
+			var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+			var now = new HashSet<long>();
+			var pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < colliders.Length; i++)
+				for (int j = i + 1; j < colliders.Length; j++)
+				{
+					Collider a = colliders[i], b = colliders[j];
+					var ra = a.attachedRigidbody; var rb = b.attachedRigidbody;
+					if (ra == null && rb == null || ra != null && ra == rb) continue;
+					if (!Overlap(a, b)) continue;
+					long key = Key(a, b);
+					now.Add(key);
+					pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
+				}
+			var ended = touching.Where(k => !now.Contains(k)).ToList();
+			var previous = touching;
+			touching = now;
+			foreach (var key in now.Where(k => !previous.Contains(k)).ToList())
+			{
+				var p = pairs[key];
+				bool trigger = p.Key.isTrigger || p.Value.isTrigger;
+				Notify(p.Key, p.Value, trigger ? "OnTriggerEnter" : "OnCollisionEnter");
+				Notify(p.Value, p.Key, trigger ? "OnTriggerEnter" : "OnCollisionEnter");
+			}
+			foreach (var key in ended)
+			{
+				var a = Find(key >> 32); var b = Find(key & 0xffffffffL);
+				if (a == null || b == null) continue;
+				bool trigger = a.isTrigger || b.isTrigger;
+				Notify(a, b, trigger ? "OnTriggerExit" : "OnCollisionExit");
+				Notify(b, a, trigger ? "OnTriggerExit" : "OnCollisionExit");
+			}
+		}
+
+		static long Key(Collider a, Collider b)
+		{
+			long x = a.GetInstanceID(), y = b.GetInstanceID();
+			return x < y ? (x << 32) | y : (y << 32) | x;
+		}
+
+		static Collider Find(long id) { return Object.FindObjectsOfType<Collider>().FirstOrDefault(c => c.GetInstanceID() == id); }
+
+		static bool Overlap(Collider a, Collider b)
+		{
+			var ba = a.bounds; var bb = b.bounds;
+			if (a is SphereCollider && b is SphereCollider)
+				return (ba.center - bb.center).magnitude <= ba.extents.x + bb.extents.x;
+			if (a is SphereCollider) return bb.SqrDistance(ba.center) <= ba.extents.x * ba.extents.x;
+			if (b is SphereCollider) return ba.SqrDistance(bb.center) <= bb.extents.x * bb.extents.x;
+			return ba.Intersects(bb);
+		}
+
+		static void Notify(Collider self, Collider other, string message)
+		{
+			if (self == null || other == null || !self.gameObject.activeInHierarchy) return;
+			object arg = other;
+			if (message.StartsWith("OnCollision"))
+			{
+				var rs = self.attachedRigidbody; var ro = other.attachedRigidbody;
+				var point = other.bounds.ClosestPoint(self.bounds.center);
+				arg = new Collision
+				{
+					collider = other,
+					relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
+					contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self, otherCollider = other } }
+				};
+			}
+			self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			var body = self.attachedRigidbody;
+			if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+		}
+
 		public const int DefaultRaycastLayers = -5;
 		public const int IgnoreRaycastLayer = 4;
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);

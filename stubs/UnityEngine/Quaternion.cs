@@ -33,6 +33,7 @@ namespace UnityEngine
 			}
 			set { this = Euler(value); }
 		}
+		[Obsolete] public Vector3 ToEuler() { return eulerAngles * Mathf.Deg2Rad; }
 		static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a; }
 
 		public static Quaternion Euler(float ex, float ey, float ez)

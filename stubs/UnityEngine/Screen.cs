@@ -101,6 +101,20 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
 	}
 
+	public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+
+	/// <summary>The GUI event being handled; the host runs one OnGUI pass a frame, the repaint.</summary>
+	public class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type { get; set; } = EventType.Repaint;
+	}
+
+	public static class GUIUtility
+	{
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
+	}
+
 	public struct Matrix4x4
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;

@@ -1,0 +1,7 @@
+/// <summary>
+/// When an aircraft's fuel is written to the prefs.
+/// </summary>
+public enum FuelSaveType
+{
+	ONDESTROY
+}

@@ -1,0 +1,6 @@
+public enum PaymentsDialogStatus
+{
+	Success,
+	Failed,
+	Canceled
+}

@@ -1,0 +1,7 @@
+public enum SocialAPIStatus
+{
+	NotInitialized,
+	Initializing,
+	Initialized,
+	NotSupported
+}

@@ -1,0 +1,7 @@
+public enum SocialNetworkStatus
+{
+	NotInitialized,
+	Initializing,
+	Initialized,
+	NotSupported
+}

@@ -1,0 +1,5 @@
+public enum SpawnPointType
+{
+	WATER,
+	AIR
+}
