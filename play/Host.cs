@@ -18,6 +18,7 @@ namespace Play
 		public static Host Start(string scene)
 		{
 			Engine.Reset();
+			PunServer.Reset();
 			Scenes.Register();
 			var host = new Host();
 			Engine.LoadScene(scene);

@@ -9,6 +9,13 @@ namespace Play
 	{
 		static void MainMenu()
 		{
+			var settings = new GameObject("Settings");
+			settings.AddComponent<BB_Settings>().GraphicsPresetsLabel = new[] { "High", "Medium", "Low" };
+			var audio = settings.AddComponent<BB_AudioSys>();
+			audio._soundTrackEnable = true;
+			audio._soundTrack = new[] { new AudioClip { name = "MenuTheme", length = 90f } };
+			settings.AddComponent<MainMenuSettingsApplyer>().Settings = settings.AddComponent<bl_AllOptions>();
+
 			var camera = MainCamera();
 			camera.AddComponent<AntialiasingAsPostEffect>();
 			camera.AddComponent<SunShafts>();
@@ -18,13 +25,7 @@ namespace Play
 			camera.AddComponent<BloomAndLensFlares>();
 			camera.AddComponent<DepthOfFieldScatter>().enabled = false;
 			camera.AddComponent<Easyflow>();
-
-			var settings = new GameObject("Settings");
-			settings.AddComponent<BB_Settings>().GraphicsPresetsLabel = new[] { "High", "Medium", "Low" };
-			var audio = settings.AddComponent<BB_AudioSys>();
-			audio._soundTrackEnable = true;
-			audio._soundTrack = new[] { new AudioClip { name = "MenuTheme", length = 90f } };
-			settings.AddComponent<MainMenuSettingsApplyer>().Settings = settings.AddComponent<bl_AllOptions>();
+			camera.AddComponent<BB_GraphicsSettingsCamera>();
 
 			var profile = new GameObject("Profile");
 			var wallet = profile.AddComponent<CurrencyBehaviour>();

@@ -42,7 +42,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f;
 			QuitRequested = false; LoadedLevelName = ""; LoadedLevel = -1;
-			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); PlayerPrefs.Load();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); QualitySettings.Reset(); PlayerPrefs.Load();
 		}
 
 		/// <summary>A prefab: an object that is kept out of the scene and only copied by Instantiate.</summary>

@@ -17,6 +17,7 @@ namespace UnityEngine
 		}
 
 		static Store store;
+		static string loadedFrom;
 
 		public static string FilePath
 		{
@@ -31,10 +32,11 @@ namespace UnityEngine
 		internal static void Load()
 		{
 			var path = FilePath;
+			loadedFrom = path;
 			store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) ?? new Store() : new Store();
 		}
 
-		static Store S { get { if (store == null) Load(); return store; } }
+		static Store S { get { if (store == null || loadedFrom != FilePath) Load(); return store; } }
 
 		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 	{
 		public static string[] names { get; set; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		static int level = 3;
+		internal static void Reset() { level = 3; }
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }

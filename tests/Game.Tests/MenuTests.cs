@@ -64,9 +64,11 @@ namespace Game.Tests
 			host.Execute("click Save");
 			Assert.False(Shown("Save"));
 
-			Host.Start("MainMenu");
+			host = Host.Start("MainMenu");
 			var settings = BB_Settings.instance;
 			Assert.Equal("Medium", settings.GetGraphicsPresetChange());
+			host.Execute("wait 0.1");
+			Assert.Equal(1, QualitySettings.GetQualityLevel());
 			Assert.False(settings.GetSoundState() || settings.GetMusicState() || settings.GetVoiceState()
 				|| settings.GetShakeControlState() || settings.GetFxState());
 			Assert.True(settings.GetGunControlState() && settings.GetIntroState());

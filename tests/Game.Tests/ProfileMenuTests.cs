@@ -54,6 +54,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASkillStopsAtItsLastLevelAndKeepsThePoints()
+		{
+			PlayerPrefs.SetInt("SkillPoints", 10);
+			var host = Host.Start("MainMenu");
+			host.Execute("click SkillsButton");
+			host.Execute("wait 0.1");
+			host.Execute("click Experience");
+			for (int i = 0; i < SkillBase.MaxLevel + 1; i++) host.Execute("click IncreseButton");
+			Assert.Equal("Rank " + SkillBase.MaxLevel, TextOf("SkillRank"));
+			Assert.Equal((10 - SkillBase.MaxLevel).ToString(), TextOf("PlayerInfo/SkillPoints"));
+		}
+
+		[Fact]
 		public void OwnChatMessagesAreMarkedBannedWordsReplacedAndEmptyLinesNotSent()
 		{
 			var host = Host.Start("MainMenu");
