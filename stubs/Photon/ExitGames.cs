@@ -10,6 +10,20 @@ namespace ExitGames.Client.Photon
 	public class Hashtable : System.Collections.Hashtable
 	{
 		public Hashtable() { }
+
+		/// <summary>Merges the string-keyed entries (a null value removes the key) and returns those entries.</summary>
+		internal Hashtable Merge(Hashtable propertiesToSet)
+		{
+			var changed = new Hashtable();
+			foreach (System.Collections.DictionaryEntry e in propertiesToSet)
+				if (e.Key is string) changed[e.Key] = e.Value;
+			foreach (System.Collections.DictionaryEntry e in changed)
+			{
+				if (e.Value == null) Remove(e.Key);
+				else this[e.Key] = e.Value;
+			}
+			return changed;
+		}
 	}
 
 	public enum DebugLevel : byte { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }

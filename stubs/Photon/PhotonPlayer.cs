@@ -41,14 +41,7 @@ public class PhotonPlayer
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
 		if (propertiesToSet == null) return;
-		var changed = new Hashtable();
-		foreach (System.Collections.DictionaryEntry e in propertiesToSet)
-			if (e.Key is string) changed[e.Key] = e.Value;
-		foreach (System.Collections.DictionaryEntry e in changed)
-		{
-			if (e.Value == null) customProperties.Remove(e.Key);
-			else customProperties[e.Key] = e.Value;
-		}
+		var changed = customProperties.Merge(propertiesToSet);
 		PhotonNetwork.PlayerPropertiesChanged(this, changed);
 	}
 
