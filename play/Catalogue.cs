@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Play
@@ -10,6 +11,24 @@ namespace Play
 			Skill<SkillTowerExpirienceGenerator>("Experience", 1);
 			Skill<SkillBase>("Armor", 2);
 			Skill<SkillBase>("Gunnery", 3);
+			for (int i = 0; i < RankNames.Length; i++)
+				Resources.Add("RankIco/Rank" + i, new Sprite { name = "Rank" + i });
+		}
+
+		static readonly string[] RankNames =
+		{
+			"Recruit", "Cadet", "Pilot", "Pilot first class", "Sergeant", "Staff sergeant", "Master sergeant", "Warrant officer",
+			"Ensign", "Second lieutenant", "Lieutenant", "Senior lieutenant", "Captain", "Major", "Lieutenant colonel", "Colonel",
+			"Brigadier", "Major general", "Lieutenant general", "General", "Marshal",
+		};
+
+		/// <summary>BB_PlayerInfo's ranks: the kills each needs, rising.</summary>
+		public static List<BB_Rank> Ranks()
+		{
+			var ranks = new List<BB_Rank>();
+			for (int i = 0; i < RankNames.Length; i++)
+				ranks.Add(new BB_Rank { rank = i, rank_desc = RankNames[i], rank_expiriences = i * i * 10 });
+			return ranks;
 		}
 
 		static void Skill<T>(string id, int cost) where T : SkillBase

@@ -12,6 +12,9 @@ namespace Play
 	{
 		string lastScene;
 
+		/// <summary>A player's tap takes a tenth of a second, so nothing is clicked before the frames that a click starts have run.</summary>
+		const int TapFrames = 6;
+
 		public bool Done { get { return Engine.QuitRequested; } }
 
 		/// <summary>A fresh run: clears the engine, reads PlayerPrefs from their file and loads the scene.</summary>
@@ -19,11 +22,33 @@ namespace Play
 		{
 			Engine.Reset();
 			PunServer.Reset();
+			ApplySettings();
 			Scenes.Register();
 			var host = new Host();
 			Engine.LoadScene(scene);
+			Engine.Frame();
 			host.Report();
 			return host;
+		}
+
+		static readonly string machineId = SystemInfo.deviceUniqueIdentifier;
+
+		/// <summary>
+		/// The player's settings (environment variables, see the README) and what the game's start-up sets: the platform,
+		/// the device id, the database and network modes, and the game-server stand-in that PhpVersionTest talks to.
+		/// </summary>
+		static void ApplySettings()
+		{
+			RuntimePlatform platform;
+			Application.platform = Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), true, out platform) ? platform : RuntimePlatform.Android;
+			SystemInfo.deviceUniqueIdentifier = Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? machineId;
+			SocialNetwork.ReadUrlParams(Application.absoluteURL);
+			GlobalSettings.DatabaseMode = DatabaseMode.PHP;
+			GlobalSettings.Mode = GlobalMode.ONLINE;
+			string data = Environment.GetEnvironmentVariable("GAMESERVER_DATA")
+				?? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(PlayerPrefs.FilePath), "GameServer.json");
+			PhpVersionTest.baseUrl = GameServer.Server.Start(data, Scenes.HashKey);
+			PhpVersionTest.Protocol = PhpVersionTest.SecureProtocol = "http://";
 		}
 
 		public void Execute(string line)
@@ -120,7 +145,7 @@ namespace Play
 			foreach (var handler in go.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToList())
 				handler.OnPointerClick(new PointerEventData());
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			Engine.Frame();
+			Engine.Frames(TapFrames);
 		}
 
 		static void Type(string name, string text)

@@ -39,6 +39,7 @@ namespace Play
 			profile.AddComponent<ChatTest>();
 			new GameObject("SkillSystem").AddComponent<SkillSystem>();
 			new GameObject("SkillPoints").AddComponent<SkillSystemPointsCollector>();
+			ProfileSide();
 
 			var language = new GameObject("Language");
 			language.AddComponent<i2SetLangugage>();

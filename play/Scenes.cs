@@ -17,6 +17,7 @@ namespace Play
 			Engine.RegisterScene("MainMenu", MainMenu);
 			Engine.RegisterScene("Training", Training);
 			Engine.RegisterScene("BB_Preloader", BlackBirdPreloader);
+			Engine.RegisterScene("cheater", () => MainCamera());
 		}
 
 		static GameObject MainCamera()
@@ -34,6 +35,7 @@ namespace Play
 			var splash = new GameObject("Preloader").AddComponent<global::Preloader>();
 			splash.newScene = "MainMenu";
 			splash.trainingScene = "Training";
+			new GameObject("AntiSpeedHack").AddComponent<AntiSpeedHack>();
 		}
 
 		static void BlackBirdPreloader()

@@ -52,7 +52,7 @@ public class BB_FleetSystem : MonoBehaviour {
 	}
 
 	public void OnFleetCreated(){
-		
+		PhpVersionTest.I.GetFleets();
 	}
 
 	public void OnFleetUpdate(){

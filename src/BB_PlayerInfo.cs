@@ -134,7 +134,7 @@ public class BB_PlayerInfo : MonoBehaviour {
 	
 	/// <summary>
 	/// Runs every physics step: the level is recalculated from kills, and reaching 999999 in either
-	/// currency flags a reset and reloads the main menu.
+	/// currency flags a reset and reloads the main menu once, until the reset is done.
 	/// </summary>
 	void FixedUpdate(){
 		StartScene();
@@ -142,7 +142,7 @@ public class BB_PlayerInfo : MonoBehaviour {
 		for(int i = 0; i <2; i++)
 		{
 			// This limit sits below BB_MAXMONEY, so a value clamped to 1000000 still triggers it.
-			if(_money[i] >= 999999)
+			if(_money[i] >= 999999 && !_needToresetProfile)
 				{
 					_needToresetProfile = true;
 					Application.LoadLevel("MainMenu");

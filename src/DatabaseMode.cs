@@ -1,12 +1,13 @@
 /// <summary>
-/// Where the player's profile and items come from.
+/// Where the player's profile and items come from. The game server's profile goes by several names in the code:
+/// GameSetted, Internal and JSON are PHP.
 /// </summary>
 public enum DatabaseMode
 {
 	Editor,
-	GameSetted,
-	Internal,
-	JSON,
 	Local,
-	PHP
+	PHP,
+	GameSetted = PHP,
+	Internal = PHP,
+	JSON = PHP
 }

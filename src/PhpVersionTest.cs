@@ -253,7 +253,7 @@ public class PhpVersionTest : MonoBehaviour
         LeadsFromServer[] leaders_from_json = JsonFx.Json.JsonReader.Deserialize<LeadsFromServer[]>(response);
 
 
-        for (int i = 0; i < leaders_from_json.Length-1; i++)
+        for (int i = 0; i < leaders_from_json.Length; i++)
             Kostyl.leads_from_json[i] = leaders_from_json[i];
 
         if (BB_Customizer.instance != null)
@@ -312,14 +312,19 @@ public class PhpVersionTest : MonoBehaviour
 
         Kostyl.fleets_from_json = fleets_from_json;
 
-        if (BB_Customizer.instance != null)
-            BB_Customizer.instance.SendMessage("OnFleetUpdated");
+        if (BB_FleetSystem.instance != null)
+            BB_FleetSystem.instance.SendMessage("OnFleetUpdate");
     }
 
 
     private void ParseByedItems()
     {
         BB_PlayerInfo.instance.FreeByedList();
+        BB_PlayerInfo.instance.SetName(Kostyl.profile_from_json.nick);
+        BB_PlayerInfo.instance.SetMoney(Kostyl.profile_from_json.money, BB_PlayerInfo.BB_STANDARTMONEYTYPE);
+        BB_PlayerInfo.instance.SetMoney(Kostyl.profile_from_json.gold, BB_PlayerInfo.BB_GOLDMONEYTYPE);
+        BB_PlayerInfo.instance.SetKills(Kostyl.profile_from_json.frags);
+        BB_PlayerInfo.instance.SetModeratorStatus(Kostyl.profile_from_json.status_adm == 1);
         BB_PlayerInfo.instance.AddBuyedItem("item_c_ch", Kostyl.profile_from_json.item_c_ch);
         BB_PlayerInfo.instance.AddBuyedItem("item_c_xa", Kostyl.profile_from_json.item_c_xa);
         BB_PlayerInfo.instance.AddBuyedItem("item_c_su27", Kostyl.profile_from_json.item_c_su27);

@@ -22,8 +22,14 @@ public static class SocialNetwork
 		ReadUrlParams(Application.absoluteURL);
 	}
 
-	private static void ReadUrlParams(string url)
+	/// <summary>
+	/// Reads the parameters of the page the game was started from; the player calls it again when it starts the game anew.
+	/// </summary>
+	public static void ReadUrlParams(string url)
 	{
+		UrlParams.Clear();
+		IsUrlParamsIsSet = false;
+		IsHttps = false;
 		if (string.IsNullOrEmpty(url)) return;
 
 		IsHttps = url.StartsWith("https:", StringComparison.OrdinalIgnoreCase);

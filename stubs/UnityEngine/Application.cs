@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Application: scene loading through the scenes the host registered, quitting,
-// and the platform the game runs on (a standalone player).
+// and the platform the game runs on (set by the host).
 using System;
 
 namespace UnityEngine
@@ -52,15 +52,15 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier
+		/// <summary>The device's id: the host may set it; by default one made from the machine and the user.</summary>
+		public static string deviceUniqueIdentifier { get; set; } = MachineId();
+
+		static string MachineId()
 		{
-			get
+			using (var sha = System.Security.Cryptography.SHA1.Create())
 			{
-				using (var sha = System.Security.Cryptography.SHA1.Create())
-				{
-					var hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
-					return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
-				}
+				var hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+				return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
 			}
 		}
 	}

@@ -22,6 +22,7 @@ namespace UnityEngine
 		static string pendingLevel;
 		static AsyncOperation pendingOperation;
 		static float fixedAccumulator;
+		static readonly Queue<Action> posted = new Queue<Action>();
 
 		/// <summary>Set when the game calls Application.Quit; the host then stops.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -40,7 +41,7 @@ namespace UnityEngine
 		{
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
-			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f;
+			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f; posted.Clear();
 			QuitRequested = false; LoadedLevelName = ""; LoadedLevel = -1;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); QualitySettings.Reset(); PlayerPrefs.Load();
 		}
@@ -60,12 +61,16 @@ namespace UnityEngine
 			ProcessLevelLoad();
 		}
 
+		/// <summary>Work from outside the game (the browser page's messages), run at the start of the next frame.</summary>
+		internal static void Post(Action action) { posted.Enqueue(action); }
+
 		public static void Frames(int count) { for (int i = 0; i < count && !QuitRequested; i++) Frame(); }
 
 		public static void Frame()
 		{
 			Time.Advance();
 			Input.BeginFrame();
+			for (int n = posted.Count; n > 0; n--) posted.Dequeue()();
 			foreach (var mb in Snapshot()) if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
 
 			fixedAccumulator += Time.deltaTime;
@@ -115,6 +120,7 @@ namespace UnityEngine
 			deferDepth++;
 			try { scene.Value(); }
 			finally { EndDefer(); }
+			ProcessDestroys();
 			if (op != null) op.isDone = true;
 			foreach (var mb in Snapshot()) if (mb.isActiveAndEnabled) Call(mb, "OnLevelWasLoaded", LoadedLevel);
 		}

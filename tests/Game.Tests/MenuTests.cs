@@ -20,9 +20,10 @@ namespace Game.Tests
 			Assert.False(Shown("Canvas/MainMenu"));
 
 			host.Execute("click PremiumButton");
-			host.Execute("wait 0.1");
 			Assert.True(Shown("Canvas/PremiumMenu") && Shown("GoldPage"));
 			Assert.False(Shown("Canvas/TopBar"));
+			host.Execute("click CreditsTab");
+			Assert.True(Shown("CreditsPage"));
 
 			host.Execute("key Escape");
 			host.Execute("wait 0.1");

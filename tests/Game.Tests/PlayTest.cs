@@ -6,13 +6,23 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test starts with a fresh PlayerPrefs file, as a first run of the game on a new machine.</summary>
+	/// <summary>
+	/// Each test starts with a fresh PlayerPrefs file and fresh game-server data, as a first run of the game on a new
+	/// machine (an Android device, the default platform).
+	/// </summary>
 	public abstract class PlayTest : IDisposable
 	{
 		readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
+		protected readonly string ServerData = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".json");
 
-		protected PlayTest() { Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs); }
+		protected PlayTest()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+			Environment.SetEnvironmentVariable("GAMESERVER_DATA", ServerData);
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+			Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", "device-1");
+		}
 
-		public void Dispose() { File.Delete(prefs); }
+		public void Dispose() { File.Delete(prefs); File.Delete(ServerData); }
 	}
 }

@@ -14,8 +14,6 @@ namespace Game.Tests
 		public void FreeGoldIsAddedThenTheButtonCountsDownAndTheDayTimerIsKept()
 		{
 			var host = Host.Start("MainMenu");
-			host.Execute("wait 3");
-			Assert.Equal(86399, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
 			host.Execute("click GetGoldButton");
 			host.Execute("wait 1");
 			Assert.Equal("2", TextOf("Gold/Value"));
@@ -24,10 +22,11 @@ namespace Game.Tests
 			host.Execute("wait 59");
 			Assert.Equal("GET GOLD", TextOf("GetGoldButton/Text"));
 			Assert.Equal("2", TextOf("Gold/Value"));
+			Assert.Equal(86341, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
 
 			host = Host.Start("MainMenu");
 			host.Execute("wait 1.5");
-			Assert.Equal(86337, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
+			Assert.Equal(86340, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
 			Assert.Equal("2", TextOf("Gold/Value"));
 		}
 
