@@ -13,6 +13,115 @@ namespace Play
 			Skill<SkillBase>("Gunnery", 3);
 			for (int i = 0; i < RankNames.Length; i++)
 				Resources.Add("RankIco/Rank" + i, new Sprite { name = "Rank" + i });
+			Items = new List<GameObject>
+			{
+				Aircraft("item_c_ch", "Hornet", 2100, 350, 40, 0, 0, 0),
+				Aircraft("item_c_xa", "Raptor", 2400, 400, 45, 3000, 0, 1, Cost(CurrencyType.HARD, 4), Cost(CurrencyType.LEVEL, 0)),
+				Aircraft("item_c_su27", "Flanker", 2500, 450, 50, 0, 50, 3, Cost(CurrencyType.HARD, 6), Cost(CurrencyType.LEVEL, 3)),
+				Aircraft("item_c_x1", "Phantom X", 2600, 500, 55, 0, 0, 0, Cost(CurrencyType.REAL, 1)),
+				Aircraft("item_c_pakfa", "Felon", 2700, 550, 60, 0, 0, 0, Cost(CurrencyType.REAL, 1)),
+				Weapon("item_h_m201", "M201 cannon", ItemClass.PRIMARYWEAPON, 10, 0, 0, 0),
+				Weapon("item_h_gau16", "GAU-16 cannon", ItemClass.PRIMARYWEAPON, 20, 800, 0, 1, Cost(CurrencyType.HARD, 2)),
+				Weapon("item_h_atw", "ATW missiles", ItemClass.SECONDARYWEAPON, 5, 0, 0, 0),
+				Weapon("item_h_at1", "AT-1 missiles", ItemClass.SECONDARYWEAPON, 15, 0, 20, 2, Cost(CurrencyType.HARD, 3)),
+				Ability("item_a_sr", "Shield", 0, 0),
+				Ability("item_a_ik2", "Overdrive", 600, 1, Cost(CurrencyType.HARD, 2)),
+				Camo("item_h_clr_r", "Red", 0, 0),
+				Camo("item_h_clr_b", "Blue", 300, 0, Cost(CurrencyType.HARD, 1)),
+				Camo("item_h_clr_camo1", "Woodland", 0, 10, Cost(CurrencyType.HARD, 2), Cost(CurrencyType.LEVEL, 2)),
+			};
+			RepairKit = Engine.Prefab("item_rkit").AddComponent<Cons_Repair>().gameObject;
+		}
+
+		/// <summary>Every item the hangar knows (BB_LodoutData.Items): aircraft, guns, missiles, abilities, camouflages.</summary>
+		public static List<GameObject> Items { get; private set; }
+		public static GameObject RepairKit { get; private set; }
+
+		/// <summary>The items a new player owns.</summary>
+		public static readonly string[] StartItems = { "item_c_ch", "item_h_m201", "item_h_atw", "item_a_sr", "item_h_clr_r" };
+
+		static CurrencyCost Cost(CurrencyType type, int cost) { return new CurrencyCost { Type = type, Cost = cost }; }
+
+		static readonly Dictionary<ItemClass, string> ClassNames = new Dictionary<ItemClass, string>
+		{
+			{ ItemClass.SHIP, "Ship" }, { ItemClass.PRIMARYWEAPON, "PrimaryWeapon" }, { ItemClass.SECONDARYWEAPON, "SecondaryWeapon" },
+			{ ItemClass.ABILITY, "Ability" }, { ItemClass.COLOR, "Color" },
+		};
+
+		/// <summary>An item prefab: its BB_Item (database ids, prices in money and gold, level) and the hangar shop's offer.</summary>
+		static BB_Item Item(string id, string name, ItemClass itemClass, int price, int priceGold, int level, CurrencyCost[] costs)
+		{
+			var item = Engine.Prefab(id).AddComponent<BB_Item>();
+			item._itemClass = itemClass;
+			item._class = ClassNames[itemClass];
+			item._name = id;
+			item._displayName = name;
+			item._description = name;
+			item._icon = new Sprite { name = id };
+			item._dBidx = item._dBsmx = id;
+			item._price = price;
+			item._priceGold = priceGold;
+			item._reqLevel = level;
+			item.gameObject.AddComponent<CurrencyOffer>()._costsList.AddRange(costs);
+			return item;
+		}
+
+		static GameObject Aircraft(string id, string name, float speed, float hp, float firepower, int price, int priceGold, int level, params CurrencyCost[] costs)
+		{
+			var item = Item(id, name, ItemClass.SHIP, price, priceGold, level, costs);
+			var go = item.gameObject;
+			var body = Ui.Node("Body", go.transform);
+			body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME)) { name = id + "Skin" };
+			var pilon = Ui.Node("Pilon", go.transform);
+			var ship = go.AddComponent<Ship>();
+			ship._shipDisplayName = name;
+			ship._shipIcon = item._icon;
+			ship._shipMetricsSpeedMax = speed;
+			ship.prop_hpMax = hp;
+			ship.prop_firepower = firepower;
+			ship.ShipRoot = body;
+			ship.PilonsPoints = new List<ShipPilos> { new ShipPilos { Pilon = pilon.transform } };
+			ship.Fuel = go.AddComponent<AircraftFuelBehaviour>();
+			ship.Chassing = go.AddComponent<ShipChassing>();
+			go.AddComponent<ShipCamo>();
+			go.AddComponent<AircraftFoldingWings>();
+			var mods = go.AddComponent<BB_Modifications>();
+			mods.params_names = new[] { "Armor", "Regeneration", "Afterburner", "Agility" };
+			mods.params_hp_dmg = new[] { hp, hp + 50, hp + 100, hp + 150, hp + 200 };
+			mods.params_regen_dmg = new[] { 1f, 2f, 3f, 4f, 5f };
+			mods.params_spd_ammo = new[] { 40f, 45f, 50f, 55f, 60f };
+			mods.params_orient_ops = new[] { 20f, 22f, 24f, 26f, 28f };
+			mods.params_prices = new BB_Modifications.PriceClass[5];
+			for (int i = 0; i < 5; i++) mods.params_prices[i] = new BB_Modifications.PriceClass { elements = new[] { 200 * (i + 1), 0 } };
+			return go;
+		}
+
+		static GameObject Weapon(string id, string name, ItemClass itemClass, int firepower, int price, int priceGold, int level, params CurrencyCost[] costs)
+		{
+			var go = Item(id, name, itemClass, price, priceGold, level, costs).gameObject;
+			var weapon = go.AddComponent<VehWeapon>();
+			if (itemClass == ItemClass.SECONDARYWEAPON)
+			{
+				var pilon = Engine.Prefab(id + "Pilon").AddComponent<WeaponPilon>();
+				pilon.WeapoonPilonProjectile.Add(new WeapoonPilonProjectile { Mesh = Ui.Node("Missile", pilon.transform).transform });
+				weapon.Pilon = pilon.gameObject;
+			}
+			go.AddComponent<CharactiristicsHolder>().Fields.Add(new CharactiristicsHolder.CharactiristicField { Id = "Firepower", Value = firepower });
+			return go;
+		}
+
+		static GameObject Ability(string id, string name, int price, int level, params CurrencyCost[] costs)
+		{
+			var go = Item(id, name, ItemClass.ABILITY, price, 0, level, costs).gameObject;
+			go.AddComponent<BB_Ability_Base>()._abName = name;
+			return go;
+		}
+
+		static GameObject Camo(string id, string name, int price, int priceGold, params CurrencyCost[] costs)
+		{
+			var go = Item(id, name, ItemClass.COLOR, price, priceGold, 0, costs).gameObject;
+			go.AddComponent<ItemShipCamouflage>().Camouflage.Texture = new Texture2D(64, 64) { name = name + "Camo" };
+			return go;
 		}
 
 		static readonly string[] RankNames =

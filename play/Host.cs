@@ -45,6 +45,7 @@ namespace Play
 			SocialNetwork.ReadUrlParams(Application.absoluteURL);
 			GlobalSettings.DatabaseMode = DatabaseMode.PHP;
 			GlobalSettings.Mode = GlobalMode.ONLINE;
+			FuelSettings._useFuel = Environment.GetEnvironmentVariable("GAME_USE_FUEL") == "1";
 			string data = Environment.GetEnvironmentVariable("GAMESERVER_DATA")
 				?? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(PlayerPrefs.FilePath), "GameServer.json");
 			PhpVersionTest.baseUrl = GameServer.Server.Start(data, Scenes.HashKey);
@@ -209,7 +210,8 @@ namespace Play
 		static void Tree(Transform t, int depth)
 		{
 			var comps = t.GetComponents<Component>().Where(c => !(c is Transform))
-				.Select(c => c.GetType().Name + (c is AudioSource a ? (a.isPlaying ? " playing" : " silent") : ""));
+				.Select(c => c.GetType().Name + (c is AudioSource a ? (a.isPlaying ? " playing" : " silent") : "")
+					+ (c is Renderer r && r.sharedMaterial != null && r.sharedMaterial.GetTexture("_CamoTex") != null ? " camo " + r.sharedMaterial.GetTexture("_CamoTex").name : ""));
 			Console.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)")
 				+ " [" + string.Join(", ", comps) + "]");
 			foreach (Transform child in t) Tree(child, depth + 1);

@@ -39,7 +39,7 @@ namespace Play
 			profile.AddComponent<ChatTest>();
 			new GameObject("SkillSystem").AddComponent<SkillSystem>();
 			new GameObject("SkillPoints").AddComponent<SkillSystemPointsCollector>();
-			ProfileSide();
+			var vehicle = Hangar(camera.GetComponent<Camera>(), ProfileSide());
 
 			var language = new GameObject("Language");
 			language.AddComponent<i2SetLangugage>();
@@ -69,7 +69,7 @@ namespace Play
 			getGold._effectAnimator = getGold.gameObject.AddComponent<Animator>();
 
 			var main = Ui.Node("MainMenu", c);
-			Ui.Button("PlayButton", main.transform, "PLAY", () => state.ChangeState(UiState.PlayGame, true));
+			Ui.Button("PlayButton", main.transform, "PLAY", main.AddComponent<MainMenuUiPlayerPanelBehaviour>().PlayGame);
 			Ui.Button("SettingsButton", main.transform, "SETTINGS", () => state.ChangeState(UiState.Settings, true));
 			Ui.Button("DailyRewardButton", main.transform, "DAILY REWARD", () => state.ChangeState(UiState.DailyReward, true));
 			Ui.Button("SkillsButton", main.transform, "SKILLS", () => state.ChangeState(UiState.PlayerInfo, true));
@@ -78,8 +78,10 @@ namespace Play
 			Ui.Label("Title", play.transform, "PLAY");
 			Ui.Button("BackButton", play.transform, "BACK", () => state.ChangeState(UiState.MainMenu, true));
 
+			var customization = HangarUi(c, main.transform, state, vehicle);
 			var settingsPanel = SettingsPanel(c, state);
 			var premium = PremiumPanel(c);
+			var packages = Packages(c, state, premium.transform.Find("Pages/GoldPage"));
 			var daily = Ui.Node("DailyReward", c);
 			Ui.Label("Title", daily.transform, "DAILY REWARD");
 			var reward = daily.AddComponent<MainMenuUiDialyRewardBehaviour>();
@@ -95,6 +97,8 @@ namespace Play
 				new MainMenuUiPanel { PanelId = "PremiumMenu", Panel = premium, AdditionPanels = new List<GameObject>() },
 				new MainMenuUiPanel { PanelId = "DailyReward", Panel = daily, AdditionPanels = new List<GameObject> { topBar } },
 				new MainMenuUiPanel { PanelId = "PlayerInfo", Panel = skills, AdditionPanels = new List<GameObject> { topBar } },
+				new MainMenuUiPanel { PanelId = "Packages", Panel = packages, AdditionPanels = new List<GameObject> { topBar } },
+				new MainMenuUiPanel { PanelId = "WeaponCustomization", Panel = customization, AdditionPanels = new List<GameObject> { topBar } },
 			};
 
 			Chat(c);

@@ -18,7 +18,7 @@ namespace Play
 		}
 
 		/// <summary>The profile side of the main menu: the social network, the game server's client and the NGUI profile windows.</summary>
-		static void ProfileSide()
+		static BB_Customizer ProfileSide()
 		{
 			var social = new GameObject("SocialNetwork");
 			if (WebBuild) social.AddComponent<OdnoklassnikiAPI>();
@@ -36,7 +36,6 @@ namespace Play
 			new GameObject("ServerTiming").AddComponent<ServerTiming>().phpController = PhpVersionTest.Protocol + PhpVersionTest.baseUrl + "servertime.php";
 
 			var customizer = new GameObject("BB_Customizer").AddComponent<BB_Customizer>();
-			customizer.isHangar = false;
 
 			var root = new GameObject("UI Root").transform;
 			var hud = root.gameObject.AddComponent<MainMenuHud>();
@@ -70,7 +69,8 @@ namespace Play
 			buy._convertFunc = buy.ConvertFuncPhp = pack.itemId;
 			buy._converFromLabel = NguiLabel("Gold", buy.transform, "");
 			buy._converToLabel = NguiLabel("Price", buy.transform, "");
-			NguiButton("BuyGoldButton", buy.transform, buy.gameObject, "BuyGolds");
+			NguiButton("GoldPackButton", buy.transform, buy.gameObject, "BuyGolds");
+			return customizer;
 		}
 
 		static UILabel NguiLabel(string name, Transform parent, string text, bool active = true)

@@ -159,9 +159,9 @@ public class BB_Customizer : MonoBehaviour {
     void  FixedUpdate (){
 	    if (!isHangar) return;
 
-        // This is a one-shot load on the first physics tick, which always comes after Start has
-        // set the references.
-        if (!vehicleLoaded)
+        // This is a one-shot load on the first physics tick after the server's profile has loaded,
+        // which always comes after Start has set the references.
+        if (!vehicleLoaded && (PhpVersionTest.I == null || PhpVersionTest.I.profile_loaded))
 		{
 			vehicleLoaded = true;
 			LoadLastEquip ();

@@ -54,7 +54,7 @@ public class MainMenuUiShopBehaviour : MonoBehaviour {
                 foreach (var cost in _selector.Offer.GetCosts())
                 {
 
-                    if (cost.Type == CurrencyType.REAL)
+                    if (cost.Type == CurrencyType.REAL && currency == CurrencyType.REAL)
                     {
                         shopText = AndroidInAppPurchaseManager.Client.Inventory.GetProductDetails(_selector.Offer.gameObject.GetComponent<BB_Item>()._dBidx).LocalizedPrice.ToString();
                         if (_selector.Offer.gameObject.GetComponent<BB_Item>()._dBidx.Equals("item_su47"))

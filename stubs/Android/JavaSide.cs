@@ -1,5 +1,6 @@
 // Stand-in for the Java side of the Android build (the ad and exit SDK behind the class edu.Ka): it logs what it was asked
-// and does what the host can do of it. exit ends the player; there is never an ad to show.
+// and does what the host can do of it. exit ends the player; there is never an ad to show, and a video's callback is
+// answered "adfail".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,8 +16,20 @@ namespace Android
 			{ "edu.Ka.exit", args => { Application.Quit(); return null; } },
 			{ "edu.Ka.toast", args => { Debug.Log("[java] toast: " + args[0]); return null; } },
 			{ "edu.Ka.isKdsReady", args => false },
-			{ "edu.Ka.showKds", args => { Debug.Log("[java] no ad to show"); return null; } },
+			{ "edu.Ka.showKds", args => { NoAd(args); return null; } },
 		};
+
+		/// <summary>
+		/// The SDK answers a callback of the form "object,method,argument" by sending "adfail" to that method, a frame later;
+		/// for a bare object name it only logs.
+		/// </summary>
+		static void NoAd(object[] args)
+		{
+			Debug.Log("[java] no ad to show");
+			var callback = (args.Length > 2 ? Convert.ToString(args[2]) : "").Split(',');
+			if (callback.Length == 3)
+				Engine.Post(() => { var go = GameObject.Find(callback[0]); if (go != null) go.SendMessage(callback[1], "adfail"); });
+		}
 
 		public static object CallStatic(string className, string methodName, object[] args)
 		{

@@ -310,8 +310,7 @@ namespace GameServer
 					if (price < 0 || priceGold < 0 || p.money < price || p.gold < priceGold) return "not enough money";
 					p.money -= price;
 					p.gold -= priceGold;
-					if (item == "item_rkit") p.items[item] = Item(p, item) + cnt;
-					else if (cnt > 0) p.items[item] = Math.Max(Item(p, item), cnt);
+					if (cnt > 0) p.items[item] = Item(p, item) + cnt;
 					break;
 				}
 				case "convmng.php":

@@ -46,15 +46,25 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material[] _materials = { new Material((Shader)null) };
+		Material[] _materials = { new Material(Shader.Find("Diffuse")) };
+		int _materialsOwner;
 		public bool enabled { get; set; } = true;
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public Material material { get { return _materials.Length > 0 ? _materials[0] : null; } set { _materials = new[] { value }; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return _materials; } set { _materials = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+		public Material material { get { return materials.Length > 0 ? _materials[0] : null; } set { materials = new[] { value }; } }
+		public Material sharedMaterial { get { return _materials.Length > 0 ? _materials[0] : null; } set { sharedMaterials = new[] { value }; } }
+		/// <summary>This renderer's own copies of its shared materials, made at the first use, as the engine does.</summary>
+		public Material[] materials
+		{
+			get
+			{
+				if (_materialsOwner != GetInstanceID()) { _materials = _materials.Select(m => m == null ? null : new Material(m)).ToArray(); _materialsOwner = GetInstanceID(); }
+				return _materials;
+			}
+			set { _materials = value ?? new Material[0]; _materialsOwner = GetInstanceID(); }
+		}
+		public Material[] sharedMaterials { get { return _materials; } set { _materials = value ?? new Material[0]; _materialsOwner = 0; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }

@@ -87,10 +87,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
+		/// <summary>False for a prefab, which is in no scene.</summary>
 		public bool activeInHierarchy
 		{
 			get
 			{
+				if (transform.root.gameObject.isAsset) return false;
 				for (var t = transform; t != null; t = t.parent)
 					if (!t.gameObject.activeSelfFlag) return false;
 				return true;

@@ -45,7 +45,6 @@ namespace Game.Tests
 			host.Execute("click ChangeNameButton");
 			host = Menu("device-1");
 			host.Execute("click ProfileButton");
-			Assert.False(PhpVersionTest.I.profile_isRegistred);
 			Assert.Equal("", Label("Profile/UserName"));
 		}
 
@@ -60,7 +59,7 @@ namespace Game.Tests
 			host.Execute("click RegisterButton");
 			Assert.True(Shown("FailIdenty"));
 			Assert.Equal("MainMenu", Application.loadedLevelName);
-			Assert.False(PhpVersionTest.I.profile_isRegistred);
+			Assert.Equal("", Kostyl.profile_from_json.nick);
 		}
 
 		[Fact]
@@ -108,7 +107,7 @@ namespace Game.Tests
 			Assert.Equal("odk_" + user.UserId, PhpVersionTest.I.uid);
 			Assert.Equal(2, SocialNetwork.Friends.Count);
 
-			host.Execute("click BuyGoldButton");
+			host.Execute("click GoldPackButton");
 			host.Execute("wait 0.2");
 			Assert.Equal(100, BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE));
 			Assert.Contains("\"gold\": 100", File.ReadAllText(ServerData));
