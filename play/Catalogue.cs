@@ -18,17 +18,17 @@ namespace Play
 				Aircraft("item_c_ch", "Hornet", 2100, 350, 40, 0, 0, 0),
 				Aircraft("item_c_xa", "Raptor", 2400, 400, 45, 3000, 0, 1, Cost(CurrencyType.HARD, 4), Cost(CurrencyType.LEVEL, 0)),
 				Aircraft("item_c_su27", "Flanker", 2500, 450, 50, 0, 50, 3, Cost(CurrencyType.HARD, 6), Cost(CurrencyType.LEVEL, 3)),
-				Aircraft("item_c_x1", "Phantom X", 2600, 500, 55, 0, 0, 0, Cost(CurrencyType.REAL, 1)),
-				Aircraft("item_c_pakfa", "Felon", 2700, 550, 60, 0, 0, 0, Cost(CurrencyType.REAL, 1)),
-				Weapon("item_h_m201", "M201 cannon", ItemClass.PRIMARYWEAPON, 10, 0, 0, 0),
-				Weapon("item_h_gau16", "GAU-16 cannon", ItemClass.PRIMARYWEAPON, 20, 800, 0, 1, Cost(CurrencyType.HARD, 2)),
-				Weapon("item_h_atw", "ATW missiles", ItemClass.SECONDARYWEAPON, 5, 0, 0, 0),
-				Weapon("item_h_at1", "AT-1 missiles", ItemClass.SECONDARYWEAPON, 15, 0, 20, 2, Cost(CurrencyType.HARD, 3)),
+				Aircraft("item_c_x1", "Phantom X", 2600, 500, 55, 0, 0, 2, Cost(CurrencyType.REAL, 1)),
+				Aircraft("item_c_pakfa", "Felon", 2700, 550, 60, 0, 0, 4, Cost(CurrencyType.REAL, 1)),
+				Weapon("item_h_m201", "M201 cannon", ItemClass.PRIMARYWEAPON, 10, 0, 0, 1),
+				Weapon("item_h_gau16", "GAU-16 cannon", ItemClass.PRIMARYWEAPON, 20, 800, 0, 0, Cost(CurrencyType.HARD, 2)),
+				Weapon("item_h_atw", "ATW missiles", ItemClass.SECONDARYWEAPON, 5, 0, 0, 1),
+				Weapon("item_h_at1", "AT-1 missiles", ItemClass.SECONDARYWEAPON, 15, 0, 20, 0, Cost(CurrencyType.HARD, 3)),
 				Ability("item_a_sr", "Shield", 0, 0),
 				Ability("item_a_ik2", "Overdrive", 600, 1, Cost(CurrencyType.HARD, 2)),
-				Camo("item_h_clr_r", "Red", 0, 0),
-				Camo("item_h_clr_b", "Blue", 300, 0, Cost(CurrencyType.HARD, 1)),
-				Camo("item_h_clr_camo1", "Woodland", 0, 10, Cost(CurrencyType.HARD, 2), Cost(CurrencyType.LEVEL, 2)),
+				Camo("item_h_clr_r", "Red", 0, 0, 1),
+				Camo("item_h_clr_b", "Blue", 300, 0, 0, Cost(CurrencyType.HARD, 1)),
+				Camo("item_h_clr_camo1", "Woodland", 0, 10, 2, Cost(CurrencyType.HARD, 2), Cost(CurrencyType.LEVEL, 2)),
 			};
 			RepairKit = Engine.Prefab("item_rkit").AddComponent<Cons_Repair>().gameObject;
 		}
@@ -92,7 +92,7 @@ namespace Play
 			mods.params_spd_ammo = new[] { 40f, 45f, 50f, 55f, 60f };
 			mods.params_orient_ops = new[] { 20f, 22f, 24f, 26f, 28f };
 			mods.params_prices = new BB_Modifications.PriceClass[5];
-			for (int i = 0; i < 5; i++) mods.params_prices[i] = new BB_Modifications.PriceClass { elements = new[] { 200 * (i + 1), 0 } };
+			for (int i = 0; i < 5; i++) mods.params_prices[i] = new BB_Modifications.PriceClass { elements = new[] { 50 * (i + 1), 0 } };
 			return go;
 		}
 
@@ -117,9 +117,9 @@ namespace Play
 			return go;
 		}
 
-		static GameObject Camo(string id, string name, int price, int priceGold, params CurrencyCost[] costs)
+		static GameObject Camo(string id, string name, int price, int priceGold, int level, params CurrencyCost[] costs)
 		{
-			var go = Item(id, name, ItemClass.COLOR, price, priceGold, 0, costs).gameObject;
+			var go = Item(id, name, ItemClass.COLOR, price, priceGold, level, costs).gameObject;
 			go.AddComponent<ItemShipCamouflage>().Camouflage.Texture = new Texture2D(64, 64) { name = name + "Camo" };
 			return go;
 		}

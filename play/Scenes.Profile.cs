@@ -44,6 +44,7 @@ namespace Play
 			waiting.ROprator = NguiLabel("Waiting", root, "Please wait", false).gameObject;
 			waiting.Messges = new BB_UIMessage[0];
 			waiting.Anchors = new GameObject[0];
+			StoreSide(root, waiting);
 
 			Registration(root);
 			var profileButton = NguiButton("ProfileButton", root, customizer.gameObject, "GetAllLeaders");

@@ -678,9 +678,9 @@ public class BB_Customizer : MonoBehaviour {
 
         Debug.Log("Preview Process: Saved Last: " + LastPewviewableItemIdx);
 
-        // skipBuyed is true here, and the preview goes through the normal equip path including
+        // skipBuyed is true here, and the preview goes through the normal equip path without
         // saving.
-        UseItemByDBX(idx,smx, true,true,true);
+        UseItemByDBX(idx,smx, true,true,false);
 		BB_LodoutCamera.instance.SetCustomizeRotateMode (true);
 	}
 

@@ -90,11 +90,11 @@ public class BB_Item : MonoBehaviour
 		return _class;
 	}
 	/// <summary>
-	/// Always returns false, whatever ship is passed.
+	/// Every item fits every ship.
 	/// </summary>
 	public bool ShipSupport(GameObject Ship)
 	{
-		return false;
+		return true;
 	}
     public void SetCanUpgrade(bool Is)
     {

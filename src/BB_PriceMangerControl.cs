@@ -62,12 +62,13 @@ public class BB_PriceMangerControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs every frame, so the cost and button state follow the input live.
+	/// Runs every frame, so the cost and button state follow the input live; text that is not all
+	/// digits hides the transfer button.
 	/// </summary>
 	public void OnSubmit(){
-		if (string.IsNullOrEmpty(GoldInput.text) == false) {
+		if (string.IsNullOrEmpty(GoldInput.text) == false && Check(GoldInput.text) == 0) {
 			
-			// Throws on non-digit text or values beyond int range.
+			// Throws on values beyond int range.
 			int _get = System.Convert.ToInt32(GoldInput.text);
 			// Each gold unit costs the transfer price: 3 gold gives 450 money.
 			int _cost = _get * BB_PlayerInfo.instance.GetTransferPrice();

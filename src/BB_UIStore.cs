@@ -228,9 +228,9 @@ public class BB_UIStore : MonoBehaviour
     {
         if (this.Selected != null)
         {
-            // Tries money first, then gold. The codes 2 and 3 tell the request which currency is
-            // used.
-            if (BB_PlayerInfo.instance.GetMoney(0) - Selected.GetItemReference().GetItemPrice() >= 0 && BB_PlayerInfo.instance.GetLevel() >= Selected.GetItemReference().GetItemReqLevel()){
+            // An item with a gold price is bought with gold, any other with money. The codes 2 and 3
+            // tell the request which currency is used.
+            if (Selected.GetItemReference().GetItemPriceGold() <= 0 && BB_PlayerInfo.instance.GetMoney(0) - Selected.GetItemReference().GetItemPrice() >= 0 && BB_PlayerInfo.instance.GetLevel() >= Selected.GetItemReference().GetItemReqLevel()){
                 BB_RequestOperator.instance.Message_BuyItem(2, Selected.GetItemReference().GetItemName(), Selected.GetItemReference().GetItemPrice().ToString(), Selected);
             } else if(BB_PlayerInfo.instance.GetMoney(1) - Selected.GetItemReference().GetItemPriceGold() >= 0 && BB_PlayerInfo.instance.GetMoney(1) > 0){
                 BB_RequestOperator.instance.Message_BuyItem(3, Selected.GetItemReference().GetItemName(), Selected.GetItemReference().GetItemPriceGold().ToString(), Selected);
