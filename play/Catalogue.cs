@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Play
@@ -30,7 +31,62 @@ namespace Play
 				Camo("item_h_clr_b", "Blue", 300, 0, 0, Cost(CurrencyType.HARD, 1)),
 				Camo("item_h_clr_camo1", "Woodland", 0, 10, 2, Cost(CurrencyType.HARD, 2), Cost(CurrencyType.LEVEL, 2)),
 			};
-			RepairKit = Engine.Prefab("item_rkit").AddComponent<Cons_Repair>().gameObject;
+			var kit = Engine.Prefab("item_rkit").AddComponent<Cons_Repair>();
+			kit._abTimer = 10f;
+			RepairKit = kit.gameObject;
+			PlayerAircraft = Aircraft();
+			Resources.Add(PlayerAircraft.name, PlayerAircraft);
+		}
+
+		/// <summary>The carrier of the player's aircraft in battle (bBPhotonGame's playerPrefab); the loadout's ship and weapons go under its Aero.</summary>
+		public static GameObject PlayerAircraft { get; private set; }
+
+		static GameObject Aircraft()
+		{
+			var go = Engine.Prefab("PlayerAircraft");
+			var t = go.transform;
+			go.AddComponent<BoxCollider>().size = new Vector3(10f, 4f, 12f);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			var view = go.AddComponent<PhotonView>();
+			var vehicle = go.AddComponent<VehShip>();
+			var pilot = go.AddComponent<Player>();
+			pilot.Vehicle = vehicle;
+			view.observed = go.AddComponent<bBPhotonNetworkPlayer>();
+			go.AddComponent<FireableObjects>().Vehicle = vehicle;
+			var mark = go.AddComponent<Targetable>();
+			mark._targetibleType = TargetibleType.ENEMY;
+			mark._hudInfo.m_Target = t;
+			var voice = go.AddComponent<AircraftVoiceComputer>();
+			voice.VoicesReference = Enumerable.Range(0, 4).Select(i => new AircraftVoice { _voice = new AudioClip { name = "Voice" + i, length = 1f } }).ToList();
+			vehicle._voiceComputer = voice;
+			vehicle._alertDetector = go.AddComponent<AircraftAlertDetector>();
+
+			vehicle.Aero = Ui.Node("Aero", t);
+			vehicle.Aero.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
+			var rolls = vehicle.Aero.AddComponent<Animation>();
+			foreach (var roll in new[] { "RollLeft", "RollRight", "BackSide" }) rolls.AddClip(new AnimationClip { length = 1f }, roll);
+			vehicle._cameraViewObject = Enumerable.Range(0, 4).Select(i => Ui.Node("CameraView" + i, t).transform).ToArray();
+			vehicle._cameraViewObject[0].localPosition = new Vector3(0f, 4f, -20f);
+			vehicle.Frontal = Ui.Node("Frontal", t);
+			vehicle.Frontal.transform.localPosition = new Vector3(0f, 0f, 100f);
+			vehicle.SpecFrontal = Ui.Node("SpecFrontal", t).transform;
+			vehicle.KillRoot = Ui.Node("KillRoot", t);
+			vehicle.CameraAnimarionRoot = Ui.Node("CameraAnimation", t).AddComponent<Animator>();
+			vehicle.PrimaryWeapons = new GameObject[1];
+			vehicle.SecondaryWeapons = new GameObject[1];
+			vehicle._OverPowerSound = new[] { new AudioClip { name = "Engine", length = 2f }, new AudioClip { name = "Afterburner", length = 2f } };
+			return go;
+		}
+
+		static GameObject Bullet(string name, float speed, float lifetime, bool guided)
+		{
+			var bullet = Engine.Prefab(name).AddComponent<WeapBullet>();
+			bullet._bulletSpeed = speed;
+			bullet._timeToLive = lifetime;
+			bullet._bulletGuidance = guided;
+			bullet._bulletDistanceDetonate = guided;
+			if (guided) bullet._bulletGuidanceSpeed = 3f;
+			return bullet.gameObject;
 		}
 
 		/// <summary>Every item the hangar knows (BB_LodoutData.Items): aircraft, guns, missiles, abilities, camouflages.</summary>
@@ -100,8 +156,21 @@ namespace Play
 		{
 			var go = Item(id, name, itemClass, price, priceGold, level, costs).gameObject;
 			var weapon = go.AddComponent<VehWeapon>();
+			var muzzle = Ui.Node("Muzzle", go.transform).transform;
+			muzzle.localPosition = new Vector3(0f, 0f, 12f);
+			weapon.FirePoints = new[] { muzzle };
+			if (itemClass == ItemClass.PRIMARYWEAPON)
+			{
+				weapon.WeaponBullet = Bullet(id + "Bullet", 300f, 3f, false);
+				weapon._reloadTimeMax = 0.1f;
+				weapon._overheatUse = true;
+			}
 			if (itemClass == ItemClass.SECONDARYWEAPON)
 			{
+				weapon.WeaponBullet = Bullet(id + "Missile", 120f, 8f, true);
+				weapon._ammoUse = true;
+				weapon._ammoMax = 4;
+				weapon._reloadTimeMax = 1f;
 				var pilon = Engine.Prefab(id + "Pilon").AddComponent<WeaponPilon>();
 				pilon.WeapoonPilonProjectile.Add(new WeapoonPilonProjectile { Mesh = Ui.Node("Missile", pilon.transform).transform });
 				weapon.Pilon = pilon.gameObject;

@@ -142,6 +142,7 @@ namespace Play
 		static void Click(string name)
 		{
 			var go = Find(name);
+			if (go == null && GUI.LastLabels.Contains(name)) { GUI.Pressed = name; Engine.Frames(TapFrames); return; }
 			if (go == null) { Console.WriteLine("no active object named " + name); return; }
 			foreach (var handler in go.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToList())
 				handler.OnPointerClick(new PointerEventData());

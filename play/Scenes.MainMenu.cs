@@ -26,6 +26,7 @@ namespace Play
 			camera.AddComponent<DepthOfFieldScatter>().enabled = false;
 			camera.AddComponent<Easyflow>();
 			camera.AddComponent<BB_GraphicsSettingsCamera>();
+			camera.AddComponent<CameraControl>().CameraObject = new GameObject("CameraObject").transform;
 
 			var profile = new GameObject("Profile");
 			var wallet = profile.AddComponent<CurrencyBehaviour>();
@@ -101,6 +102,7 @@ namespace Play
 				new MainMenuUiPanel { PanelId = "WeaponCustomization", Panel = customization, AdditionPanels = new List<GameObject> { topBar } },
 			};
 
+			menu.PanelsList.AddRange(Lobby(c, state, play, topBar));
 			Chat(c);
 			MessageBox(canvas);
 			canvas.AddComponent<MainMenuUiExitFromMessageBox>();

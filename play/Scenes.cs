@@ -18,6 +18,10 @@ namespace Play
 			Engine.RegisterScene("Training", Training);
 			Engine.RegisterScene("BB_Preloader", BlackBirdPreloader);
 			Engine.RegisterScene("cheater", () => MainCamera());
+			Engine.RegisterScene("Login", LoginScreen);
+			Engine.RegisterScene("Harbour", Battle);
+			Engine.RegisterScene("Canyon", Battle);
+			Engine.RegisterScene("Survival", Training);
 		}
 
 		static GameObject MainCamera()

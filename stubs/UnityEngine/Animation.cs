@@ -13,17 +13,21 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		string playing;
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip playing;
 		float startedAt;
-		public bool isPlaying { get { return playing != null && (clip == null || wrapMode == WrapMode.Loop || Time.time - startedAt < clip.length); } }
-		public bool IsPlaying(string name) { return isPlaying && playing == name; }
-		public bool Play() { return Play(clip != null ? clip.name : ""); }
-		public bool Play(string animation) { playing = animation; startedAt = Time.time; return true; }
+		public bool isPlaying { get { return playing != null && (wrapMode == WrapMode.Loop || Time.time - startedAt < playing.length); } }
+		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
+		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; clip.name = newName; }
+		public AnimationClip GetClip(string name) { AnimationClip c; return clips.TryGetValue(name, out c) ? c : clip != null && clip.name == name ? clip : null; }
+		public bool Play() { return clip != null && Play(clip.name); }
+		/// <summary>Plays a clip the component holds; an unknown name plays nothing.</summary>
+		public bool Play(string animation) { var c = GetClip(animation); if (c == null) return false; playing = c; startedAt = Time.time; return true; }
 		public bool Play(string animation, PlayMode mode) { return Play(animation); }
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { playing = null; }
-		public void Stop(string name) { if (playing == name) playing = null; }
+		public void Stop(string name) { if (playing != null && playing.name == name) playing = null; }
 	}
 
 	public class ParticleSystem : Component

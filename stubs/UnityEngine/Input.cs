@@ -74,7 +74,7 @@ namespace UnityEngine
 		{
 			held.Clear(); wasHeld.Clear(); pressed.Clear(); released.Clear();
 			heldButtons.Clear(); wasButtons.Clear(); pressedButtons.Clear(); releasedButtons.Clear();
-			axes.Clear(); _touches = new Touch[0]; mousePosition = Vector3.zero; inputString = "";
+			axes.Clear(); _touches = new Touch[0]; mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); inputString = "";
 		}
 
 		static KeyCode Parse(string name)
@@ -99,7 +99,15 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return heldButtons.Contains(name); }
 		public static bool GetButtonDown(string name) { return pressedButtons.Contains(name); }
 		public static bool GetButtonUp(string name) { return releasedButtons.Contains(name); }
-		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
+		/// <summary>An axis the host set, or the engine's default Horizontal and Vertical keys (A/D, W/S and the arrows).</summary>
+		public static float GetAxis(string name)
+		{
+			float v;
+			if (axes.TryGetValue(name, out v)) return v;
+			if (name == "Horizontal") return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+			if (name == "Vertical") return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
+			return 0f;
+		}
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }

@@ -57,7 +57,14 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindLive(type, false).ToArray(); }
+		/// <summary>An array of the given type, as the engine's is, so that the caller may cast it.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = Engine.FindLive(type, false).ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindLive(typeof(T), false).Cast<T>().ToArray(); }
 	}
 

@@ -215,9 +215,8 @@ namespace UnityEngine
 				float r = b.extents.x;
 				var oc = o - b.center;
 				float bq = Vector3.Dot(oc, d), cq = oc.sqrMagnitude - r * r, disc = bq * bq - cq;
-				if (disc < 0f) return false;
+				if (disc < 0f || cq < 0f) return false;
 				float t = -bq - Mathf.Sqrt(disc);
-				if (t < 0f) t = -bq + Mathf.Sqrt(disc);
 				if (t < 0f) return false;
 				dist = t; normal = (o + d * t - b.center).normalized;
 				return true;
@@ -232,6 +231,7 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
+			if (axis < 0) return false;
 			dist = tmin;
 			if (axis >= 0) { var n = Vector3.zero; n[axis] = -Mathf.Sign(d[axis]); normal = n; }
 			return true;

@@ -79,9 +79,13 @@ namespace UnityEngine
 			LastLabels = labels.ToArray();
 			labels.Clear();
 		}
-		internal static void Reset() { labels.Clear(); LastLabels = new List<string>(); color = Color.white; contentColor = Color.white; depth = 0; }
+		internal static void Reset() { Pressed = null; labels.Clear(); LastLabels = new List<string>(); color = Color.white; contentColor = Color.white; depth = 0; }
 
 		static void Take(string text) { if (!string.IsNullOrEmpty(text)) labels.Add(text); }
+
+		/// <summary>The caption of the button the host's player presses in the next OnGUI pass.</summary>
+		public static string Pressed { get; set; }
+		static bool Press(string text) { Take(text); if (text == null || text != Pressed) return false; Pressed = null; return true; }
 
 		public static void Label(Rect position, string text) { Take(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { Take(text); }
@@ -92,10 +96,10 @@ namespace UnityEngine
 		public static void Box(Rect position, string text, GUIStyle style) { Take(text); }
 		public static void Box(Rect position, GUIContent content) { Take(content?.text); }
 		public static void Box(Rect position, Texture image) { }
-		public static bool Button(Rect position, string text) { Take(text); return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { Take(text); return false; }
+		public static bool Button(Rect position, string text) { return Press(text); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Press(text); }
 		public static bool Button(Rect position, Texture image) { return false; }
-		public static bool Button(Rect position, GUIContent content) { Take(content?.text); return false; }
+		public static bool Button(Rect position, GUIContent content) { return Press(content?.text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }

@@ -1,0 +1,177 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+	public static partial class Scenes
+	{
+		/// <summary>
+		/// An online battle map: bBPhotonGame spawning the player's aircraft, the round's GameMode with its spawn points,
+		/// the camera, the touch controls, the HUD canvas and enemy targets to fire at.
+		/// </summary>
+		static void Battle()
+		{
+			var camera = MainCamera();
+			var cameraControl = camera.AddComponent<CameraControl>();
+			cameraControl.CameraObject = camera.transform;
+			camera.AddComponent<CameraAnimationControl>();
+			camera.AddComponent<CameraBright>();
+			camera.AddComponent<bl_Common.bl_CameraOrbit>();
+
+			var game = new GameObject("GameMode");
+			game.AddComponent<PhotonView>();
+			var mode = game.AddComponent<GameMode>();
+			mode.RespawnPoint = Enumerable.Range(0, 4).Select(i =>
+			{
+				var point = new GameObject("SpawnPoint" + i).transform;
+				point.SetParent(game.transform, false);
+				point.position = new Vector3(i * 200f - 300f, 300f, -600f);
+				return point;
+			}).ToArray();
+			game.AddComponent<SceneBehaviour>();
+			var spawner = game.AddComponent<bBPhotonGame>();
+			spawner.playerPrefab = Catalogue.PlayerAircraft.transform;
+
+			if (BB_LodoutData.instance == null) Lodout();
+			new GameObject("BB_Customizer").AddComponent<BB_Customizer>().isHangar = false;
+			var wallet = new GameObject("Wallet").AddComponent<CurrencyBehaviour>();
+			foreach (var type in new[] { CurrencyType.SOFT, CurrencyType.HARD, CurrencyType.EXPIRIENCE })
+				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
+			new GameObject("GUIText_Watcher").AddComponent<GUIText_Watcher>();
+			new GameObject("BB_GUI").AddComponent<BB_GUI>();
+			var hud = new GameObject("Hud").AddComponent<Hud>();
+			hud.mouseElement = new Texture2D(16, 16) { name = "Mouse" };
+			hud.curTargetElement = new Texture2D(16, 16) { name = "Target" };
+			hud.secTargetElement = new Texture2D(16, 16) { name = "SecondTarget" };
+			hud.ActionButton = new Texture2D(16, 16) { name = "Action" };
+			hud._damagedStatus = false;
+			var markers = hud.gameObject.AddComponent<bl_Common.bl_HudManager>();
+
+			var canvas = Ui.Node("HudCanvas", null).transform;
+			var system = canvas.gameObject.AddComponent<HudSystemController>();
+			canvas.gameObject.AddComponent<RadarSystem>();
+			system.HudSystem = markers;
+			system._InputHandler = Controls(canvas);
+			system._hudAcircrafthud = AircraftHud(canvas);
+			system._tournament = Ui.Node("Tournament", canvas, false).AddComponent<UiTournament>();
+			system._tournament._teamA = Ui.Label("TeamA", system._tournament.transform, null);
+			system._tournament._teamB = Ui.Label("TeamB", system._tournament.transform, null);
+			system._killCamera = Ui.Node("KillCamera", canvas, false).AddComponent<UiKillCamera>();
+			system._killCamera.KillerName = Ui.Label("KillerName", system._killCamera.transform, null);
+			system._killCamera.KillerRankText = Ui.Label("KillerRank", system._killCamera.transform, null);
+			system._killCamera.KillerRank = Ui.Node("KillerRankIcon", system._killCamera.transform).AddComponent<Image>();
+			system._killCamera.KillerShip = Ui.Node("KillerShip", system._killCamera.transform).AddComponent<Image>();
+			system._UiWinStatus = Ui.Node("WinStatus", canvas, false).AddComponent<UiWinStatus>();
+			system._missileHighlighter = Ui.Node("MissileReady", canvas).AddComponent<HighlighterUi>();
+			system._missileHighlighter._animator = system._missileHighlighter.gameObject.AddComponent<Animator>();
+
+			var log = Ui.Node("KillLog", canvas).AddComponent<KillLogUI>();
+			var line = Ui.Node("KillLine", log.transform, false).AddComponent<KillLogElementUI>();
+			line.leftField = Ui.Label("Killer", line.transform, null);
+			line.rightField = Ui.Label("Victim", line.transform, null);
+			line.image = Ui.Node("Weapon", line.transform).AddComponent<Image>();
+			log.defaultListElement = line.gameObject;
+			Scores(canvas);
+
+			foreach (var i in Enumerable.Range(0, 3))
+				Target("EnemyShip" + i, new Vector3(i * 40f - 40f, 300f, -200f));
+		}
+
+		/// <summary>The loadout of a level started without the menu: the catalogue's first items.</summary>
+		static void Lodout()
+		{
+			var lodout = new GameObject("BB_LodoutData").AddComponent<BB_LodoutData>();
+			lodout.Items = Catalogue.Items.ToArray();
+			lodout.Ship = CatalogueItem("item_c_ch");
+			lodout.PrimaryWeapon = CatalogueItem("item_h_m201");
+			lodout.SecondaryWeapon = CatalogueItem("item_h_atw");
+			lodout.Ability = CatalogueItem("item_a_sr");
+			lodout.ShipMaterial = CatalogueItem("item_h_clr_r");
+			lodout.DefaultCamouflage = new Camouflage { Texture = new Texture2D(64, 64) { name = "GreyCamo" } };
+			lodout.Consumables = new List<GameObject> { Catalogue.RepairKit };
+		}
+
+		/// <summary>A target to fire at: a ship with health, a marker and a collider.</summary>
+		static void Target(string name, Vector3 position)
+		{
+			var target = new GameObject(name);
+			target.transform.position = position;
+			target.AddComponent<BoxCollider>().size = new Vector3(20f, 10f, 40f);
+			target.AddComponent<MeshRenderer>();
+			var health = target.AddComponent<FireableObjects>();
+			health.Health = health._health = 300f;
+			var mark = target.AddComponent<Targetable>();
+			mark._targetibleType = TargetibleType.ENEMY;
+			mark._hudInfo.m_Target = target.transform;
+		}
+
+		static UiPlayerAcircrafthud AircraftHud(Transform canvas)
+		{
+			var hud = Ui.Node("AircraftHud", canvas).AddComponent<UiPlayerAcircrafthud>();
+			var h = hud.transform;
+			hud._heightText = Ui.Label("Height", h, null);
+			hud._speedText = Ui.Label("Speed", h, null);
+			hud.OverheatText = Ui.Label("OverheatText", h, null);
+			hud.MissileWarningText = Ui.Label("MissileWarning", h, null);
+			hud.AltirudeWarningText = Ui.Label("AltitudeWarning", h, null);
+			hud.Block = Ui.Label("Block", h, null);
+			foreach (var image in new[] { "SpecialWeaponCrosshair", "PrimaryWeaponDisplay", "SpecialWeaponReadyStatus", "HitEffect", "Overheat", "Crosshair" })
+				typeof(UiPlayerAcircrafthud).GetField(image).SetValue(hud, Ui.Node(image, h).AddComponent<Image>());
+			hud.FuelGroup = (RectTransform)Ui.Node("Fuel", h).transform;
+			hud.FuelSlider = hud.FuelGroup.gameObject.AddComponent<Slider>();
+			hud.FuelFillRect = Ui.Node("FuelFill", hud.FuelGroup).AddComponent<Image>();
+			hud._fuelTweenAlpha = hud.FuelFillRect.gameObject.AddComponent<TweenAlpha_StandartGUI>();
+			hud.MissilesReloading = Reloading("Missiles", h);
+			hud.AbilityReloading = Reloading("Ability", h);
+			hud._killEffect = Ui.Node("KillEffect", h, false).AddComponent<MainMenuUiKillEffect>();
+			hud._killEffect._text = Ui.Label("Text", hud._killEffect.transform, null);
+			hud._killEffect._animator = hud._killEffect.gameObject.AddComponent<Animator>();
+			return hud;
+		}
+
+		static UiReloadingWidget Reloading(string name, Transform parent)
+		{
+			var widget = Ui.Node(name, parent).AddComponent<UiReloadingWidget>();
+			widget.ReloadingTextTitle = Ui.Label("Count", widget.transform, null);
+			widget.ReloadingImageFilled = Ui.Node("Reload", widget.transform).AddComponent<Image>();
+			return widget;
+		}
+
+		/// <summary>The score panel with its two team tables and the players' log.</summary>
+		static void Scores(Transform canvas)
+		{
+			var scores = Ui.Node("Scores", canvas).AddComponent<ScoreUiBehaviour>();
+			var s = scores.transform;
+			scores._scorePanel = Ui.Node("ScorePanel", s, false);
+			scores._scoresButton = Ui.Button("ScoresButton", s, null, scores.EnableDisableScorePanel);
+			scores._table = Ui.Node("Table", scores._scorePanel.transform);
+			scores._rightPart = Ui.Node("RightPart", scores._scorePanel.transform);
+			scores._rightTable = Ui.Node("RightTable", scores._rightPart.transform);
+			var row = Ui.Node("ScoreRow", s, false).AddComponent<ScoreUiTableElement>();
+			row.rankImage = Ui.Node("RankIcon", row.transform).AddComponent<Image>();
+			row.rankText = Ui.Label("Rank", row.transform, null);
+			row.nicknameTextField = Ui.Label("Name", row.transform, null);
+			row.pointsScoreTextField = Ui.Label("Points", row.transform, null);
+			row.fragScoreTextField = Ui.Label("Frags", row.transform, null);
+			row.deathScoreTextField = Ui.Label("Deaths", row.transform, null);
+			row.rowBackground = row.gameObject.AddComponent<Image>();
+			scores._firstTableElement = row.gameObject;
+			scores._gameTitle = Ui.Label("GameTitle", scores._scorePanel.transform, null);
+			scores._playerCountLabel = Ui.Label("PlayerCount", scores._scorePanel.transform, null);
+			scores._gameTimeField = Ui.Label("GameTime", scores._scorePanel.transform, null);
+			scores._serverName = Ui.Label("ServerName", scores._scorePanel.transform, null);
+			scores._teamNames = new List<RectTransform>
+			{
+				(RectTransform)Ui.Label("TeamAName", scores._table.transform, null).transform,
+				(RectTransform)Ui.Label("TeamBName", scores._rightTable.transform, null).transform,
+			};
+			var players = Ui.Node("PlayersLog", canvas).AddComponent<PlayersLog>();
+			players.scroll = (RectTransform)Ui.Node("Scroll", players.transform).transform;
+			players.reference = Ui.Node("LogLine", players.transform, false).AddComponent<PlayerLogLine>();
+			players.reference.PlayerName = Ui.Label("Name", players.reference.transform, null);
+			players.reference.PlayerScores = Ui.Label("Scores", players.reference.transform, null);
+		}
+	}
+}
