@@ -65,6 +65,8 @@ namespace Play
 				case "key": Key(arg, rest); break;
 				case "axis": Input.SetAxis(arg, Number(rest)); Engine.Frame(); break;
 				case "click": Click(arg); break;
+				case "mouse": Mouse(arg, rest); break;
+				case "drag": Drag(arg, rest); break;
 				case "type": Type(arg, rest ?? ""); break;
 				case "toggle": SetToggle(arg, rest); break;
 				case "select": Select(arg, rest); break;
@@ -95,7 +97,9 @@ namespace Play
 			Console.WriteLine("wait SECONDS          run the game for that many seconds of game time (60 frames a second)");
 			Console.WriteLine("key KEYCODE [SECONDS] hold a key (Escape, Space, A, Mouse0 ...) for a frame or for SECONDS");
 			Console.WriteLine("axis NAME VALUE       set an input axis (Horizontal, Vertical ...)");
-			Console.WriteLine("click OBJECT          click the button named OBJECT (a name or a path a/b/c)");
+			Console.WriteLine("click OBJECT          click the button named OBJECT (a name or a path a/b/c), or an OnGUI button by its caption");
+			Console.WriteLine("mouse X Y             move the mouse to X Y (pixels; the screen's centre is the default)");
+			Console.WriteLine("drag X1 Y1 X2 Y2 [S]  put a finger down at X1 Y1, move it to X2 Y2, hold it S seconds, lift it");
 			Console.WriteLine("type OBJECT TEXT      type TEXT into the input field OBJECT");
 			Console.WriteLine("toggle OBJECT on|off  set the toggle or checkbox OBJECT");
 			Console.WriteLine("select OBJECT ITEM    pick ITEM in the popup list OBJECT");
@@ -124,6 +128,31 @@ namespace Play
 			Input.SetKey(key, true);
 			Engine.Frames(seconds == null ? 1 : Frames(seconds, 0f));
 			Input.SetKey(key, false);
+			Engine.Frame();
+		}
+
+		static void Mouse(string x, string y)
+		{
+			Input.mousePosition = new Vector3(Number(x), Number(y), 0f);
+			Engine.Frame();
+		}
+
+		/// <summary>A finger put down at the first point, moved to the second and held there for SECONDS, then lifted.</summary>
+		static void Drag(string from, string rest)
+		{
+			var p = (from + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+			if (p.Length < 4) { Console.WriteLine("drag X1 Y1 X2 Y2 [SECONDS]"); return; }
+			var start = new Vector2(p[0], p[1]);
+			var end = new Vector2(p[2], p[3]);
+			Input.SetTouches(new Touch { fingerId = 1, position = start, phase = TouchPhase.Began });
+			Engine.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = end, deltaPosition = end - start, phase = TouchPhase.Moved });
+			Engine.Frame();
+			int frames = Math.Max(1, (int)Math.Round((p.Length > 4 ? p[4] : 0f) / Time.FrameStep));
+			for (int i = 0; i < frames; i++) { Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Stationary }); Engine.Frame(); }
+			Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Ended });
+			Engine.Frame();
+			Input.SetTouches();
 			Engine.Frame();
 		}
 
@@ -212,9 +241,13 @@ namespace Play
 		{
 			var comps = t.GetComponents<Component>().Where(c => !(c is Transform))
 				.Select(c => c.GetType().Name + (c is AudioSource a ? (a.isPlaying ? " playing" : " silent") : "")
+					+ (c is FireableObjects f ? " health " + Mathf.RoundToInt(f._health) : "")
 					+ (c is Renderer r && r.sharedMaterial != null && r.sharedMaterial.GetTexture("_CamoTex") != null ? " camo " + r.sharedMaterial.GetTexture("_CamoTex").name : ""));
+			string pose = depth > 0 || (t.position == Vector3.zero && t.rotation == Quaternion.identity) ? ""
+				: string.Format(CultureInfo.InvariantCulture, " at ({0:0.#}, {1:0.#}, {2:0.#}) angles ({3:0.#}, {4:0.#}, {5:0.#})",
+					t.position.x, t.position.y, t.position.z, t.eulerAngles.x, t.eulerAngles.y, t.eulerAngles.z);
 			Console.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)")
-				+ " [" + string.Join(", ", comps) + "]");
+				+ " [" + string.Join(", ", comps) + "]" + pose);
 			foreach (Transform child in t) Tree(child, depth + 1);
 		}
 	}

@@ -75,8 +75,8 @@ namespace Play
 			log.defaultListElement = line.gameObject;
 			Scores(canvas);
 
-			foreach (var i in Enumerable.Range(0, 3))
-				Target("EnemyShip" + i, new Vector3(i * 40f - 40f, 300f, -200f));
+			foreach (var point in mode.RespawnPoint)
+				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 350f));
 		}
 
 		/// <summary>The loadout of a level started without the menu: the catalogue's first items.</summary>

@@ -149,10 +149,17 @@ namespace Play
 				stick._stick = Ui.Node("Stick", stick.transform);
 				stick._socle = Ui.Node("Socle", stick.transform);
 				stick._sensivity = Vector2.one;
+				stick._screenHeightRelativeMaxTravel = 0.12f;
+				var area = (RectTransform)stick.transform;
+				area.anchorMin = new Vector2(side == "_left" ? 0f : 0.5f, 0f);
+				area.anchorMax = new Vector2(side == "_left" ? 0.5f : 1f, 1f);
 				typeof(InputHandler).GetField(side, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(input, stick);
 			}
-			input.ForsageStateButton1 = Ui.Button("ForsageButton1", input.transform, null, () => input.OnChangeForsageSpeed(1));
-			input.ForsageStateButton2 = Ui.Button("ForsageButton2", input.transform, null, () => input.OnChangeForsageSpeed(0));
+			input.ForsageStateButton1 = Ui.Button("ForsageButton1", input.transform, null, () => input.OnChangeForsageSpeed(0));
+			input.ForsageStateButton2 = Ui.Button("ForsageButton2", input.transform, null, () => input.OnChangeForsageSpeed(1));
+			Ui.Button("MissilesButton", input.transform, null, input.OnMissilesFire);
+			Ui.Button("FlaresButton", input.transform, null, input.OnFlaresFire);
+			Ui.Button("BackupButton", input.transform, null, input.OnBackupFire);
 			input.PressTolandingButton = Ui.Button("LandingButton", input.transform, null, input.OnLandingPressed);
 			input.Sensivity = 1f;
 			return input;
