@@ -87,6 +87,7 @@ namespace Game.Tests
 		public void TheMouseOrTheSticksPitchAndYawTheAircraftAndInverseControlsFlipPitch()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			ControlSetting.InverseControls = false;
 			var host = Battle("QuickDMButton");
 			float y = Aircraft.transform.position.y;
 			host.Execute("mouse 640 600");
