@@ -164,8 +164,8 @@ namespace Play
 			scores._serverName = Ui.Label("ServerName", scores._scorePanel.transform, null);
 			scores._teamNames = new List<RectTransform>
 			{
-				(RectTransform)Ui.Label("TeamAName", scores._table.transform, null).transform,
-				(RectTransform)Ui.Label("TeamBName", scores._rightTable.transform, null).transform,
+				(RectTransform)Ui.Label("TeamAName", scores._scorePanel.transform, null).transform,
+				(RectTransform)Ui.Label("TeamBName", scores._rightPart.transform, null).transform,
 			};
 			var players = Ui.Node("PlayersLog", canvas).AddComponent<PlayersLog>();
 			players.scroll = (RectTransform)Ui.Node("Scroll", players.transform).transform;
