@@ -47,6 +47,10 @@ namespace Play
 			hud.secTargetElement = new Texture2D(16, 16) { name = "SecondTarget" };
 			hud.ActionButton = new Texture2D(16, 16) { name = "Action" };
 			hud._damagedStatus = false;
+			hud.UIMarkList = new[] { "Target", "Mothership", "Turret", "Landing", "Pad" }.Select(n => new UIMark
+			{
+				Name = n, MarkList = new List<UIMark.MarkLod> { new UIMark.MarkLod { MarkTexture = new Texture2D(16, 16) { name = n }, DistanceMax = 100000, DrawName = true } },
+			}).ToList();
 			var markers = hud.gameObject.AddComponent<bl_Common.bl_HudManager>();
 
 			var canvas = Ui.Node("HudCanvas", null).transform;
@@ -75,8 +79,36 @@ namespace Play
 			log.defaultListElement = line.gameObject;
 			Scores(canvas);
 
+			Mothership(new Vector3(-100f, 280f, -380f));
 			foreach (var point in mode.RespawnPoint)
 				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 350f));
+		}
+
+		/// <summary>The mothership: its landing way (approach point, then the pad) and a gun and a missile turret.</summary>
+		static void Mothership(Vector3 position)
+		{
+			var ship = new GameObject("Mothership");
+			ship.tag = "Mothership";
+			ship.transform.position = position;
+			var mother = ship.AddComponent<global::Mothership>();
+			mother._dontChangeAltitude = true;
+			mother._orientSpeed = 0f;
+			mother._forwardSpeed = 0f;
+			foreach (var way in new[] { new Vector3(0f, 20f, -100f), new Vector3(0f, 10f, 0f) })
+			{
+				var point = Ui.Node("LandingWay" + mother.LandingWay.Count, ship.transform).transform;
+				point.localPosition = way;
+				mother.LandingWay.Add(point);
+			}
+			foreach (var kind in new[] { MothershipTurretClass.Reilgun, MothershipTurretClass.Missiles })
+			{
+				var turret = Ui.Node(kind + "Turret", ship.transform).AddComponent<MothershipTurret>();
+				turret.WeaponClass = kind;
+				turret.TurretPlace = turret.transform;
+				turret.TurretGun = Ui.Node("Gun", turret.transform).transform;
+				turret.Weapon = CatalogueItem(kind == MothershipTurretClass.Missiles ? "item_h_at1" : "item_h_gau16");
+				turret.FireAngleMinimum = 5f;
+			}
 		}
 
 		/// <summary>The loadout of a level started without the menu: the catalogue's first items.</summary>
