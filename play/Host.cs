@@ -43,6 +43,9 @@ namespace Play
 			Application.platform = Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), true, out platform) ? platform : RuntimePlatform.Android;
 			SystemInfo.deviceUniqueIdentifier = Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? machineId;
 			SocialNetwork.ReadUrlParams(Application.absoluteURL);
+			SocialNetwork.Users.Clear();
+			SocialNetwork.Friends.Clear();
+			SocialNetwork.FriendsInGame.Clear();
 			GlobalSettings.DatabaseMode = DatabaseMode.PHP;
 			GlobalSettings.Mode = GlobalMode.ONLINE;
 			FuelSettings._useFuel = Environment.GetEnvironmentVariable("GAME_USE_FUEL") == "1";

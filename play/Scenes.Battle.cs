@@ -27,7 +27,7 @@ namespace Play
 			{
 				var point = new GameObject("SpawnPoint" + i).transform;
 				point.SetParent(game.transform, false);
-				point.position = new Vector3(i * 200f - 300f, 300f, -600f);
+				point.position = new Vector3(i * 30f - 145f, 300f, -600f);
 				return point;
 			}).ToArray();
 			game.AddComponent<SceneBehaviour>();
@@ -81,7 +81,8 @@ namespace Play
 
 			Mothership(new Vector3(-100f, 280f, -380f));
 			foreach (var point in mode.RespawnPoint)
-				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 350f));
+				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 500f));
+			Target("EnemyBoat", new Vector3(0f, 280f, -380f));
 		}
 
 		/// <summary>The mothership: its landing way (approach point, then the pad) and a gun and a missile turret.</summary>
@@ -94,6 +95,7 @@ namespace Play
 			mother._dontChangeAltitude = true;
 			mother._orientSpeed = 0f;
 			mother._forwardSpeed = 0f;
+			mother._turretsAttackDistance = 150f;
 			foreach (var way in new[] { new Vector3(0f, 20f, -100f), new Vector3(0f, 10f, 0f) })
 			{
 				var point = Ui.Node("LandingWay" + mother.LandingWay.Count, ship.transform).transform;

@@ -163,10 +163,9 @@ public class MothershipTurret : MonoBehaviour
                 }
 
                     break;
-            // Missile turrets neither turn the base nor set bFire, so Weapon_Fire is called with
-            // false.
+            // Missile turrets do not turn the base; their missiles home on any live target.
             case MothershipTurretClass.Missiles:
-
+                bFire = theTarget != null && theTarget.gameObject.activeSelf;
                 break;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -113,6 +114,84 @@ namespace Game.Tests
 			y = Aircraft.transform.position.y;
 			host.Execute("drag 300 300 300 380 1");
 			Assert.True(Aircraft.transform.position.y > y + 5f);
+		}
+	
+		static float EnemiesHealth
+		{
+			get { return UnityEngine.Object.FindObjectsOfType<FireableObjects>().Where(f => f.name.StartsWith("EnemyShip")).Sum(f => f.GetHealth()); }
+		}
+
+		[Fact]
+		public void GunsAndMissilesHitTheTargetInFrontAndSpendAmmunition()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Battle("QuickDMButton");
+			host.Execute("key Mouse1 0.2");
+			host.Execute("wait 6");
+			Assert.Equal("3", TextOf("Missiles/Count"));
+			float afterMissile = EnemiesHealth;
+			Assert.InRange(afterMissile, 1f, 1199f);
+			host.Execute("key Mouse0 0.5");
+			host.Execute("wait 1.5");
+			Assert.True(EnemiesHealth < afterMissile);
+		}
+
+		[Fact]
+		public void TheAbilityAndTheRepairKitWorkOncePerCharge()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WebGLPlayer");
+			var host = Host.Start("MainMenu");
+			host.Execute("wait 3");
+			File.WriteAllText(ServerData, File.ReadAllText(ServerData).Replace("\"items\": {}", "\"items\": {\"item_rkit\": 1}"));
+			host = Host.Start("MainMenu");
+			host.Execute("wait 8");
+			host.Execute("click PlayButton");
+			host.Execute("click MultiplayerButton");
+			host.Execute("click QuickDMButton");
+			host.Execute("wait 3");
+			host.Execute("key F");
+			host.Execute("key F");
+			Assert.Equal("2", TextOf("Ability/Count"));
+			Aircraft._fireable.AddDamage(null, 100f);
+			host.Execute("key Alpha1");
+			host.Execute("wait 0.5");
+			Assert.Equal(350f, Aircraft._fireable.GetHealth());
+			Aircraft._fireable.AddDamage(null, 100f);
+			host.Execute("wait 11");
+			host.Execute("key Alpha1");
+			host.Execute("wait 0.5");
+			Assert.Equal(250f, Aircraft._fireable.GetHealth());
+			Assert.Contains("\"item_rkit\": 0", File.ReadAllText(ServerData));
+		}
+
+		[Fact]
+		public void TargetsHaveMarkersAndTheScorePanelHasOneTableInDeathmatchAndTwoInTeams()
+		{
+			var host = Battle("QuickDMButton");
+			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
+			host.Execute("click ScoresButton");
+			host.Execute("wait 0.5");
+			Assert.NotNull(Host.Find("Table/ScoreRow(Clone)"));
+			Assert.Null(Host.Find("TeamAName"));
+			host = Battle("QuickTDMButton");
+			host.Execute("click ScoresButton");
+			host.Execute("wait 0.5");
+			Assert.NotNull(Host.Find("TeamAName"));
+		}
+
+		[Fact]
+		public void TheAircraftLandsOnTheMothershipTakesOffAndTheTurretsFire()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Battle("QuickDMButton");
+			host.Execute("wait 2");
+			host.Execute("key C");
+			host.Execute("wait 8");
+			Assert.Equal("Mothership", Aircraft.transform.parent.name);
+			host.Execute("key W 2");
+			host.Execute("wait 8");
+			Assert.Null(Aircraft.transform.parent);
+			Assert.True(Host.Find("EnemyBoat").GetComponent<FireableObjects>().GetHealth() < 300f);
 		}
 	}
 }
