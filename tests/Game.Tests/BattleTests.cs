@@ -193,5 +193,19 @@ namespace Game.Tests
 			Assert.Null(Aircraft.transform.parent);
 			Assert.True(Host.Find("EnemyBoat").GetComponent<FireableObjects>().GetHealth() < 300f);
 		}
+	
+		[Fact]
+		public void ThePlayersDeathCountsAndLeadsToARespawn()
+		{
+			var host = Battle("QuickDMButton");
+			var aircraft = Aircraft;
+			aircraft._fireable.AddDamage(null, 1000f);
+			host.Execute("wait 1");
+			Assert.True(aircraft.Vehicle_GetDeathStatus());
+			Assert.Equal(1, PhotonNetwork.player.customProperties[CustomProperties.DEATH_SCORE.ToString()]);
+			host.Execute("wait 6");
+			Assert.False(aircraft.Vehicle_GetDeathStatus());
+			Assert.Equal(350f, aircraft._fireable.GetHealth());
+		}
 	}
 }
