@@ -40,6 +40,9 @@ namespace Play
 			foreach (var type in new[] { CurrencyType.SOFT, CurrencyType.HARD, CurrencyType.EXPIRIENCE })
 				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
 			new GameObject("GUIText_Watcher").AddComponent<GUIText_Watcher>();
+			var rewards = new GameObject("RewardTracker").AddComponent<RewardTracker>();
+			rewards._rewards.Add(new RewardItem("Kill", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 50 }, new CurrencyCost { Type = CurrencyType.EXPIRIENCE, Cost = 10 } } });
+			rewards._rewards.Add(new RewardItem("Landing", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 20 } } });
 			new GameObject("BB_GUI").AddComponent<BB_GUI>();
 			var hud = new GameObject("Hud").AddComponent<Hud>();
 			hud.mouseElement = new Texture2D(16, 16) { name = "Mouse" };
@@ -139,6 +142,25 @@ namespace Play
 			var mark = target.AddComponent<Targetable>();
 			mark._targetibleType = TargetibleType.ENEMY;
 			mark._hudInfo.m_Target = target.transform;
+			target.AddComponent<NavMeshAgent>();
+			var boat = target.AddComponent<BoatAritifitialInteligence>();
+			boat._team = 1;
+			boat._deathEffect = Wreck;
+			boat._destroyObjectAfterDeathDelay = 2;
+			boat._rewardFromKill = target.AddComponent<KillReward>();
+			typeof(KillReward).GetField("_rewards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(boat._rewardFromKill, new List<CurrencyType> { CurrencyType.SOFT });
+		}
+
+		/// <summary>What is left of a destroyed ship: its parts falling apart.</summary>
+		static GameObject Wreck
+		{
+			get
+			{
+				var wreck = Engine.Prefab("ShipWreck");
+				foreach (var part in new[] { "Bow", "Stern", "Bridge" }) Ui.Node(part, wreck.transform).AddComponent<Rigidbody>();
+				return wreck;
+			}
 		}
 
 		static UiPlayerAcircrafthud AircraftHud(Transform canvas)

@@ -2427,7 +2427,6 @@ public class VehShip : Photon.MonoBehaviour
                     {
                         var reward = _rewardTracker.AddReward(killReward._rewardName, (int)killReward._level);
                         ObscuredInt rewVal = reward.GetRewardValue(type);
-                        Hashtable_AddValue(1, 0, rewVal);
                         OnKIllEvent(rewVal);
                     }
                     else throw new NullReferenceException("no statistic reward to add reward");

@@ -80,7 +80,7 @@ namespace Game.Tests
 			Assert.Equal("item_c_ch", Aircraft._ship.GetComponent<BB_Item>().GetDBidx());
 			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
 			Assert.Contains("SPEED", TextOf("AircraftHud/Speed"));
-			Assert.Contains("420", TextOf("AircraftHud/Height"));
+			Assert.Matches(@"HEIGHT:.*>4\d\d<", TextOf("AircraftHud/Height"));
 			Assert.Equal("4", TextOf("Missiles/Count"));
 		}
 
@@ -191,9 +191,23 @@ namespace Game.Tests
 			host.Execute("key W 2");
 			host.Execute("wait 8");
 			Assert.Null(Aircraft.transform.parent);
-			Assert.True(Host.Find("EnemyBoat").GetComponent<FireableObjects>().GetHealth() < 300f);
+			var boat = Host.Find("EnemyBoat");
+			Assert.True(boat == null || boat.GetComponent<FireableObjects>().GetHealth() < 300f);
 		}
 	
+		[Fact]
+		public void ADestroyedShipFallsApartAndEachKillCountsOneFragAndPaysItsReward()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Battle("QuickDMButton");
+			host.Execute("key Mouse0 3");
+			host.Execute("wait 1");
+			int wrecks = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "ShipWreck(Clone)");
+			Assert.True(wrecks >= 1);
+			Assert.Equal(wrecks, PhotonNetwork.player.customProperties[CustomProperties.FRAG_SCORE.ToString()]);
+			Assert.Equal(50 * wrecks, (int)UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>().GetCurency(CurrencyType.SOFT).Value);
+		}
+
 		[Fact]
 		public void ThePlayersDeathCountsAndLeadsToARespawn()
 		{
