@@ -72,6 +72,9 @@ namespace Play
 			vehicle.SpecFrontal = Ui.Node("SpecFrontal", t).transform;
 			vehicle.KillRoot = Ui.Node("KillRoot", t);
 			vehicle.CameraAnimarionRoot = Ui.Node("CameraAnimation", t).AddComponent<Animator>();
+			var navigator = Ui.Node("Navigator", t).AddComponent<VehicleNavigator>();
+			navigator.target = mark;
+			Ui.Node("Arrow", navigator.transform).AddComponent<MeshRenderer>();
 			vehicle.PrimaryWeapons = new GameObject[1];
 			vehicle.SecondaryWeapons = new GameObject[1];
 			vehicle._OverPowerSound = new[] { new AudioClip { name = "Engine", length = 2f }, new AudioClip { name = "Afterburner", length = 2f } };

@@ -169,6 +169,9 @@ namespace Game.Tests
 		{
 			var host = Battle("QuickDMButton");
 			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
+			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
+			Assert.StartsWith("Enemy", navigator.g.name);
+			Assert.True(Vector3.Angle(navigator.transform.forward, navigator.g.transform.position - navigator.transform.position) < 1f);
 			host.Execute("click ScoresButton");
 			host.Execute("wait 0.5");
 			Assert.NotNull(Host.Find("Table/ScoreRow(Clone)"));
