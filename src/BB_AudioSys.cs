@@ -51,7 +51,7 @@ public class BB_AudioSys : MonoBehaviour {
     /// <param name="emitter">transform.</param>
     /// <param name="volume">sound volume.</param>
     /// <param name="pitch">sound pitch.</param>
-    public AudioSource Play(AudioClip clip, Transform emitter, float volume = 1.0f, float pitch = 1.0f, bool play = true, bool loop = true) {
+    public AudioSource Play(AudioClip clip, Transform emitter, float volume = 1.0f, float pitch = 1.0f, bool play = true, bool loop = false) {
         // The child follows the emitter and is destroyed along with it.
         GameObject go = new GameObject("Audio: " + clip.name);
         go.transform.position = emitter.position;

@@ -141,10 +141,10 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WebGLPlayer");
 			var host = Host.Start("MainMenu");
-			host.Execute("wait 3");
+			WaitForProfile(host);
 			File.WriteAllText(ServerData, File.ReadAllText(ServerData).Replace("\"items\": {}", "\"items\": {\"item_rkit\": 1}"));
 			host = Host.Start("MainMenu");
-			host.Execute("wait 8");
+			WaitForProfile(host);
 			host.Execute("click PlayButton");
 			host.Execute("click MultiplayerButton");
 			host.Execute("click QuickDMButton");

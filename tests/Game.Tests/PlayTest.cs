@@ -24,5 +24,11 @@ namespace Game.Tests
 		}
 
 		public void Dispose() { File.Delete(prefs); File.Delete(ServerData); }
+
+		/// <summary>Runs the game until the profile has come from the server; the web's social network may take several seconds.</summary>
+		protected static void WaitForProfile(Play.Host host)
+		{
+			for (int i = 0; i < 120 && !(PhpVersionTest.I != null && PhpVersionTest.I.profile_loaded); i++) host.Execute("wait 0.5");
+		}
 	}
 }

@@ -101,7 +101,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "WebGLPlayer");
 			var host = Menu("device-1");
-			host.Execute("wait 2");
+			WaitForProfile(host);
 			var user = SocialNetwork.Instance.CurrentUser;
 			Assert.Equal("Anna", user.FirstName);
 			Assert.Equal("odk_" + user.UserId, PhpVersionTest.I.uid);
