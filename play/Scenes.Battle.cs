@@ -71,6 +71,13 @@ namespace Play
 			system._killCamera.KillerRank = Ui.Node("KillerRankIcon", system._killCamera.transform).AddComponent<Image>();
 			system._killCamera.KillerShip = Ui.Node("KillerShip", system._killCamera.transform).AddComponent<Image>();
 			system._UiWinStatus = Ui.Node("WinStatus", canvas, false).AddComponent<UiWinStatus>();
+			system._UiWinStatus._missioNStatusText = Ui.Label("Status", system._UiWinStatus.transform, null);
+			system._UiWinStatus._FuelRectTransform = (RectTransform)Ui.Label("OutOfFuel", system._UiWinStatus.transform, null).transform;
+			system._UiWinStatus._FuelRectTransform.GetComponent<Text>().text = "Out of fuel";
+			MessageBox(canvas.gameObject);
+			system._messageBoxExit = canvas.gameObject.AddComponent<MainMenuUiExitFromMessageBox>();
+			Ui.Button("ExitButton", canvas, null, () => system._messageBoxExit.SetExit(true));
+			game.AddComponent<LeaveBattleBehaviour>();
 			system._missileHighlighter = Ui.Node("MissileReady", canvas).AddComponent<HighlighterUi>();
 			system._missileHighlighter._animator = system._missileHighlighter.gameObject.AddComponent<Animator>();
 

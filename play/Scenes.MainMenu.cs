@@ -103,6 +103,9 @@ namespace Play
 			};
 
 			menu.PanelsList.AddRange(Lobby(c, state, play, topBar));
+			var results = canvas.AddComponent<MainMenuUiRewardsChecker>();
+			results._roundStatsRectTransform = (RectTransform)Ui.Node("RoundStats", c, false).transform;
+			Ui.Label("Title", results._roundStatsRectTransform, "ROUND RESULTS");
 			Chat(c);
 			MessageBox(canvas);
 			canvas.AddComponent<MainMenuUiExitFromMessageBox>();

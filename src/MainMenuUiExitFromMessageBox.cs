@@ -82,6 +82,11 @@ public class MainMenuUiExitFromMessageBox : MonoBehaviour
     void OnExitAccept()
     {
         Debug.Log("====>MainMenuExitFromMessageBox.OnExitAccept===="+name);
+        if (OnQuitAcceptCustomAction != null)
+        {
+            OnQuitAcceptCustomAction();
+            return;
+        }
 
         Application.LoadLevel("Loduot");
     }

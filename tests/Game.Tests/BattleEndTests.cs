@@ -1,0 +1,57 @@
+using System;
+using Play;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleEndTests : PlayTest
+	{
+		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
+
+		static Host Battle()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Host.Start("MainMenu");
+			host.Execute("wait 0.5");
+			host.Execute("click PlayButton");
+			host.Execute("click MultiplayerButton");
+			host.Execute("click QuickDMButton");
+			host.Execute("wait 3");
+			return host;
+		}
+
+		[Fact]
+		public void LeavingTheBattleShowsTheResultReturnsToTheMenuAndShowsTheRoundsRewards()
+		{
+			var host = Battle();
+			host.Execute("key Mouse0 3");
+			host.Execute("wait 1");
+			host.Execute("click ExitButton");
+			host.Execute("click OkButton");
+			host.Execute("wait 1");
+			Assert.Equal("Mission Completed", TextOf("WinStatus/Status"));
+			host.Execute("wait 4");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.NotNull(Host.Find("RoundStats"));
+			Assert.NotEqual("0", TextOf("Credits/Value"));
+		}
+
+		[Fact]
+		public void RunningOutOfFuelEndsTheBattle()
+		{
+			Environment.SetEnvironmentVariable("GAME_USE_FUEL", "1");
+			try
+			{
+				var host = Battle();
+				UnityEngine.Object.FindObjectOfType<GameMode>().GlobalPlayer.Vehicle._ship.Fuel.CurrentFuel = 1;
+				host.Execute("wait 6");
+				Assert.Equal("Out of fuel", TextOf("WinStatus/OutOfFuel"));
+				host.Execute("wait 4");
+				Assert.Equal("MainMenu", Application.loadedLevelName);
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_USE_FUEL", null); }
+		}
+	}
+}
