@@ -123,20 +123,6 @@ namespace Play
 			}
 		}
 
-		/// <summary>The loadout of a level started without the menu: the catalogue's first items.</summary>
-		static void Lodout()
-		{
-			var lodout = new GameObject("BB_LodoutData").AddComponent<BB_LodoutData>();
-			lodout.Items = Catalogue.Items.ToArray();
-			lodout.Ship = CatalogueItem("item_c_ch");
-			lodout.PrimaryWeapon = CatalogueItem("item_h_m201");
-			lodout.SecondaryWeapon = CatalogueItem("item_h_atw");
-			lodout.Ability = CatalogueItem("item_a_sr");
-			lodout.ShipMaterial = CatalogueItem("item_h_clr_r");
-			lodout.DefaultCamouflage = new Camouflage { Texture = new Texture2D(64, 64) { name = "GreyCamo" } };
-			lodout.Consumables = new List<GameObject> { Catalogue.RepairKit };
-		}
-
 		/// <summary>A target to fire at: a ship with health, a marker and a collider.</summary>
 		static void Target(string name, Vector3 position)
 		{

@@ -13,15 +13,7 @@ namespace Play
 		/// <summary>The hangar: the loadout and inventory, the hangar aircraft, and the customizer that equips it.</summary>
 		static VehShip Hangar(Camera camera, BB_Customizer customizer)
 		{
-			var lodout = new GameObject("BB_LodoutData").AddComponent<BB_LodoutData>();
-			lodout.Items = Catalogue.Items.ToArray();
-			lodout.Ship = CatalogueItem("item_c_ch");
-			lodout.PrimaryWeapon = CatalogueItem("item_h_m201");
-			lodout.SecondaryWeapon = CatalogueItem("item_h_atw");
-			lodout.Ability = CatalogueItem("item_a_sr");
-			lodout.ShipMaterial = CatalogueItem("item_h_clr_r");
-			lodout.DefaultCamouflage = new Camouflage { Texture = new Texture2D(64, 64) { name = "GreyCamo" } };
-			lodout.Consumables = new List<GameObject> { Catalogue.RepairKit };
+			Lodout();
 			new GameObject("Inventory").AddComponent<BlackBirdPlayerInventory>()._startItems.AddRange(Catalogue.StartItems);
 			new GameObject("GameMode").AddComponent<GameMode>();
 
@@ -51,6 +43,20 @@ namespace Play
 			lastEquip._lastEquip = new[] { ItemType.SHIP, ItemType.PRIMARYGUN, ItemType.SECONDARYGUN, ItemType.ABILITY, ItemType.COLOR }
 				.Select(t => new LastEquipItem { Type = t }).ToList();
 			return vehicle;
+		}
+
+		/// <summary>The loadout data with the catalogue's start items equipped; the menu's copy is kept across scenes.</summary>
+		static void Lodout()
+		{
+			var lodout = new GameObject("BB_LodoutData").AddComponent<BB_LodoutData>();
+			lodout.Items = Catalogue.Items.ToArray();
+			lodout.Ship = CatalogueItem("item_c_ch");
+			lodout.PrimaryWeapon = CatalogueItem("item_h_m201");
+			lodout.SecondaryWeapon = CatalogueItem("item_h_atw");
+			lodout.Ability = CatalogueItem("item_a_sr");
+			lodout.ShipMaterial = CatalogueItem("item_h_clr_r");
+			lodout.DefaultCamouflage = new Camouflage { Texture = new Texture2D(64, 64) { name = "GreyCamo" } };
+			lodout.Consumables = new List<GameObject> { Catalogue.RepairKit };
 		}
 
 		/// <summary>The hangar's uGUI side on the main panel: the item list, characteristics, fuel, the shop and the camouflages.</summary>
