@@ -1,25 +1,17 @@
 using System;
 using Play;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class BattleEndTests : PlayTest
 	{
-		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
 
 		static Host Battle()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
-			var host = Host.Start("MainMenu");
-			host.Execute("wait 0.5");
-			host.Execute("click PlayButton");
-			host.Execute("click MultiplayerButton");
-			host.Execute("click QuickDMButton");
-			host.Execute("wait 3");
-			return host;
+			return QuickGame("QuickDMButton");
 		}
 
 		[Fact]

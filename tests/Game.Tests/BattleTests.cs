@@ -3,32 +3,19 @@ using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class BattleTests : PlayTest
 	{
-		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
-
-		static Host Battle(string quickGame)
-		{
-			var host = Host.Start("MainMenu");
-			host.Execute("wait 0.5");
-			host.Execute("click PlayButton");
-			host.Execute("click MultiplayerButton");
-			host.Execute("click " + quickGame);
-			host.Execute("wait 3");
-			return host;
-		}
 
 		static VehShip Aircraft { get { return UnityEngine.Object.FindObjectsOfType<VehShip>().First(v => v.Pilot.IsGlobalPlayer); } }
 
 		[Fact]
 		public void QuickGamesCustomGamesTutorialAndSurvivalOpenTheirRoomsAndLevels()
 		{
-			Battle("QuickTDMButton");
+			QuickGame("QuickTDMButton");
 			Assert.Contains(Application.loadedLevelName, new[] { "Harbour", "Canyon" });
 			Assert.Equal(2, PhotonNetwork.room.customProperties["prop"]);
 
@@ -75,7 +62,7 @@ namespace Game.Tests
 			host.Execute("wait 0.5");
 			host.Execute("click GunsTab");
 			host.Execute("click item_h_gau16");
-			host = Battle("QuickDMButton");
+			host = QuickGame("QuickDMButton");
 			Assert.Equal("item_h_gau16", Aircraft.GetPrimaryWeapons()[0].GetComponent<BB_Item>().GetDBidx());
 			Assert.Equal("item_c_ch", Aircraft._ship.GetComponent<BB_Item>().GetDBidx());
 			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
@@ -89,7 +76,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
 			ControlSetting.InverseControls = false;
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			float y = Aircraft.transform.position.y;
 			host.Execute("mouse 640 600");
 			host.Execute("wait 1");
@@ -102,7 +89,7 @@ namespace Game.Tests
 			Assert.Contains("2099", TextOf("AircraftHud/Speed"));
 
 			ControlSetting.InverseControls = true;
-			host = Battle("QuickDMButton");
+			host = QuickGame("QuickDMButton");
 			y = Aircraft.transform.position.y;
 			host.Execute("mouse 640 600");
 			host.Execute("wait 1");
@@ -110,7 +97,7 @@ namespace Game.Tests
 
 			ControlSetting.InverseControls = false;
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
-			host = Battle("QuickDMButton");
+			host = QuickGame("QuickDMButton");
 			y = Aircraft.transform.position.y;
 			host.Execute("drag 300 300 300 380 1");
 			Assert.True(Aircraft.transform.position.y > y + 5f);
@@ -125,7 +112,7 @@ namespace Game.Tests
 		public void GunsAndMissilesHitTheTargetInFrontAndSpendAmmunition()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			host.Execute("key Mouse1 0.2");
 			host.Execute("wait 6");
 			Assert.Equal("3", TextOf("Missiles/Count"));
@@ -167,7 +154,7 @@ namespace Game.Tests
 		[Fact]
 		public void TargetsHaveMarkersAndTheScorePanelHasOneTableInDeathmatchAndTwoInTeams()
 		{
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
 			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
 			Assert.StartsWith("Enemy", navigator.g.name);
@@ -176,7 +163,7 @@ namespace Game.Tests
 			host.Execute("wait 0.5");
 			Assert.NotNull(Host.Find("Table/ScoreRow(Clone)"));
 			Assert.Null(Host.Find("TeamAName"));
-			host = Battle("QuickTDMButton");
+			host = QuickGame("QuickTDMButton");
 			host.Execute("click ScoresButton");
 			host.Execute("wait 0.5");
 			Assert.NotNull(Host.Find("TeamAName"));
@@ -186,7 +173,7 @@ namespace Game.Tests
 		public void TheAircraftLandsOnTheMothershipTakesOffAndTheTurretsFire()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			host.Execute("wait 2");
 			host.Execute("key C");
 			host.Execute("wait 8");
@@ -202,7 +189,7 @@ namespace Game.Tests
 		public void ADestroyedShipFallsApartAndEachKillCountsOneFragAndPaysItsReward()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			host.Execute("key Mouse0 3");
 			host.Execute("wait 1");
 			int wrecks = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "ShipWreck(Clone)");
@@ -214,7 +201,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePlayersDeathCountsAndLeadsToARespawn()
 		{
-			var host = Battle("QuickDMButton");
+			var host = QuickGame("QuickDMButton");
 			var aircraft = Aircraft;
 			aircraft._fireable.AddDamage(null, 1000f);
 			host.Execute("wait 1");

@@ -9,8 +9,6 @@ namespace Game.Tests
 {
 	public class HangarTests : PlayTest
 	{
-		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
-		static bool Shown(string name) { return Host.Find(name) != null; }
 		string Server { get { return File.ReadAllText(ServerData); } }
 
 		static Host Menu()

@@ -1,14 +1,11 @@
 using Play;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class MenuTests : PlayTest
 	{
-		static bool Shown(string name) { return Host.Find(name) != null; }
-		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
 
 		[Fact]
 		public void ButtonsSwitchPanelsEscapeGoesBackAndQuitsOnTheMainPanel()

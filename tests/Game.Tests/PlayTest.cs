@@ -25,6 +25,21 @@ namespace Game.Tests
 
 		public void Dispose() { File.Delete(prefs); File.Delete(ServerData); }
 
+		protected static string TextOf(string name) { return Play.Host.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+		protected static bool Shown(string name) { return Play.Host.Find(name) != null; }
+
+		/// <summary>From the main menu, a quick game of the Multiplayer panel (QuickDMButton, QuickTDMButton) until its aircraft flies.</summary>
+		protected static Play.Host QuickGame(string button)
+		{
+			var host = Play.Host.Start("MainMenu");
+			host.Execute("wait 0.5");
+			host.Execute("click PlayButton");
+			host.Execute("click MultiplayerButton");
+			host.Execute("click " + button);
+			host.Execute("wait 3");
+			return host;
+		}
+
 		/// <summary>Runs the game until the profile has come from the server; the web's social network may take several seconds.</summary>
 		protected static void WaitForProfile(Play.Host host)
 		{

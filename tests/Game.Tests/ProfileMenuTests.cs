@@ -1,14 +1,12 @@
 using System.Linq;
 using Play;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class ProfileMenuTests : PlayTest
 	{
-		static string TextOf(string name) { return Host.Find(name).GetComponent<Text>().text; }
 
 		[Fact]
 		public void FreeGoldIsAddedThenTheButtonCountsDownAndTheDayTimerIsKept()

@@ -10,7 +10,6 @@ namespace Game.Tests
 	public class ServerProfileTests : PlayTest
 	{
 		static string Label(string name) { return Host.Find(name).GetComponent<UILabel>().text; }
-		static bool Shown(string name) { return Host.Find(name) != null; }
 
 		static Host Menu(string device)
 		{
