@@ -300,7 +300,7 @@ namespace GameServer
 				case "findplayer.php":
 				{
 					string nick = form["nick"] ?? "";
-					return nick != "" && data.players.Any(o => o != p && string.Equals(o.nick, nick, StringComparison.OrdinalIgnoreCase)) ? "founded" : "not found";
+					return nick != "" && NickTaken(p, nick) ? "founded" : "not found";
 				}
 				case "buyitem_new.php":
 				{
@@ -351,9 +351,15 @@ namespace GameServer
 
 		static bool SetNick(Player p, string nick)
 		{
-			if (nick != "" && data.players.Any(o => o != p && string.Equals(o.nick, nick, StringComparison.OrdinalIgnoreCase))) return false;
+			if (nick != "" && NickTaken(p, nick)) return false;
 			p.nick = nick;
 			return true;
+		}
+
+		/// <summary>Another player holds this nickname (case does not count).</summary>
+		static bool NickTaken(Player p, string nick)
+		{
+			return data.players.Any(o => o != p && string.Equals(o.nick, nick, StringComparison.OrdinalIgnoreCase));
 		}
 
 		static Player Find(string uid) { return data.players.FirstOrDefault(p => p.uid == uid); }
