@@ -143,7 +143,8 @@ namespace Play
 		/// <summary>A finger put down at the first point, moved to the second and held there for SECONDS, then lifted.</summary>
 		static void Drag(string from, string rest)
 		{
-			var p = (from + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+			var words = (from + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			var p = words.Select(Number).ToArray();
 			if (p.Length < 4) { Console.WriteLine("drag X1 Y1 X2 Y2 [SECONDS]"); return; }
 			var start = new Vector2(p[0], p[1]);
 			var end = new Vector2(p[2], p[3]);
@@ -151,7 +152,7 @@ namespace Play
 			Engine.Frame();
 			Input.SetTouches(new Touch { fingerId = 1, position = end, deltaPosition = end - start, phase = TouchPhase.Moved });
 			Engine.Frame();
-			int frames = Math.Max(1, (int)Math.Round((p.Length > 4 ? p[4] : 0f) / Time.FrameStep));
+			int frames = Frames(words.Length > 4 ? words[4] : null, 0f);
 			for (int i = 0; i < frames; i++) { Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Stationary }); Engine.Frame(); }
 			Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Ended });
 			Engine.Frame();
