@@ -233,7 +233,9 @@ namespace UnityEngine
 			}
 			if (axis < 0) return false;
 			dist = tmin;
-			if (axis >= 0) { var n = Vector3.zero; n[axis] = -Mathf.Sign(d[axis]); normal = n; }
+			var n = Vector3.zero;
+			n[axis] = -Mathf.Sign(d[axis]);
+			normal = n;
 			return true;
 		}
 	}
