@@ -7,11 +7,22 @@ namespace Play
 {
 	public static partial class Scenes
 	{
-		/// <summary>
-		/// An online battle map: bBPhotonGame spawning the player's aircraft, the round's GameMode with its spawn points,
-		/// the camera, the touch controls, the HUD canvas and enemy targets to fire at.
-		/// </summary>
+		/// <summary>An online battle map: a battle level with the mothership and enemy targets to fire at.</summary>
 		static void Battle()
+		{
+			Transform canvas;
+			var mode = Level(out canvas);
+			Mothership(new Vector3(-100f, 280f, -380f));
+			foreach (var point in mode.RespawnPoint)
+				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 500f));
+			Target("EnemyBoat", new Vector3(0f, 280f, -380f));
+		}
+
+		/// <summary>
+		/// What every battle level holds: bBPhotonGame spawning the player's aircraft, the round's GameMode with its spawn points,
+		/// the camera, the touch controls and the HUD canvas.
+		/// </summary>
+		static GameMode Level(out Transform canvas)
 		{
 			var camera = MainCamera();
 			var cameraControl = camera.AddComponent<CameraControl>();
@@ -34,6 +45,7 @@ namespace Play
 			var spawner = game.AddComponent<bBPhotonGame>();
 			spawner.playerPrefab = Catalogue.PlayerAircraft.transform;
 
+			new GameObject("Audio").AddComponent<BB_AudioSys>();
 			if (BB_LodoutData.instance == null) Lodout();
 			new GameObject("BB_Customizer").AddComponent<BB_Customizer>().isHangar = false;
 			var wallet = new GameObject("Wallet").AddComponent<CurrencyBehaviour>();
@@ -56,7 +68,7 @@ namespace Play
 			}).ToList();
 			var markers = hud.gameObject.AddComponent<bl_Common.bl_HudManager>();
 
-			var canvas = Ui.Node("HudCanvas", null).transform;
+			canvas = Ui.Node("HudCanvas", null).transform;
 			var system = canvas.gameObject.AddComponent<HudSystemController>();
 			canvas.gameObject.AddComponent<RadarSystem>();
 			system.HudSystem = markers;
@@ -88,15 +100,11 @@ namespace Play
 			line.image = Ui.Node("Weapon", line.transform).AddComponent<Image>();
 			log.defaultListElement = line.gameObject;
 			Scores(canvas);
-
-			Mothership(new Vector3(-100f, 280f, -380f));
-			foreach (var point in mode.RespawnPoint)
-				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 500f));
-			Target("EnemyBoat", new Vector3(0f, 280f, -380f));
+			return mode;
 		}
 
 		/// <summary>The mothership: its landing way (approach point, then the pad) and a gun and a missile turret.</summary>
-		static void Mothership(Vector3 position)
+		static global::Mothership Mothership(Vector3 position)
 		{
 			var ship = new GameObject("Mothership");
 			ship.tag = "Mothership";
@@ -121,10 +129,11 @@ namespace Play
 				turret.Weapon = CatalogueItem(kind == MothershipTurretClass.Missiles ? "item_h_at1" : "item_h_gau16");
 				turret.FireAngleMinimum = 5f;
 			}
+			return mother;
 		}
 
 		/// <summary>A target to fire at: a ship with health, a marker and a collider.</summary>
-		static void Target(string name, Vector3 position)
+		static BoatAritifitialInteligence Target(string name, Vector3 position)
 		{
 			var target = new GameObject(name);
 			target.transform.position = position;
@@ -143,6 +152,7 @@ namespace Play
 			boat._rewardFromKill = target.AddComponent<KillReward>();
 			typeof(KillReward).GetField("_rewards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.SetValue(boat._rewardFromKill, new List<CurrencyType> { CurrencyType.SOFT });
+			return boat;
 		}
 
 		/// <summary>What is left of a destroyed ship: its parts falling apart.</summary>

@@ -47,11 +47,5 @@ namespace Play
 			MainCamera();
 			new GameObject("BB_Preloader").AddComponent<BB_Preloader>();
 		}
-
-		static void Training()
-		{
-			MainCamera();
-			new GameObject("LevelSettings").AddComponent<LevelSettings>();
-		}
 	}
 }
