@@ -51,6 +51,7 @@ namespace Play
 			var vehicle = go.AddComponent<VehShip>();
 			var pilot = go.AddComponent<Player>();
 			pilot.Vehicle = vehicle;
+			pilot._Team = 1;
 			view.observed = go.AddComponent<bBPhotonNetworkPlayer>();
 			go.AddComponent<FireableObjects>().Vehicle = vehicle;
 			var mark = go.AddComponent<Targetable>();
@@ -61,10 +62,7 @@ namespace Play
 			vehicle._voiceComputer = voice;
 			vehicle._alertDetector = go.AddComponent<AircraftAlertDetector>();
 
-			vehicle.Aero = Ui.Node("Aero", t);
-			vehicle.Aero.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
-			var rolls = vehicle.Aero.AddComponent<Animation>();
-			foreach (var roll in new[] { "RollLeft", "RollRight", "BackSide" }) rolls.AddClip(new AnimationClip { length = 1f }, roll);
+			vehicle.Aero = Aero(t);
 			vehicle._cameraViewObject = Enumerable.Range(0, 4).Select(i => Ui.Node("CameraView" + i, t).transform).ToArray();
 			vehicle._cameraViewObject[0].localPosition = new Vector3(0f, 4f, -20f);
 			vehicle.Frontal = Ui.Node("Frontal", t);
@@ -79,6 +77,16 @@ namespace Play
 			vehicle.SecondaryWeapons = new GameObject[1];
 			vehicle._OverPowerSound = new[] { new AudioClip { name = "Engine", length = 2f }, new AudioClip { name = "Afterburner", length = 2f } };
 			return go;
+		}
+
+		/// <summary>The body of an aircraft that its ship and weapons go under, with its roll animations.</summary>
+		public static GameObject Aero(Transform aircraft)
+		{
+			var aero = Ui.Node("Aero", aircraft);
+			aero.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
+			var rolls = aero.AddComponent<Animation>();
+			foreach (var roll in new[] { "RollLeft", "RollRight", "BackSide" }) rolls.AddClip(new AnimationClip { length = 1f }, roll);
+			return aero;
 		}
 
 		static GameObject Bullet(string name, float speed, float lifetime, bool guided)

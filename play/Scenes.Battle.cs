@@ -7,7 +7,7 @@ namespace Play
 {
 	public static partial class Scenes
 	{
-		/// <summary>An online battle map: a battle level with the mothership and enemy targets to fire at.</summary>
+		/// <summary>An online battle map: a battle level with the players' log, the mothership and enemy targets to fire at.</summary>
 		static void Battle()
 		{
 			Transform canvas;
@@ -16,6 +16,11 @@ namespace Play
 			foreach (var point in mode.RespawnPoint)
 				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 500f));
 			Target("EnemyBoat", new Vector3(0f, 280f, -380f));
+			var players = Ui.Node("PlayersLog", canvas).AddComponent<PlayersLog>();
+			players.scroll = (RectTransform)Ui.Node("Scroll", players.transform).transform;
+			players.reference = Ui.Node("LogLine", players.transform, false).AddComponent<PlayerLogLine>();
+			players.reference.PlayerName = Ui.Label("Name", players.reference.transform, null);
+			players.reference.PlayerScores = Ui.Label("Scores", players.reference.transform, null);
 		}
 
 		/// <summary>
@@ -198,7 +203,7 @@ namespace Play
 			return widget;
 		}
 
-		/// <summary>The score panel with its two team tables and the players' log.</summary>
+		/// <summary>The score panel with its two team tables.</summary>
 		static void Scores(Transform canvas)
 		{
 			var scores = Ui.Node("Scores", canvas).AddComponent<ScoreUiBehaviour>();
@@ -226,11 +231,6 @@ namespace Play
 				(RectTransform)Ui.Label("TeamAName", scores._scorePanel.transform, null).transform,
 				(RectTransform)Ui.Label("TeamBName", scores._rightPart.transform, null).transform,
 			};
-			var players = Ui.Node("PlayersLog", canvas).AddComponent<PlayersLog>();
-			players.scroll = (RectTransform)Ui.Node("Scroll", players.transform).transform;
-			players.reference = Ui.Node("LogLine", players.transform, false).AddComponent<PlayerLogLine>();
-			players.reference.PlayerName = Ui.Label("Name", players.reference.transform, null);
-			players.reference.PlayerScores = Ui.Label("Scores", players.reference.transform, null);
 		}
 	}
 }

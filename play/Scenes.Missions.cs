@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -27,6 +28,109 @@ namespace Play
 				.Select(term => (RectTransform)Ui.Label(term, mission._tutrorial.transform, term).transform).ToList();
 			mission._tutrorial._tutorialPanel.ForEach(panel => panel.gameObject.SetActive(false));
 			mission._uiTaskList = TaskList(canvas);
+			go.SetActive(true);
+		}
+
+		/// <summary>
+		/// The army battle: the player starts on the mothership; an enemy and an allied army of each kind of AI (aircraft,
+		/// boats, ground units with their turrets, a patrol vehicle with its turret) fight ahead of it.
+		/// </summary>
+		static void ArmyBattle()
+		{
+			Transform canvas;
+			Level(out canvas);
+			var go = new GameObject("Mission");
+			go.SetActive(false);
+			var mission = go.AddComponent<MissionArmyBattle>();
+			mission._skat = Mothership(new Vector3(-100f, 280f, -380f));
+			mission._skatLandingPoint = mission._skat.LandingWay.Last();
+			mission._way1 = Way("NavPoint", new Vector3(-100f, 290f, -100f));
+			mission._returnWay = Way("ReturnPoint", mission._skat.LandingWay[0].position);
+			foreach (var team in new[] { AritifitialIntelegenceTeam.ENEMY, AritifitialIntelegenceTeam.ALLY })
+			{
+				float z = team == AritifitialIntelegenceTeam.ENEMY ? 300f : 0f;
+				AiAircraft(team + "Aircraft", new Vector3(100f, 320f, z), team);
+				var boat = Target(team + "Boat", new Vector3(-100f, 290f, z + 100f));
+				boat._team = team == AritifitialIntelegenceTeam.ENEMY ? 0 : 1;
+				boat.gameObject.AddComponent<Player>();
+				Army(boat, team, boat._turretList);
+				var ground = Unit(team + "GroundUnit", new Vector3(-250f, 280f, z)).AddComponent<GroundUnitArtifitialIntelegence>();
+				ground._movementType = AritifitialInteligenceMovementType.NAVMESH;
+				ground._teamHolder = Army(ground, team, ground._turretList);
+				ground._rewardFromKill = Reward(ground.gameObject);
+				ground._deathEffect = Wreck;
+			}
+			var patrol = Unit("EnemyPatrol", new Vector3(50f, 260f, -200f)).AddComponent<VehicleAI>();
+			patrol._forwardSpeed = 20f;
+			patrol.MothershipWeapons = new List<VehicleAI.MothershipTurret> { new VehicleAI.MothershipTurret { Weapon = CatalogueItem("item_h_m201"), WeaponClass = MothershipTurretClass.Standart } };
+			patrol.MothershipWeapons[0].TurretPlace = Ui.Node("Turret", patrol.transform).transform;
+			patrol.MothershipWeapons[0].TurretGun = Ui.Node("Gun", patrol.MothershipWeapons[0].TurretPlace).transform;
+			patrol.gameObject.AddComponent<PhotonView>();
+			mission._uiTaskList = TaskList(canvas);
+			go.SetActive(true);
+		}
+
+		/// <summary>A unit with health, a collider and a marker.</summary>
+		static GameObject Unit(string name, Vector3 position)
+		{
+			var unit = new GameObject(name);
+			unit.transform.position = position;
+			unit.AddComponent<BoxCollider>().size = new Vector3(12f, 6f, 16f);
+			var health = unit.AddComponent<FireableObjects>();
+			health.Health = health._health = 200f;
+			var mark = unit.AddComponent<Targetable>();
+			mark._targetibleType = TargetibleType.ENEMY;
+			mark._hudInfo.m_Target = unit.transform;
+			unit.AddComponent<NavMeshAgent>().speed = 10f;
+			return unit;
+		}
+
+		/// <summary>Puts an AI unit in its army and gives it a gun turret.</summary>
+		static ArtifitialIntelegenceTeam Army(AritifitialInteligence unit, AritifitialIntelegenceTeam team, List<TurretAritifitialInteligence> turrets)
+		{
+			var holder = unit.gameObject.AddComponent<ArtifitialIntelegenceTeam>();
+			holder._currentTeam = team;
+			var turret = Ui.Node("Turret", unit.transform).AddComponent<TurretAritifitialInteligence>();
+			turret.transform.localPosition = Vector3.up * 5f;
+			turret._weapon = CatalogueItem("item_h_m201").GetComponent<VehWeapon>();
+			turret._turretGun = Ui.Node("Gun", turret.transform).transform;
+			turret._firePoint = new List<Transform> { Ui.Node("FirePoint", turret._turretGun).transform };
+			turret._firePoint[0].localPosition = Vector3.forward * 12f;
+			turrets.Add(turret);
+			return holder;
+		}
+
+		/// <summary>The kill reward of an AI unit: credits for its killer.</summary>
+		static KillReward Reward(GameObject unit)
+		{
+			var reward = unit.AddComponent<KillReward>();
+			typeof(KillReward).GetField("_rewards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(reward, new List<CurrencyType> { CurrencyType.SOFT });
+			return reward;
+		}
+
+		/// <summary>An AI aircraft: the battle aircraft's carrier flown by AircraftAritifitialInteligence, with a gun and missiles.</summary>
+		static void AiAircraft(string name, Vector3 position, AritifitialIntelegenceTeam team)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			go.transform.position = position;
+			go.AddComponent<BoxCollider>().size = new Vector3(10f, 4f, 12f);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			go.AddComponent<PhotonView>();
+			var vehicle = go.AddComponent<VehShip>();
+			go.AddComponent<Player>().Vehicle = vehicle;
+			go.AddComponent<FireableObjects>().Vehicle = vehicle;
+			var mark = go.AddComponent<Targetable>();
+			mark._hudInfo.m_Target = go.transform;
+			vehicle.Aero = Catalogue.Aero(go.transform);
+			vehicle.PrimaryWeapons = new[] { (GameObject)Object.Instantiate(CatalogueItem("item_h_m201"), vehicle.Aero.transform) };
+			vehicle.SecondaryWeapons = new[] { (GameObject)Object.Instantiate(CatalogueItem("item_h_atw"), vehicle.Aero.transform) };
+			go.AddComponent<ArtifitialIntelegenceTeam>()._currentTeam = team;
+			var ai = go.AddComponent<AircraftAritifitialInteligence>();
+			ai._shipPrefab = CatalogueItem("item_c_ch");
+			ai._rewardFromKill = Reward(go);
+			ai._deathEffect = Wreck;
 			go.SetActive(true);
 		}
 

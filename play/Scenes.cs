@@ -16,6 +16,7 @@ namespace Play
 			Engine.RegisterScene("Preloader", Preloader);
 			Engine.RegisterScene("MainMenu", MainMenu);
 			Engine.RegisterScene("Training", Training);
+			Engine.RegisterScene("ArmyBattle", ArmyBattle);
 			Engine.RegisterScene("BB_Preloader", BlackBirdPreloader);
 			Engine.RegisterScene("cheater", () => MainCamera());
 			Engine.RegisterScene("Login", LoginScreen);

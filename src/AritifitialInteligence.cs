@@ -421,7 +421,7 @@ public class AritifitialInteligence : MonoBehaviour
         yield return StartCoroutine(GameMode.instance.PerformActionOnAllTargetable((target) => {
             if (IsIgnoreTarget(target)) return;
 
-            AddTarget(new VehicelTargetibles(null, target));
+            OnTargetFounded(target);
         }));
     }
 

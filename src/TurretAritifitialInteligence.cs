@@ -117,9 +117,8 @@ public class TurretAritifitialInteligence : MonoBehaviour {
 		Vector3 local2 = transform.InverseTransformDirection((t.Target.transform.position - transform.position).normalized);
 		Quaternion q2 = Quaternion.LookRotation(local2, Vector3.up);
 		
-		// eulerAngles.y lies in 0..360, so only targets up to 10 degrees to one side count as on
-		// target.
-		_turretOnTarget  = (Mathf.Abs(q2.eulerAngles.y) <= 10);
+		// Targets up to 10 degrees to either side count as on target.
+		_turretOnTarget  = (Mathf.Abs(Mathf.DeltaAngle(0, q2.eulerAngles.y)) <= 10);
 	}
 
 	public void SetCurrentTargets(List<VehicelTargetibles> targets)

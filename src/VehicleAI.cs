@@ -262,6 +262,7 @@ public class VehicleAI : Photon.MonoBehaviour {
 
             }
 
+            if (realWeapon != null) realWeapon.Weapon_Fire(allowFire, (VehicelTargetibles)null, new List<Transform> { TurretGun });
             TimeToIdle += Time.deltaTime;
             if (TimeToIdle > 2)
             {

@@ -23,6 +23,32 @@ namespace Game.Tests
 			host.Execute("mouse 640 360");
 		}
 
+		static bool Hostile(AritifitialInteligence ai)
+		{
+			var target = ai.CurrentTarget == null || ai.CurrentTarget.Target == null ? null : ai.CurrentTarget.Target.GetComponent<ArtifitialIntelegenceTeam>();
+			return target != null && target._currentTeam != ai.GetComponent<ArtifitialIntelegenceTeam>()._currentTeam;
+		}
+
+		[Fact]
+		public void EachKindOfAiFindsAHostileTargetFiresTakesDamageDiesAndPaysItsReward()
+		{
+			var host = Host.Start("ArmyBattle");
+			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false;
+			var wallet = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
+			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
+			{
+				host.Execute("wait 0.2");
+				groundAttacks |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(Hostile);
+				aircraftAttacks |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(Hostile);
+				turretFires |= UnityEngine.Object.FindObjectsOfType<TurretAritifitialInteligence>().Any(t => t._weapon._openFire);
+				aircraftFires |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(a => a.GetComponent<VehShip>()._controlFirePrimary);
+				patrolFires |= UnityEngine.Object.FindObjectOfType<VehicleAI>().GetComponentInChildren<VehWeapon>()._openFire;
+			}
+			Assert.True(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires);
+			Assert.Equal(50, (int)wallet.GetCurency(CurrencyType.SOFT).Value);
+			Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Length);
+		}
+
 		[Fact]
 		public void TheFirstRunsTutorialShowsItsStepsTicksTheTasksAndCompletes()
 		{
@@ -44,6 +70,31 @@ namespace Game.Tests
 			FlyTo(host, UnityEngine.Object.FindObjectOfType<Mothership>().LandingWay[0].position, 90f);
 			host.Execute("key C");
 			Assert.False(Shown("Task(Clone)"));
+			host.Execute("wait 8");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+		}
+	
+		[Fact]
+		public void TheArmyBattleCompletesOnlyByLandingAfterEveryEnemyIsDead()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Host.Start("ArmyBattle");
+			host.Execute("wait 4");
+			Assert.Equal("Mothership", Aircraft.transform.parent.name);
+			host.Execute("key W 1");
+			host.Execute("wait 14");
+			Assert.Equal("Help your ally army", TextOf("Task(Clone)/Text"));
+			var landing = UnityEngine.Object.FindObjectOfType<Mothership>().LandingWay[0];
+			FlyTo(host, landing.position, 90f);
+			host.Execute("key C");
+			Assert.False(Aircraft.GetLandingProcess());
+			foreach (var ai in UnityEngine.Object.FindObjectsOfType<ArtifitialIntelegenceTeam>().Where(t => t._currentTeam == AritifitialIntelegenceTeam.ENEMY))
+				ai.GetComponent<FireableObjects>().AddDamage(null, 1000f);
+			host.Execute("wait 3");
+			Assert.Equal("Land your aircraft on flying fortress", TextOf("Task(Clone)/Text"));
+			FlyTo(host, landing.position, 90f);
+			host.Execute("key C");
+			Assert.True(Aircraft.GetLandingProcess());
 			host.Execute("wait 8");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 		}
