@@ -14,8 +14,8 @@ namespace Play
 			var mode = Level(out canvas);
 			Mothership(new Vector3(-100f, 280f, -380f));
 			foreach (var point in mode.RespawnPoint)
-				Target("EnemyShip" + point.name.Substring(10), point.position + new Vector3(0f, 0f, 500f));
-			Target("EnemyBoat", new Vector3(0f, 280f, -380f));
+				Target(new GameObject("EnemyShip" + point.name.Substring(10)), point.position + new Vector3(0f, 0f, 500f));
+			Target(new GameObject("EnemyBoat"), new Vector3(0f, 280f, -380f));
 			var players = Ui.Node("PlayersLog", canvas).AddComponent<PlayersLog>();
 			players.scroll = (RectTransform)Ui.Node("Scroll", players.transform).transform;
 			players.reference = Ui.Node("LogLine", players.transform, false).AddComponent<PlayerLogLine>();
@@ -57,6 +57,7 @@ namespace Play
 			foreach (var type in new[] { CurrencyType.SOFT, CurrencyType.HARD, CurrencyType.EXPIRIENCE })
 				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
 			new GameObject("GUIText_Watcher").AddComponent<GUIText_Watcher>();
+			new GameObject("StatisticTracker").AddComponent<StatisticTracker>();
 			var rewards = new GameObject("RewardTracker").AddComponent<RewardTracker>();
 			rewards._rewards.Add(new RewardItem("Kill", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 50 }, new CurrencyCost { Type = CurrencyType.EXPIRIENCE, Cost = 10 } } });
 			rewards._rewards.Add(new RewardItem("Landing", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 20 } } });
@@ -138,9 +139,8 @@ namespace Play
 		}
 
 		/// <summary>A target to fire at: a ship with health, a marker and a collider.</summary>
-		static BoatAritifitialInteligence Target(string name, Vector3 position)
+		static BoatAritifitialInteligence Target(GameObject target, Vector3 position)
 		{
-			var target = new GameObject(name);
 			target.transform.position = position;
 			target.AddComponent<BoxCollider>().size = new Vector3(20f, 10f, 40f);
 			target.AddComponent<MeshRenderer>();

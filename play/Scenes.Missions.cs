@@ -22,7 +22,7 @@ namespace Play
 			mission._way1 = Way("NavPoint", new Vector3(-100f, 290f, -100f), new Vector3(-100f, 290f, 150f));
 			mission._returnWay = Way("ReturnPoint", mission._skat.LandingWay[0].position);
 			for (int i = 0; i < 2; i++)
-				mission._trainingWarship.Add(Target("Warship" + i, new Vector3(-100f, 290f, 600f + i * 60f)));
+				mission._trainingWarship.Add(Target(new GameObject("Warship" + i), new Vector3(-100f, 290f, 600f + i * 60f)));
 			mission._tutrorial = Ui.Node("Tutorial", canvas, false).AddComponent<UiTurotial>();
 			mission._tutrorial._tutorialPanel = new[] { "TutorialTakeOff", "TutorialNavPoints", "TutorialWarships" }
 				.Select(term => (RectTransform)Ui.Label(term, mission._tutrorial.transform, term).transform).ToList();
@@ -49,8 +49,8 @@ namespace Play
 			foreach (var team in new[] { AritifitialIntelegenceTeam.ENEMY, AritifitialIntelegenceTeam.ALLY })
 			{
 				float z = team == AritifitialIntelegenceTeam.ENEMY ? 300f : 0f;
-				AiAircraft(team + "Aircraft", new Vector3(100f, 320f, z), team);
-				var boat = Target(team + "Boat", new Vector3(-100f, 290f, z + 100f));
+				AiAircraft(new GameObject(team + "Aircraft"), new Vector3(100f, 320f, z), team);
+				var boat = Target(new GameObject(team + "Boat"), new Vector3(-100f, 290f, z + 100f));
 				boat._team = team == AritifitialIntelegenceTeam.ENEMY ? 0 : 1;
 				boat.gameObject.AddComponent<Player>();
 				Army(boat, team, boat._turretList);
@@ -110,9 +110,8 @@ namespace Play
 		}
 
 		/// <summary>An AI aircraft: the battle aircraft's carrier flown by AircraftAritifitialInteligence, with a gun and missiles.</summary>
-		static void AiAircraft(string name, Vector3 position, AritifitialIntelegenceTeam team)
+		static GameObject AiAircraft(GameObject go, Vector3 position, AritifitialIntelegenceTeam team)
 		{
-			var go = new GameObject(name);
 			go.SetActive(false);
 			go.transform.position = position;
 			go.AddComponent<BoxCollider>().size = new Vector3(10f, 4f, 12f);
@@ -132,6 +131,7 @@ namespace Play
 			ai._rewardFromKill = Reward(go);
 			ai._deathEffect = Wreck;
 			go.SetActive(true);
+			return go;
 		}
 
 		/// <summary>Way points to fly through in order, each with its HUD marker.</summary>

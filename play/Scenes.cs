@@ -22,7 +22,7 @@ namespace Play
 			Engine.RegisterScene("Login", LoginScreen);
 			Engine.RegisterScene("Harbour", Battle);
 			Engine.RegisterScene("Canyon", Battle);
-			Engine.RegisterScene("Survival", Training);
+			Engine.RegisterScene("Survival", Survival);
 		}
 
 		static GameObject MainCamera()

@@ -98,5 +98,29 @@ namespace Game.Tests
 			host.Execute("wait 8");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 		}
+	
+		[Fact]
+		public void SurvivalCountsDownThenSpawnsGrowingWavesAtAlternatingPointsAndCountsTheKills()
+		{
+			var host = Host.Start("MainMenu");
+			host.Execute("wait 0.5");
+			host.Execute("click PlayButton");
+			host.Execute("click SurvivalButton");
+			host.Execute("wait 3");
+			Assert.StartsWith("下波攻击即将开始", TextOf("Survival/WaveText"));
+			host.Execute("wait 3");
+			Assert.Equal("Hold them off, pilot. Waves are coming in from the sea and the air.", TextOf("DialogPanel/Line"));
+			host.Execute("wait 2");
+			Assert.Equal("第1波攻击已开始!", TextOf("Survival/WaveText"));
+			var wave = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>();
+			Assert.Equal("SurvivalBoat(Clone)", Assert.Single(wave).name);
+			wave[0].GetComponent<FireableObjects>().AddDamage(null, 1000f);
+			host.Execute("wait 4.5");
+			Assert.Equal("第2波攻击已开始!", TextOf("Survival/WaveText"));
+			wave = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>();
+			Assert.Equal(2, wave.Count(ai => ai.name == "SurvivalAircraft(Clone)"));
+			Assert.True(Vector3.Distance(wave[0].transform.position, wave[1].transform.position) > 100f);
+			Assert.Equal(1, PlayerPrefs.GetInt("Statistic.Survival"));
+		}
 	}
 }
