@@ -24,10 +24,10 @@ namespace Play
 		}
 
 		/// <summary>
-		/// What every battle level holds: bBPhotonGame spawning the player's aircraft, the round's GameMode with its spawn points,
+		/// What every battle level holds: bBPhotonGame spawning the player's aircraft (unless the level has its own), the round's GameMode with its spawn points,
 		/// the camera, the touch controls and the HUD canvas.
 		/// </summary>
-		static GameMode Level(out Transform canvas)
+		static GameMode Level(out Transform canvas, bool spawnPlayer = true)
 		{
 			var camera = MainCamera();
 			var cameraControl = camera.AddComponent<CameraControl>();
@@ -47,8 +47,7 @@ namespace Play
 				return point;
 			}).ToArray();
 			game.AddComponent<SceneBehaviour>();
-			var spawner = game.AddComponent<bBPhotonGame>();
-			spawner.playerPrefab = Catalogue.PlayerAircraft.transform;
+			if (spawnPlayer) game.AddComponent<bBPhotonGame>().playerPrefab = Catalogue.PlayerAircraft.transform;
 
 			new GameObject("Audio").AddComponent<BB_AudioSys>();
 			if (BB_LodoutData.instance == null) Lodout();

@@ -7,10 +7,10 @@ namespace Play
 {
 	public static partial class Scenes
 	{
-		/// <summary>The levels that LevelSystem offers: two maps for online play, the two single-player missions (the tutorial and the army battle) and the survival level.</summary>
+		/// <summary>The levels that LevelSystem offers: two maps for online play, the single-player missions (the tutorial, the army battle, the first scripted mission) and the survival level.</summary>
 		static readonly Dictionary<string, GameTypeMode> Levels = new Dictionary<string, GameTypeMode>
 		{
-			{ "Harbour", GameTypeMode.ONLINE }, { "Canyon", GameTypeMode.ONLINE }, { "Training", GameTypeMode.TUTORIAL }, { "ArmyBattle", GameTypeMode.TUTORIAL }, { "Survival", GameTypeMode.SURVIVAL },
+			{ "Harbour", GameTypeMode.ONLINE }, { "Canyon", GameTypeMode.ONLINE }, { "Training", GameTypeMode.TUTORIAL }, { "ArmyBattle", GameTypeMode.TUTORIAL }, { "Mission1", GameTypeMode.TUTORIAL }, { "Survival", GameTypeMode.SURVIVAL },
 		};
 
 		/// <summary>The lobby: the level list, the game starter (Hangar), and the PlayGame, Multiplayer and CustomGames panels.</summary>

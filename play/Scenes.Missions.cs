@@ -70,6 +70,59 @@ namespace Play
 			go.SetActive(true);
 		}
 
+		/// <summary>
+		/// A scripted mission level: the player's aircraft placed in it, the intro cinematic (the camera's animation, a
+		/// sequencer, a hidden helper), a mission timer, and the BB_Mission objectives: fly to the way point, then (after
+		/// a cinematic) destroy the ships. The level named next loads when they are done.
+		/// </summary>
+		static void ScriptedMission(string next, int ships)
+		{
+			Transform canvas;
+			Level(out canvas, false);
+			Camera.main.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 5f }, "Intro");
+			var player = (GameObject)Object.Instantiate(Catalogue.PlayerAircraft, new Vector3(-100f, 300f, -500f), Quaternion.identity);
+			player.name = "PlayerAircraft";
+
+			var go = new GameObject("Mission");
+			go.SetActive(false);
+			var mission = go.AddComponent<BB_Mission>();
+			mission._nextMission = next;
+			mission._bB_Cinematic = go.AddComponent<BB_Cinematic>();
+			mission._bB_Cinematic.bb_CinematicName = "Intro";
+			mission._bB_Cinematic._cinemaTime = 5f;
+			mission._bB_Cinematic._drawAuthors = false;
+			mission._bB_Cinematic._hudObject = Object.FindObjectOfType<Hud>().gameObject;
+			var navigator = player.GetComponentInChildren<VehicleNavigator>();
+			navigator.Mission = mission;
+			var point = new GameObject("WayPoint").AddComponent<BB_Mission_MoveToPoint>();
+			point.transform.position = new Vector3(-100f, 300f, -200f);
+			var targets = new GameObject("Ships").AddComponent<BB_Mission_DestroyObjects>();
+			targets.killActors = Enumerable.Range(0, ships).Select(i => Target(new GameObject("Ship" + i), new Vector3(i * 30f - 100f, 300f, 200f)).gameObject).ToArray();
+			mission.BB_MissionObjectives = new BB_MissionObjectiveBase[] { point, targets };
+			foreach (var objective in mission.BB_MissionObjectives)
+			{
+				objective.ObjectiveName = objective.name;
+				objective.ObjectiveDesc = objective.name;
+				objective.CinematicName = objective == targets ? "Intro" : "";
+				objective.Actor = player;
+				objective.ActivateActors = new[] { navigator.gameObject };
+				objective.DebugDrawTexture = new Texture2D(16, 16) { name = "Objective" };
+				objective.delayTimer = 1f;
+			}
+			var helper = Ui.Node("CinematicHelper", go.transform);
+			helper.AddComponent<Animation>().AddClip(new AnimationClip { length = 5f }, "Fly");
+			Ui.Node("Body", helper.transform).AddComponent<MeshRenderer>();
+			helper.AddComponent<BB_CinematicHelper>();
+			go.AddComponent<BB_CinematicController>().ActorsHelpers = new[] { helper };
+			go.AddComponent<CinematicBehaviour>()._sequencer = go.AddComponent<WellFired.USSequencer>();
+			var timer = go.AddComponent<TimeController>();
+			timer.StartOnPlay = true;
+			timer.DurationTime = 300f;
+			timer.TickCallback = new List<GameObject>();
+			timer.OnTimeExpired = new List<GameObject>();
+			go.SetActive(true);
+		}
+
 		/// <summary>A unit with health, a collider and a marker.</summary>
 		static GameObject Unit(string name, Vector3 position)
 		{

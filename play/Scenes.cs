@@ -17,6 +17,8 @@ namespace Play
 			Engine.RegisterScene("MainMenu", MainMenu);
 			Engine.RegisterScene("Training", Training);
 			Engine.RegisterScene("ArmyBattle", ArmyBattle);
+			Engine.RegisterScene("Mission1", () => ScriptedMission("Mission2", 1));
+			Engine.RegisterScene("Mission2", () => ScriptedMission("MainMenu", 2));
 			Engine.RegisterScene("BB_Preloader", BlackBirdPreloader);
 			Engine.RegisterScene("cheater", () => MainCamera());
 			Engine.RegisterScene("Login", LoginScreen);

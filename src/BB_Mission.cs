@@ -92,7 +92,7 @@ public class BB_Mission : MonoBehaviour {
 	void NextStage()
 	{
 		NextObjective();
-		StartMission();
+		if (!isMissionCompleted) StartMission();
 	}
 	void DisableLastQuestion()
 	{

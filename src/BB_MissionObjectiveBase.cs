@@ -58,7 +58,7 @@ public abstract class BB_MissionObjectiveBase : MonoBehaviour {
 		if(isActive){
 			GUIText_Watcher.instance.AddString(ObjectiveName,2f,1,1,1,1);
 			foreach(GameObject go in ActivateActors){
-				if(go != null) go.SendMessage("Activate");
+				if(go != null) go.SendMessage("Activate", true);
 			}
 			if(CinematicName != string.Empty)
 				BB_Mission.instance.StartCinematic(CinematicName);

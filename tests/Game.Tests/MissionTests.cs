@@ -122,5 +122,42 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(wave[0].transform.position, wave[1].transform.position) > 100f);
 			Assert.Equal(1, PlayerPrefs.GetInt("Statistic.Survival"));
 		}
+	
+		[Fact]
+		public void ScriptedMissionObjectivesRunInOrderWithTheirCinematicsThenTheNextMissionLoadsAndAFailureRestarts()
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			Host host = null;
+			for (int i = 0; i < 20 && Application.loadedLevelName != "Mission1"; i++)
+			{
+				host = Host.Start("MainMenu");
+				host.Execute("wait 0.5");
+				host.Execute("click PlayButton");
+				host.Execute("click TutorialButton");
+			}
+			host.Execute("wait 1");
+			Assert.True(BB_Cinematic.instance.InCinematic());
+			Assert.False(Aircraft._enableControl);
+			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
+			Assert.True(navigator.isActivated);
+			Assert.Equal("WayPoint", navigator.g.name);
+			host.Execute("wait 5");
+			Assert.False(BB_Cinematic.instance.InCinematic());
+			Assert.True(Aircraft._enableControl);
+			for (int i = 0; i < 60 && BB_Mission.instance.GetCurrentObjective().name == "WayPoint"; i++) host.Execute("wait 1");
+			Assert.Equal("Ship0", navigator.g.name);
+			Assert.True(BB_Cinematic.instance.InCinematic());
+			host.Execute("wait 6");
+			host.Execute("key Mouse0 8");
+			Assert.True(BB_Mission.instance.isMissionCompleted);
+			Assert.False(BB_Cinematic.instance.InCinematic());
+			host.Execute("wait 5");
+			Assert.Equal("Mission2", Application.loadedLevelName);
+			var mission = BB_Mission.instance;
+			mission.SetFailed(true);
+			host.Execute("wait 5");
+			Assert.Equal("Mission2", Application.loadedLevelName);
+			Assert.NotSame(mission, BB_Mission.instance);
+		}
 	}
 }
