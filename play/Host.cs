@@ -79,6 +79,8 @@ namespace Play
 					if (arg == null) Console.WriteLine("scene: " + Application.loadedLevelName);
 					else { Application.LoadLevel(arg); Engine.Frame(); }
 					break;
+				case "join": Join(arg, rest); break;
+				case "hit": Hit(arg, rest); break;
 				case "quit": Application.Quit(); break;
 				default: Console.WriteLine("unknown command: " + parts[0] + " (try help)"); break;
 			}
@@ -109,6 +111,8 @@ namespace Play
 			Console.WriteLine("screen                the texts, toggles and lists shown now");
 			Console.WriteLine("tree                  the objects of the scene and their components");
 			Console.WriteLine("scene [NAME]          the loaded scene, or load NAME");
+			Console.WriteLine("join NAME [TEAM]      another client named NAME joins the online room and spawns its aircraft");
+			Console.WriteLine("hit NAME DAMAGE       the client NAME hits this client's aircraft (and counts the kill)");
 			Console.WriteLine("quit                  leave");
 		}
 
@@ -233,6 +237,36 @@ namespace Play
 			foreach (var p in UnityEngine.Object.FindObjectsOfType<UIPopupList>())
 				if (p.isActiveAndEnabled) Console.WriteLine(Path(p.transform) + ": <" + p.selection + "> of " + string.Join(", ", p.items));
 			foreach (var label in GUI.LastLabels) Console.WriteLine("gui: " + label);
+		}
+
+		/// <summary>What another client does on joining: its properties, its aircraft, and the RPCs that fit the aircraft out.</summary>
+		static void Join(string name, string team)
+		{
+			var other = PhotonNetwork.room == null ? null : PunServer.AddPlayer(PhotonNetwork.room.name, name);
+			if (other == null) { Console.WriteLine("no online room to join"); return; }
+			other.SetCustomProperties(new ExitGames.Client.Photon.Hashtable
+			{
+				{ "team", team == null ? 1 : (int)Number(team) }, { CustomProperties.FRAG_SCORE.ToString(), 0 }, { CustomProperties.DEATH_SCORE.ToString(), 0 },
+				{ CustomProperties.POINTS_SCORE.ToString(), 0 }, { CustomProperties.PLAYER_RANK.ToString(), 0 },
+			});
+			var point = GameMode.instance.RespawnPoint[PhotonNetwork.playerList.Length % GameMode.instance.RespawnPoint.Length];
+			var view = PunServer.Instantiate(other, Catalogue.PlayerAircraft.name, point.position, point.rotation).GetComponent<PhotonView>();
+			foreach (var item in new[] { "Vehicle_SetShip_MP item_c_ch", "Vehicle_WeaponSetPrimary_MP item_h_m201", "Vehicle_WeaponSetSecondary_MP item_h_atw", "Vehicle_ChangeAbility_MP item_a_sr" })
+				PunServer.RPC(other, view, item.Split(' ')[0], item.Split(' ')[1]);
+			Engine.Frame();
+		}
+
+		static void Hit(string name, string damage)
+		{
+			var other = PhotonNetwork.playerList.FirstOrDefault(p => p.name == name && !p.isLocal);
+			var view = other == null ? null : UnityEngine.Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.ownerId == other.ID);
+			if (view == null) { Console.WriteLine("no client named " + name + " with an aircraft"); return; }
+			var mine = GameMode.instance.GlobalPlayer.GetComponent<PhotonView>();
+			PunServer.RPC(other, view, "DamageMe", new object[] { Number(damage), mine.viewID, view.viewID, "item_h_m201" }, string.Empty);
+			// The kill this client is told of (AddKill) counts on its own side.
+			if (GameMode.instance.GlobalPlayer.Vehicle.Vehicle_GetDeathStatus())
+				other.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { CustomProperties.FRAG_SCORE.ToString(), (int)other.customProperties[CustomProperties.FRAG_SCORE.ToString()] + 1 } });
+			Engine.Frame();
 		}
 
 		static void Tree()

@@ -57,6 +57,10 @@ namespace Play
 				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
 			new GameObject("GUIText_Watcher").AddComponent<GUIText_Watcher>();
 			new GameObject("StatisticTracker").AddComponent<StatisticTracker>();
+			new GameObject("PlayerName").AddComponent<PlayerName>();
+			var profile = new GameObject("BB_PlayerInfo").AddComponent<BB_PlayerInfo>();
+			profile.RankList = Catalogue.Ranks();
+			profile.itemList = new List<BB_PlayerItem>();
 			var rewards = new GameObject("RewardTracker").AddComponent<RewardTracker>();
 			rewards._rewards.Add(new RewardItem("Kill", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 50 }, new CurrencyCost { Type = CurrencyType.EXPIRIENCE, Cost = 10 } } });
 			rewards._rewards.Add(new RewardItem("Landing", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 20 } } });
@@ -105,6 +109,8 @@ namespace Play
 			line.image = Ui.Node("Weapon", line.transform).AddComponent<Image>();
 			log.defaultListElement = line.gameObject;
 			Scores(canvas);
+			Observers(canvas, system);
+			BattleChat(canvas);
 			return mode;
 		}
 
@@ -209,6 +215,7 @@ namespace Play
 			var s = scores.transform;
 			scores._scorePanel = Ui.Node("ScorePanel", s, false);
 			scores._scoresButton = Ui.Button("ScoresButton", s, null, scores.EnableDisableScorePanel);
+			scores.SpectatorButton = Ui.Button("SpectatorButton", scores._scorePanel.transform, null, scores.ToSpectator);
 			scores._table = Ui.Node("Table", scores._scorePanel.transform);
 			scores._rightPart = Ui.Node("RightPart", scores._scorePanel.transform);
 			scores._rightTable = Ui.Node("RightTable", scores._rightPart.transform);

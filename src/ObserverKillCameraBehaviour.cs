@@ -55,7 +55,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
     /// Skips the global player; the index is kept between calls and wraps to 0 when the list
     /// shrinks, so with 3 players it cycles 0, 1, 2, 0.
     /// </summary>
-    public VehShip GetNextObserverPlayer(bool calculateNextCamera)
+    public VehShip GetNextObserverPlayer(bool calculateNextCamera, int step = 1)
 	{
 	    var listVV = _allPlayersList;
 
@@ -79,13 +79,14 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 
 	    if (calculateNextCamera)
 	    {
-		    _currentPlayerIndex++;
+		    _currentPlayerIndex += step;
 	    }
 
 	    if (_currentPlayerIndex >= playersCount)
 	    {
 		    _currentPlayerIndex = 0;
 	    }
+	    if (_currentPlayerIndex < 0) _currentPlayerIndex = playersCount - 1;
 
 	    var nextplayer = listV[_currentPlayerIndex];
 
@@ -94,9 +95,9 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 	    return nextplayer;
 	}
 
-    public void NextPlayerTarget()
+    public void NextPlayerTarget(int step = 1)
     {
-	    var nextPlayer = GetNextObserverPlayer(true);
+	    var nextPlayer = GetNextObserverPlayer(true, step);
 	    if (nextPlayer == null)
 	    {
 		    return;

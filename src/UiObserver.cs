@@ -224,7 +224,7 @@ public class UiObserver : MonoBehaviour
 
     public void PrevPlayer()
     {
-        _killCamera.NextPlayerTarget();
+        _killCamera.NextPlayerTarget(-1);
     }
 
     public void ChangeToOtherTeam()

@@ -371,6 +371,12 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + connectionStateDetailed);
 			return null;
 		}
+		return Instantiate(localPlayer, prefabName, position, rotation);
+	}
+
+	/// <summary>The instantiation by the owner, this client or another one whose message arrives.</summary>
+	internal static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+	{
 		var prefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
 		if (prefab == null)
 		{
@@ -384,9 +390,9 @@ public static class PhotonNetwork
 		var taken = new HashSet<int>();
 		foreach (PhotonView v in views)
 		{
-			int id = PhotonView.AllocateViewID(localPlayer.ID, taken);
+			int id = PhotonView.AllocateViewID(owner.ID, taken);
 			taken.Add(id);
-			v.SetIdentity(id, localPlayer.ID);
+			v.SetIdentity(id, owner.ID);
 		}
 		GameObject go;
 		try { go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation); }
@@ -396,7 +402,7 @@ public static class PhotonNetwork
 		}
 		instantiated.RemoveAll(o => o == null);
 		instantiated.Add(go);
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(localPlayer, time, null), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, time, null), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -442,7 +448,7 @@ public static class PhotonNetwork
 	}
 
 	/// <summary>Calls the [RPC] method of that name on each MonoBehaviour of the view's object, adding the PhotonMessageInfo when the method takes one.</summary>
-	static void ExecuteRPC(PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
+	internal static void ExecuteRPC(PhotonView view, string methodName, object[] parameters, PhotonPlayer sender)
 	{
 		if (view == null) return;
 		object[] args = parameters ?? new object[0];

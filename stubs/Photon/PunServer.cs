@@ -43,6 +43,18 @@ public static class PunServer
 		return player;
 	}
 
+	/// <summary>Another client in this client's room instantiates a prefab: it arrives with views that client owns.</summary>
+	public static UnityEngine.GameObject Instantiate(PhotonPlayer owner, string prefabName, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation)
+	{
+		return PhotonNetwork.Instantiate(owner, prefabName, position, rotation);
+	}
+
+	/// <summary>Another client's RPC on a view arrives at this client.</summary>
+	public static void RPC(PhotonPlayer sender, PhotonView view, string methodName, params object[] parameters)
+	{
+		PhotonNetwork.ExecuteRPC(view, methodName, parameters, sender);
+	}
+
 	/// <summary>Another client leaves its room.</summary>
 	public static void RemovePlayer(PhotonPlayer player)
 	{

@@ -36,12 +36,7 @@ namespace Game.Tests
 			Assert.Equal("secret", PhotonNetwork.room.customProperties["password"]);
 			Assert.Equal(1, PhotonNetwork.room.customProperties["prop"]);
 
-			host = Host.Start("MainMenu");
-			host.Execute("wait 0.5");
-			host.Execute("click PlayButton");
-			host.Execute("click MultiplayerButton");
-			host.Execute("click CustomGamesButton");
-			host.Execute("click CreateGameButton");
+			host = CreateGameForm();
 			host.Execute("type ServerName ");
 			host.Execute("click StartGameButton");
 			Assert.StartsWith("Room", PhotonNetwork.room.name);

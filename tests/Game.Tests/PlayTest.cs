@@ -40,6 +40,18 @@ namespace Game.Tests
 			return host;
 		}
 
+		/// <summary>From the main menu, the create-game form of the custom games.</summary>
+		protected static Play.Host CreateGameForm()
+		{
+			var host = Play.Host.Start("MainMenu");
+			host.Execute("wait 0.5");
+			host.Execute("click PlayButton");
+			host.Execute("click MultiplayerButton");
+			host.Execute("click CustomGamesButton");
+			host.Execute("click CreateGameButton");
+			return host;
+		}
+
 		/// <summary>Runs the game until the profile has come from the server; the web's social network may take several seconds.</summary>
 		protected static void WaitForProfile(Play.Host host)
 		{
