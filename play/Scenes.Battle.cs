@@ -61,6 +61,7 @@ namespace Play
 			var profile = new GameObject("BB_PlayerInfo").AddComponent<BB_PlayerInfo>();
 			profile.RankList = Catalogue.Ranks();
 			profile.itemList = new List<BB_PlayerItem>();
+			profile.gameObject.AddComponent<Kostyl>();
 			var rewards = new GameObject("RewardTracker").AddComponent<RewardTracker>();
 			rewards._rewards.Add(new RewardItem("Kill", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 50 }, new CurrencyCost { Type = CurrencyType.EXPIRIENCE, Cost = 10 } } });
 			rewards._rewards.Add(new RewardItem("Landing", 0) { _EarningMoney = new List<CurrencyCost> { new CurrencyCost { Type = CurrencyType.SOFT, Cost = 20 } } });
