@@ -160,9 +160,7 @@ namespace Play
 			boat._team = 1;
 			boat._deathEffect = Wreck;
 			boat._destroyObjectAfterDeathDelay = 2;
-			boat._rewardFromKill = target.AddComponent<KillReward>();
-			typeof(KillReward).GetField("_rewards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.SetValue(boat._rewardFromKill, new List<CurrencyType> { CurrencyType.SOFT });
+			boat._rewardFromKill = Reward(target);
 			return boat;
 		}
 
