@@ -181,10 +181,13 @@ namespace Play
 			var go = Find(name);
 			if (go == null && GUI.LastLabels.Contains(name)) { GUI.Pressed = name; Engine.Frames(TapFrames); return; }
 			if (go == null) { Console.WriteLine("no active object named " + name); return; }
-			foreach (var handler in go.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToList())
-				handler.OnPointerClick(new PointerEventData());
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			Engine.Frames(TapFrames);
+			Engine.Frame(() =>
+			{
+				foreach (var handler in go.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToList())
+					handler.OnPointerClick(new PointerEventData());
+				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			});
+			Engine.Frames(TapFrames - 1);
 		}
 
 		static void Type(string name, string text)
@@ -192,10 +195,12 @@ namespace Play
 			var go = Find(name);
 			var field = go == null ? null : go.GetComponent<InputField>();
 			var input = go == null ? null : go.GetComponent<UIInput>();
-			if (field != null) { field.text = text; field.onEndEdit.Invoke(field.text); }
-			else if (input != null) input.text = text;
-			else { Console.WriteLine("no input field named " + name); return; }
-			Engine.Frame();
+			if (field == null && input == null) { Console.WriteLine("no input field named " + name); return; }
+			Engine.Frame(() =>
+			{
+				if (field != null) { field.text = text; field.onEndEdit.Invoke(field.text); }
+				else input.text = text;
+			});
 		}
 
 		static void SetToggle(string name, string value)
@@ -204,10 +209,8 @@ namespace Play
 			bool on = value == "on";
 			var toggle = go == null ? null : go.GetComponent<Toggle>();
 			var box = go == null ? null : go.GetComponent<UICheckbox>();
-			if (toggle != null) toggle.isOn = on;
-			else if (box != null) box.isChecked = on;
-			else { Console.WriteLine("no toggle named " + name); return; }
-			Engine.Frame();
+			if (toggle == null && box == null) { Console.WriteLine("no toggle named " + name); return; }
+			Engine.Frame(() => { if (toggle != null) toggle.isOn = on; else box.isChecked = on; });
 		}
 
 		static void Select(string name, string item)
@@ -216,8 +219,7 @@ namespace Play
 			var popup = go == null ? null : go.GetComponent<UIPopupList>();
 			if (popup == null) { Console.WriteLine("no list named " + name); return; }
 			if (!popup.items.Contains(item)) { Console.WriteLine(name + " has no item " + item + " (" + string.Join(", ", popup.items) + ")"); return; }
-			popup.selection = item;
-			Engine.Frame();
+			Engine.Frame(() => popup.selection = item);
 		}
 
 		static void Screen()

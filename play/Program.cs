@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace Play
 {
@@ -15,6 +16,7 @@ namespace Play
 				if (echo && line.Trim().Length > 0) Console.WriteLine("> " + line);
 				host.Execute(line);
 			}
+			Application.Quit();
 			return 0;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Application: scene loading through the scenes the host registered, quitting,
 // and the platform the game runs on (set by the host).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -46,6 +47,7 @@ namespace UnityEngine
 		{
 			if (Engine.QuitRequested) return;
 			foreach (var o in Object.FindObjectsOfType<MonoBehaviour>()) Engine.Call(o, "OnApplicationQuit");
+			foreach (var go in Engine.LiveObjects().Where(g => g.transform.parent == null)) if (!go.destroyed) Engine.DestroyNow(go);
 			Engine.QuitRequested = true;
 		}
 	}

@@ -66,12 +66,20 @@ namespace UnityEngine
 
 		public static void Frames(int count) { for (int i = 0; i < count && !QuitRequested; i++) Frame(); }
 
-		public static void Frame()
+		public static void Frame() { Frame(null); }
+
+		/// <summary>A frame whose input from the host (a click, typing) reaches the game after the pending Starts, as the event system's does; what it throws is logged.</summary>
+		public static void Frame(Action input)
 		{
 			Time.Advance();
 			Input.BeginFrame();
 			for (int n = posted.Count; n > 0; n--) posted.Dequeue()();
 			foreach (var mb in Snapshot()) if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+			if (input != null)
+			{
+				try { input(); }
+				catch (Exception ex) { Debug.LogException(ex); }
+			}
 
 			fixedAccumulator += Time.deltaTime;
 			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - Time.Tolerance / 60f)
@@ -289,9 +297,11 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go)
 			{
-				foreach (var t in go.transform.SelfAndDescendants().Reverse().ToList())
+				var all = go.transform.SelfAndDescendants().Reverse().ToList();
+				foreach (var t in all) foreach (var c in t.gameObject.components.ToList()) EndLife(c);
+				foreach (var t in all)
 				{
-					foreach (var c in t.gameObject.components.ToList()) DestroyComponent(c);
+					foreach (var c in t.gameObject.components.ToList()) Release(c);
 					t.gameObject.destroyed = true;
 					objects.Remove(t.gameObject);
 				}
@@ -301,21 +311,27 @@ namespace UnityEngine
 				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 			else if (obj is Component c)
 			{
-				DestroyComponent(c);
+				EndLife(c);
+				Release(c);
 				c.owner.components.Remove(c);
 			}
 			else obj.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		/// <summary>OnDisable and OnDestroy, while every component of the objects being destroyed still reaches the others.</summary>
+		static void EndLife(Component c)
+		{
+			if (c is MonoBehaviour mb && !mb.destroyed && mb.owner.IsLive)
+			{
+				Deactivate(mb);
+				if (mb.awoken) Call(mb, "OnDestroy");
+			}
+		}
+
+		static void Release(Component c)
 		{
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.owner.IsLive)
-				{
-					Deactivate(mb);
-					if (mb.awoken) Call(mb, "OnDestroy");
-				}
 				foreach (var r in mb.routines.ToArray()) StopRoutine(r);
 				mb.invokes.Clear();
 				behaviours.Remove(mb);

@@ -11,6 +11,10 @@ namespace Game.Tests
 		public void ButtonsSwitchPanelsEscapeGoesBackAndQuitsOnTheMainPanel()
 		{
 			var host = Host.Start("MainMenu");
+			host.Execute("wait 0.0334");
+			host.Execute("click PlayButton");
+			Assert.True(Shown("Canvas/PlayGame"));
+			host.Execute("click BackButton");
 			host.Execute("click SettingsButton");
 			host.Execute("wait 0.1");
 			Assert.True(Shown("Canvas/Settings") && Shown("Canvas/TopBar"));
