@@ -105,9 +105,6 @@ public class BB_Customizer : MonoBehaviour {
 	        {
                 PhpVersionTest.I.GetProfile(string.Empty, true);
 	        }
-
-	        // The flag is cleared even when no profile request could be sent.
-	        BB_PlayerInfo.instance._needToresetProfile = false;
 	    }
 	}
 
@@ -165,6 +162,8 @@ public class BB_Customizer : MonoBehaviour {
 		{
 			vehicleLoaded = true;
 			LoadLastEquip ();
+			MainMenuUiAircraftSliderMenu sliderMenu = FindObjectOfType<MainMenuUiAircraftSliderMenu>();
+			if (sliderMenu != null) sliderMenu.GenerateScrollView();
 		}
 	}
 
@@ -520,6 +519,9 @@ public class BB_Customizer : MonoBehaviour {
 	}
 	
     public  void  MarketItems_Reload (){
+        if (BB_UIStore.instance != null) BB_UIStore.instance.UpdateTable();
+        UIUpgrades upgrades = FindObjectOfType<UIUpgrades>();
+        if (upgrades != null && upgrades.itemClass != null) upgrades.SetUpgradeTo(upgrades.itemClass.name);
     }
 
 
@@ -572,6 +574,7 @@ public class BB_Customizer : MonoBehaviour {
 	    }
 	    BB_PlayerInfo.instance.CheckOperation();
 	    BB_PlayerInfo.instance.ResetMainUI();
+	    if (BB_RequestOperator.instance != null && BB_RequestOperator.instance.GetActivateStatus()) BB_RequestOperator.instance.EndOperator();
     }
 
     public void  UpdateUpgrades ()

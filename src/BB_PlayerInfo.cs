@@ -189,7 +189,8 @@ public class BB_PlayerInfo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Negative or near-cap balances report a ban once and stop checking the remaining currency.
+	/// Negative or near-cap balances report a ban once and stop checking the remaining currency;
+	/// balances in range complete the profile reset.
 	/// </summary>
 	public void CheckOperation() {
 		for(int i = 0; i < 2; i++)
@@ -200,6 +201,7 @@ public class BB_PlayerInfo : MonoBehaviour {
 				return;
 			}
 		}
+		_needToresetProfile = false;
 	}
 	
 	//Scene view

@@ -23,6 +23,7 @@ public class UILeaderboard : MonoBehaviour
     // Use this for initialization
     void Start () 
     {
+        UILeaderboardPlayer.cnt = 0;
         for (int i = 0; i < Kostyl.leads_from_json.Length; i++ )
         {
             LeadsFromServer l = Kostyl.leads_from_json[i];

@@ -43,6 +43,8 @@ namespace Game.Tests
 				host.Execute("click PlayButton");
 				Assert.Equal("燃料不足", TextOf("MessageBox/Text"));
 				host.Execute("click RefuelButton");
+				host.Execute("click item_c_xa");
+				host.Execute("click item_c_ch");
 				Assert.Equal("100%", TextOf("FuelText"));
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_USE_FUEL", null); }
@@ -80,10 +82,13 @@ namespace Game.Tests
 			host.Execute("click item_h_gau16");
 			host.Execute("click BuyGoldButton");
 			Assert.True(Shown("Canvas/PremiumMenu"));
+			host.Execute("click BuyRealButton");
 			Assert.False(UnityEngine.Object.FindObjectOfType<PlayerInventory>().HaveItem("item_h_gau16"));
 
 			host = Menu();
+			Assert.True(Shown("item_c_xa/Selected"));
 			host.Execute("click item_c_x1");
+			Assert.Equal("8", TextOf("BuyGoldButton/Cost"));
 			host.Execute("click BuyRealButton");
 			host.Execute("wait 0.1");
 			Assert.Equal(0, PlayerPrefs.GetInt("zjzvideotimesplane", 0));
@@ -98,6 +103,7 @@ namespace Game.Tests
 			host.Execute("click StoreTable/StoreRow(Clone)0");
 			host.Execute("click StoreBuy");
 			host.Execute("click ConfirmMoneyBuy");
+			Assert.False(Shown("StoreBuy"));
 			Assert.Contains("\"money\": 200", Server);
 			Assert.Equal(1, BB_PlayerInfo.instance.FindBuyedItem("item_h_gau16"));
 
@@ -117,6 +123,8 @@ namespace Game.Tests
 			host.Execute("click StoreUpgrade");
 			host.Execute("click UpgradeButton");
 			host.Execute("wait 0.2");
+			Assert.Equal("Level 2", Host.Find("UICurretModifyLevel").GetComponent<UILabel>().text);
+			Assert.False(Shown("UpgradeButton"));
 			Assert.Equal("400", TextOf("Armor/Value"));
 			Assert.Contains("\"money\": 100", Server);
 		}
@@ -130,6 +138,7 @@ namespace Game.Tests
 			host.Execute("type GoldInput 2");
 			host.Execute("click TransferButton");
 			host.Execute("wait 0.2");
+			Assert.False(Shown("Waiting"));
 			Assert.Equal(1300, BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_STANDARTMONEYTYPE));
 			Assert.Equal(98, BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE));
 

@@ -67,12 +67,17 @@ namespace Game.Tests
 			Players("{\"uid\":\"offline_device-2\",\"nick\":\"Bob\",\"frags\":50}", "{\"uid\":\"offline_device-3\",\"nick\":\"Eve\",\"frags\":5}",
 				"{\"uid\":\"offline_device-1\",\"nick\":\"Me\",\"frags\":20}");
 			var host = Menu("device-1");
-			host.Execute("click ProfileButton");
-			host.Execute("click LeadersButton");
-			var rows = UnityEngine.Object.FindObjectsOfType<UILeaderboardPlayer>().OrderBy(r => r.transform.GetSiblingIndex()).ToList();
-			Assert.Equal(new[] { "Bob", "Me", "Eve" }, rows.Select(r => r.Name.text));
-			Assert.True(rows[1].Me.activeSelf);
-			Assert.Equal("2", Label("MyPlace"));
+			for (int run = 0; run < 2; run++)
+			{
+				host.Execute("click ProfileButton");
+				host.Execute("click LeadersButton");
+				var rows = UnityEngine.Object.FindObjectsOfType<UILeaderboardPlayer>().OrderBy(r => r.transform.GetSiblingIndex()).ToList();
+				Assert.Equal(new[] { "Bob", "Me", "Eve" }, rows.Select(r => r.Name.text));
+				Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.Place.text));
+				Assert.True(rows[1].Me.activeSelf);
+				Assert.Equal("2", Label("MyPlace"));
+				if (run == 0) host = Menu("device-1");
+			}
 
 			host.Execute("click FleetButton");
 			Assert.True(Shown("NoFleet") && !Shown("FleetPanel"));
@@ -89,6 +94,7 @@ namespace Game.Tests
 			Assert.Contains("\"status_ban\": 1", File.ReadAllText(ServerData));
 			host.Execute("wait 1");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.True(Time.timeSinceLevelLoad > 0.5f);
 
 			host = Host.Start("Preloader");
 			host.Execute("wait 35");
