@@ -181,6 +181,10 @@ public class MothershipTurret : MonoBehaviour
                 // trigger is released.
                 realWeapon.Weapon_Fire( bFire, _targetigble, tList);
             }
+            else
+            {
+                realWeapon.Weapon_Fire( false, _targetigble );
+            }
         }
         else
         {

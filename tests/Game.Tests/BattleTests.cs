@@ -178,6 +178,8 @@ namespace Game.Tests
 			Assert.Null(Aircraft.transform.parent);
 			var boat = Host.Find("EnemyBoat");
 			Assert.True(boat == null || boat.GetComponent<FireableObjects>().GetHealth() < 300f);
+			for (int i = 0; i < 20 && Host.Find("EnemyBoat") != null; i++) host.Execute("wait 1");
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectOfType<Mothership>().GetComponentsInChildren<VehWeapon>(), w => w._openFire);
 		}
 	
 		[Fact]
