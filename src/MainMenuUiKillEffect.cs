@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using UnityEngine.UI;
 
 /// <summary>
@@ -13,7 +12,7 @@ public class MainMenuUiKillEffect : MonoBehaviour
     public AudioClip _killSound;
     public float _showTime = 1.5f;
 
-    private Coroutine _effect;
+    private float _hideTime;
 
     public void StartEffect(string text)
     {
@@ -30,17 +29,14 @@ public class MainMenuUiKillEffect : MonoBehaviour
             BB_AudioSys.instance.Play(_killSound, Camera.main.transform, 0.5f, 1f, true, false);
         }
 
-        if (_effect != null)
-        {
-            StopCoroutine(_effect);
-        }
-        _effect = StartCoroutine(Effect());
+        _hideTime = Time.time + _showTime;
     }
 
-    IEnumerator Effect()
+    void Update()
     {
-        yield return new WaitForSeconds(_showTime);
-        _effect = null;
-        gameObject.SetActive(false);
+        if (Time.time >= _hideTime)
+        {
+            gameObject.SetActive(false);
+        }
     }
 }

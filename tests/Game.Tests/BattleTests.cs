@@ -173,9 +173,11 @@ namespace Game.Tests
 			host.Execute("key C");
 			host.Execute("wait 8");
 			Assert.Equal("Mothership", Aircraft.transform.parent.name);
+			Host.Find("EnemyShip0").GetComponent<FireableObjects>().AddDamage(null, 1000f);
 			host.Execute("key W 2");
 			host.Execute("wait 8");
 			Assert.Null(Aircraft.transform.parent);
+			Assert.False(Shown("KillEffect"));
 			var boat = Host.Find("EnemyBoat");
 			Assert.True(boat == null || boat.GetComponent<FireableObjects>().GetHealth() < 300f);
 			for (int i = 0; i < 20 && Host.Find("EnemyBoat") != null; i++) host.Execute("wait 1");
