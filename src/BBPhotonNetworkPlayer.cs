@@ -35,7 +35,7 @@ public class bBPhotonNetworkPlayer : Photon.MonoBehaviour
         if (stream.isWriting)
         {
 			int targetViewID = 0;
-			if(VehicleScr._vehicleTarget != null)
+			if(VehicleScr._vehicleTarget != null && VehicleScr._vehicleTarget.GetPhotonView() != null)
 			{
 				targetViewID = VehicleScr._vehicleTarget.GetPhotonView().viewID;
 			}

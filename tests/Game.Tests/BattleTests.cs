@@ -198,11 +198,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePlayersDeathCountsAndLeadsToARespawn()
+		public void ThePlayersStateReachesTheOthersAndItsDeathCountsAndLeadsToARespawn()
 		{
-			var host = QuickGame("QuickDMButton");
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
+			var host = Host.Start("Harbour");
+			host.Execute("wait 3");
+			host.Execute("join Bob");
+			var log = new StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(log);
+			try { host.Execute("wait 1"); } finally { Console.SetOut(stdout); }
+			Assert.DoesNotContain("Exception", log.ToString());
 			var aircraft = Aircraft;
-			aircraft._fireable.AddDamage(null, 1000f);
+			host.Execute("hit Bob 1000");
 			host.Execute("wait 1");
 			Assert.True(aircraft.Vehicle_GetDeathStatus());
 			Assert.Equal(1, PhotonNetwork.player.customProperties[CustomProperties.DEATH_SCORE.ToString()]);
