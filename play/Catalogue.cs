@@ -150,6 +150,7 @@ namespace Play
 			ship.PilonsPoints = new List<ShipPilos> { new ShipPilos { Pilon = pilon.transform } };
 			ship.Fuel = go.AddComponent<AircraftFuelBehaviour>();
 			ship.Chassing = go.AddComponent<ShipChassing>();
+			Wreckage(ship);
 			go.AddComponent<ShipCamo>();
 			go.AddComponent<AircraftFoldingWings>();
 			var mods = go.AddComponent<BB_Modifications>();
@@ -161,6 +162,22 @@ namespace Play
 			mods.params_prices = new BB_Modifications.PriceClass[5];
 			for (int i = 0; i < 5; i++) mods.params_prices[i] = new BB_Modifications.PriceClass { elements = new[] { 50 * (i + 1), 0 } };
 			return go;
+		}
+
+		/// <summary>The ship's damage model (smoke, sparks and a wing that breaks off) and the chunk it leaves where it dies.</summary>
+		static void Wreckage(Ship ship)
+		{
+			var model = Ui.Node("DistructionModel", ship.transform).AddComponent<Distruction_Aircraft>();
+			model.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			var wing = Ui.Node("Wing", model.transform);
+			wing.AddComponent<Rigidbody>().isKinematic = true;
+			model.SfxList = new[] { new BB_Distruction_Sfx { distr_Sfx = Engine.Prefab("Smoke"), distr_SfxBroke = Engine.Prefab("Sparks"), distr_Position = model.transform } };
+			model.PxList = new[] { new BB_Distruction_Physical { distr_Chunk = wing, distr_SfxBroke = Engine.Prefab("Debris") } };
+			ship.DistructionModel = model;
+			var chunk = Engine.Prefab(ship.name + "Chunk").AddComponent<Chunk>();
+			chunk.gameObject.AddComponent<Rigidbody>().mass = 100f;
+			foreach (var part in new[] { "Fuselage", "LeftWing", "RightWing", "Tail" }) Ui.Node(part, chunk.transform);
+			ship.Chunk = chunk.gameObject;
 		}
 
 		static GameObject Weapon(string id, string name, ItemClass itemClass, int firepower, int price, int priceGold, int level, params CurrencyCost[] costs)

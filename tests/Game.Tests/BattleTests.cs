@@ -198,7 +198,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePlayersStateReachesTheOthersAndItsDeathCountsAndLeadsToARespawn()
+		public void ThePlayersStateReachesTheOthersAndItsDeathCountsLeavesItsChunkAndLeadsToARespawn()
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
 			var host = Host.Start("Harbour");
@@ -210,9 +210,14 @@ namespace Game.Tests
 			try { host.Execute("wait 1"); } finally { Console.SetOut(stdout); }
 			Assert.DoesNotContain("Exception", log.ToString());
 			var aircraft = Aircraft;
+			var place = aircraft.transform.position;
 			host.Execute("hit Bob 1000");
 			host.Execute("wait 1");
 			Assert.True(aircraft.Vehicle_GetDeathStatus());
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Wing" && t.parent == null);
+			var chunk = Host.Find("item_c_chChunk(Clone)").transform;
+			Assert.Equal(4, chunk.childCount);
+			Assert.InRange(Vector3.Distance(place, chunk.position), 0f, 30f);
 			Assert.Equal(1, PhotonNetwork.player.customProperties[CustomProperties.DEATH_SCORE.ToString()]);
 			host.Execute("wait 6");
 			Assert.False(aircraft.Vehicle_GetDeathStatus());
