@@ -24,7 +24,7 @@ namespace Play
 		}
 
 		/// <summary>
-		/// What every battle level holds: bBPhotonGame spawning the player's aircraft (unless the level has its own), the round's GameMode with its spawn points,
+		/// What every battle level holds: bBPhotonGame ending the game and spawning the player's aircraft (unless the level has its own), the round's GameMode with its spawn points,
 		/// the camera, the touch controls and the HUD canvas.
 		/// </summary>
 		static GameMode Level(out Transform canvas, bool spawnPlayer = true)
@@ -47,7 +47,8 @@ namespace Play
 				return point;
 			}).ToArray();
 			game.AddComponent<SceneBehaviour>();
-			if (spawnPlayer) game.AddComponent<bBPhotonGame>().playerPrefab = Catalogue.PlayerAircraft.transform;
+			var loader = game.AddComponent<bBPhotonGame>();
+			if (spawnPlayer) loader.playerPrefab = Catalogue.PlayerAircraft.transform;
 
 			new GameObject("Audio").AddComponent<BB_AudioSys>();
 			if (BB_LodoutData.instance == null) Lodout();

@@ -47,7 +47,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
 		{
     		Debug.Log("OnJoinedRoom");
     		PhotonNetwork.isMessageQueueRunning = true;
-    		PhotonNetwork.Instantiate(playerPrefab.name, new Vector3(10, 10, 10), Quaternion.identity, 0);
+    		if (playerPrefab != null) PhotonNetwork.Instantiate(playerPrefab.name, new Vector3(10, 10, 10), Quaternion.identity, 0);
             PlayerWasCreated = true;
 		}
     }

@@ -28,6 +28,17 @@ namespace Game.Tests
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Assert.NotNull(Host.Find("RoundStats"));
 			Assert.NotEqual("0", TextOf("Credits/Value"));
+
+			host = Host.Start("MainMenu");
+			host.Execute("wait 0.5");
+			host.Execute("click PlayButton");
+			host.Execute("click TutorialButton");
+			host.Execute("wait 1");
+			Assert.Equal("Mission1", Application.loadedLevelName);
+			host.Execute("click ExitButton");
+			host.Execute("click OkButton");
+			host.Execute("wait 4");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
 		}
 
 		[Fact]
