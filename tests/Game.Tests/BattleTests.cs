@@ -26,10 +26,12 @@ namespace Game.Tests
 			host.Execute("click CustomGamesButton");
 			Assert.Equal("No games found", TextOf("EmptyList"));
 			host.Execute("click CreateGameButton");
+			Assert.Equal("Team Death Match", TextOf("RoundType/Label"));
 			host.Execute("type ServerName MyRoom");
 			host.Execute("type RoomPassword secret");
 			host.Execute("click Map/Next");
 			host.Execute("click RoundType/Prev");
+			Assert.Equal("Death Match", TextOf("RoundType/Label"));
 			host.Execute("click StartGameButton");
 			Assert.Equal("Canyon", Application.loadedLevelName);
 			Assert.Equal("MyRoom", PhotonNetwork.room.name);
@@ -158,10 +160,12 @@ namespace Game.Tests
 			host.Execute("wait 0.5");
 			Assert.NotNull(Host.Find("Table/ScoreRow(Clone)"));
 			Assert.Null(Host.Find("TeamAName"));
+			Assert.Equal("Death Match", TextOf("GameTitle"));
 			host = QuickGame("QuickTDMButton");
 			host.Execute("click ScoresButton");
 			host.Execute("wait 0.5");
 			Assert.NotNull(Host.Find("TeamAName"));
+			Assert.Equal("Team Death Match", TextOf("GameTitle"));
 		}
 
 		[Fact]
