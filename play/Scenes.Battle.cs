@@ -58,7 +58,7 @@ namespace Play
 				wallet.Currencies.Add(new Currency { Type = type, Icon = new Sprite { name = type.ToString() } });
 			new GameObject("GUIText_Watcher").AddComponent<GUIText_Watcher>();
 			new GameObject("StatisticTracker").AddComponent<StatisticTracker>();
-			new GameObject("PlayerName").AddComponent<PlayerName>();
+			new GameObject("PlayerName").AddComponent<PlayerName>()._instructions = PlayerNameInstructions.GENERATE;
 			var profile = new GameObject("BB_PlayerInfo").AddComponent<BB_PlayerInfo>();
 			profile.RankList = Catalogue.Ranks();
 			profile.itemList = new List<BB_PlayerItem>();

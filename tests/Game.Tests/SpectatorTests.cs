@@ -19,6 +19,7 @@ namespace Game.Tests
 			host.Execute("hit Rival 1000");
 			host.Execute("wait 1");
 			Assert.Equal("Rival", TextOf("KillCamera/KillerName"));
+			Assert.NotEmpty(TextOf("KillLine(Clone)/Victim"));
 			host.Execute("wait 8");
 			Assert.False(Shown("HudCanvas/KillCamera"));
 			Assert.False(Shown("Tournament"));
