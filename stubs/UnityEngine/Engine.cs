@@ -36,14 +36,14 @@ namespace UnityEngine
 			scenes.Add(new KeyValuePair<string, Action>(name, setup));
 		}
 
-		/// <summary>Clears every object, the clock, input and the GUI, and reloads PlayerPrefs from their file.</summary>
+		/// <summary>Clears every object, the clock, input and the GUI, seeds Random as a new run does, and reloads PlayerPrefs from their file.</summary>
 		public static void Reset()
 		{
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			deferDepth = 0; pendingLevel = null; pendingOperation = null; fixedAccumulator = 0f; posted.Clear();
 			QuitRequested = false; LoadedLevelName = ""; LoadedLevel = -1;
-			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); QualitySettings.Reset(); PlayerPrefs.Load();
+			Random.InitState(0); Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Clear(); Physics.Reset(); QualitySettings.Reset(); PlayerPrefs.Load();
 		}
 
 		/// <summary>A prefab: an object that is kept out of the scene and only copied by Instantiate.</summary>

@@ -32,6 +32,8 @@ namespace Game.Tests
 			host = Host.Start("MainMenu");
 			host.Execute("wait 0.5");
 			host.Execute("click PlayButton");
+			// The hangar picks one of the tutorial levels at random: this seed picks Mission1.
+			UnityEngine.Random.InitState(0);
 			host.Execute("click TutorialButton");
 			host.Execute("wait 1");
 			Assert.Equal("Mission1", Application.loadedLevelName);
