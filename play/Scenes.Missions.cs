@@ -51,7 +51,6 @@ namespace Play
 				float z = team == AritifitialIntelegenceTeam.ENEMY ? 300f : 0f;
 				AiAircraft(new GameObject(team + "Aircraft"), new Vector3(100f, 320f, z), team);
 				var boat = Target(new GameObject(team + "Boat"), new Vector3(-100f, 290f, z + 100f));
-				boat._team = team == AritifitialIntelegenceTeam.ENEMY ? 0 : 1;
 				boat.gameObject.AddComponent<Player>();
 				Army(boat, team, boat._turretList);
 				var ground = Unit(team + "GroundUnit", new Vector3(-250f, 280f, z)).AddComponent<GroundUnitArtifitialIntelegence>();
@@ -66,6 +65,7 @@ namespace Play
 			patrol.MothershipWeapons[0].TurretPlace = Ui.Node("Turret", patrol.transform).transform;
 			patrol.MothershipWeapons[0].TurretGun = Ui.Node("Gun", patrol.MothershipWeapons[0].TurretPlace).transform;
 			patrol.gameObject.AddComponent<PhotonView>();
+			patrol.gameObject.AddComponent<ArtifitialIntelegenceTeam>()._currentTeam = AritifitialIntelegenceTeam.ENEMY;
 			mission._uiTaskList = TaskList(canvas);
 			go.SetActive(true);
 		}

@@ -145,15 +145,29 @@ public class BoatAritifitialInteligence : AritifitialInteligence
             // Dead ships and ships with control disabled are never added as targets.
             if (vehicle.Vehicle_GetDeathStatus() || !vehicle._enableControl) return;
         }
+        if (target.gameObject == gameObject)
+            return;
         Player player = target.gameObject.GetComponent<Player>();
+        ArtifitialIntelegenceTeam army = target.gameObject.GetComponent<ArtifitialIntelegenceTeam>();
         if (player != null)
         {
             // Players on the same team are ignored.
-            if (player.Plyer_GetTeam() == _team)
+            if (player.Plyer_GetTeam() == GetTeam())
                 return;
         }
+        else if (army != null && army.GetTeam() == GetTeam())
+            return;
         // vehicle can be null here when the target has no VehShip.
         AddTarget(new VehicelTargetibles(vehicle, target, 1f));
+    }
+
+    /// <summary>
+    /// A boat in an army takes its team from ArtifitialIntelegenceTeam, otherwise from _team.
+    /// </summary>
+    private int GetTeam()
+    {
+        ArtifitialIntelegenceTeam army = GetComponent<ArtifitialIntelegenceTeam>();
+        return army != null ? army.GetTeam() : _team;
     }
 
     protected override void OnChangeCurrentTarget(VehicelTargetibles target)

@@ -23,10 +23,14 @@ namespace Game.Tests
 			host.Execute("mouse 640 360");
 		}
 
+		static ArtifitialIntelegenceTeam TargetTeam(AritifitialInteligence ai)
+		{
+			return ai.CurrentTarget == null || ai.CurrentTarget.Target == null ? null : ai.CurrentTarget.Target.GetComponent<ArtifitialIntelegenceTeam>();
+		}
+
 		static bool Hostile(AritifitialInteligence ai)
 		{
-			var target = ai.CurrentTarget == null || ai.CurrentTarget.Target == null ? null : ai.CurrentTarget.Target.GetComponent<ArtifitialIntelegenceTeam>();
-			return target != null && target._currentTeam != ai.GetComponent<ArtifitialIntelegenceTeam>()._currentTeam;
+			return TargetTeam(ai) != null && TargetTeam(ai)._currentTeam != ai.GetComponent<ArtifitialIntelegenceTeam>()._currentTeam;
 		}
 
 		[Fact]
@@ -38,6 +42,7 @@ namespace Game.Tests
 			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
 			{
 				host.Execute("wait 0.2");
+				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>(), ai => TargetTeam(ai) != null && !Hostile(ai));
 				groundAttacks |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(Hostile);
 				aircraftAttacks |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(Hostile);
 				turretFires |= UnityEngine.Object.FindObjectsOfType<TurretAritifitialInteligence>().Any(t => t._weapon._openFire);
