@@ -38,7 +38,9 @@ namespace Play
 		static void ArmyBattle()
 		{
 			Transform canvas;
-			Level(out canvas);
+			var scene = Level(out canvas).GetComponent<SceneBehaviour>();
+			scene.SceneSizes = new Vector3(600f, 10f, 600f);
+			scene.SceneHeightError = 285f;
 			var go = new GameObject("Mission");
 			go.SetActive(false);
 			var mission = go.AddComponent<MissionArmyBattle>();

@@ -292,6 +292,8 @@ public class AritifitialInteligence : MonoBehaviour
 
     private void OnChangeCurrentAssigment(AritifitialInteligenceAssigment newAssigment) {
         if (newAssigment == null) return;
+        // Its time limit counts from when it is started, not from when it was queued.
+        newAssigment.Initialize();
     }
 
     protected virtual void UpdateMovement() {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's NavMeshAgent: with no navigation mesh, the agent drives straight to its destination
-// at its speed, turning toward it, and stops within its stopping distance.
+// at its speed, turning toward it, and stops within its stopping distance; it keeps its height, as on its surface.
 using System.Linq;
 
 namespace UnityEngine
@@ -36,6 +36,7 @@ namespace UnityEngine
 		{
 			if (!hasPath || isStopped) { velocity = Vector3.zero; return; }
 			var offset = destination - transform.position;
+			offset.y = 0f;
 			float distance = offset.magnitude;
 			if (distance <= Mathf.Max(stoppingDistance, 1e-3f)) { hasPath = false; velocity = Vector3.zero; return; }
 			var direction = offset / distance;

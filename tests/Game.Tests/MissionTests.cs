@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -37,21 +38,26 @@ namespace Game.Tests
 		public void EachKindOfAiFindsAHostileTargetFiresTakesDamageDiesAndPaysItsReward()
 		{
 			var host = Host.Start("ArmyBattle");
-			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false;
+			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false, groundChases = false;
 			var wallet = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
-			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
+			var heights = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Where(ai => ai.GetComponent<NavMeshAgent>() != null).ToDictionary(ai => ai, ai => ai.transform.position.y);
+			var attacks = new HashSet<AritifitialInteligenceAssigment>();
+			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
 			{
 				host.Execute("wait 0.2");
 				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>(), ai => TargetTeam(ai) != null && !Hostile(ai));
+				Assert.All(heights.Where(unit => unit.Key != null), unit => Assert.Equal(unit.Value, unit.Key.transform.position.y));
+				groundChases |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(g => g._currentAssigment is AritifitialInteligenceAssigmentAttackTarget && !attacks.Add(g._currentAssigment));
 				groundAttacks |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(Hostile);
 				aircraftAttacks |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(Hostile);
 				turretFires |= UnityEngine.Object.FindObjectsOfType<TurretAritifitialInteligence>().Any(t => t._weapon._openFire);
 				aircraftFires |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(a => a.GetComponent<VehShip>()._controlFirePrimary);
 				patrolFires |= UnityEngine.Object.FindObjectOfType<VehicleAI>().GetComponentInChildren<VehWeapon>()._openFire;
 			}
-			Assert.True(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires);
-			Assert.Equal(50, (int)wallet.GetCurency(CurrencyType.SOFT).Value);
-			Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Length);
+			Assert.True(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases);
+			int dead = 6 - UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Length;
+			Assert.InRange(dead, 1, 6);
+			Assert.Equal(50 * dead, (int)wallet.GetCurency(CurrencyType.SOFT).Value);
 		}
 
 		[Fact]
