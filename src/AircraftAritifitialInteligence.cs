@@ -67,6 +67,8 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
         }
 
         _vehicle._RespawnMode = false;
+        // Never respawned, so the collider that VehShip.Awake switched off is switched on here, as Respawn_MP does.
+        _vehicle.collider.enabled = true;
 
         if (_vehicle._ship == null)
         {

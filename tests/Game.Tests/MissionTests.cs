@@ -11,17 +11,46 @@ namespace Game.Tests
 	{
 		static VehShip Aircraft { get { return GameMode.instance.GlobalPlayer.Vehicle; } }
 
+		/// <summary>Puts the mouse where it turns the aircraft toward a point (pitching the other way with inverse controls).</summary>
+		static void Steer(Host host, Vector3 point)
+		{
+			var local = Aircraft.transform.InverseTransformDirection((point - Aircraft.transform.position).normalized);
+			float x = local.z < 0f ? Mathf.Sign(local.x) * 300f : Mathf.Clamp(local.x * 1500f, -300f, 300f);
+			float y = Mathf.Clamp(local.y * (ControlSetting.InverseControls ? -1500f : 1500f), -300f, 300f);
+			host.Execute("mouse " + (int)(640 + x) + " " + (int)(360 + y));
+		}
+
 		/// <summary>Turns the aircraft with the mouse toward a point until it is within the given distance.</summary>
 		static void FlyTo(Host host, Vector3 point, float distance)
 		{
-			for (int i = 0; i < 400 && Vector3.Distance(Aircraft.transform.position, point) > distance; i++)
+			for (int i = 0; i < 800 && Vector3.Distance(Aircraft.transform.position, point) > distance; i++)
 			{
-				var to = point - Aircraft.transform.position;
-				float angle = Mathf.DeltaAngle(Aircraft.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
-				host.Execute("mouse " + (int)(640 + Mathf.Clamp(angle * 6f, -300f, 300f)) + " 360");
-				host.Execute("wait 0.2");
+				Steer(host, point);
+				host.Execute("wait 0.1");
 			}
 			host.Execute("mouse 640 360");
+		}
+
+		/// <summary>
+		/// Flies at the nearest enemy AI unit, firing the guns while the sight holds a target within 200, and turns away
+		/// when closer than 50 until 150 away, until every enemy AI unit is dead.
+		/// </summary>
+		static void Hunt(Host host)
+		{
+			bool away = false;
+			for (int i = 0; i < 1200; i++)
+			{
+				var target = UnityEngine.Object.FindObjectsOfType<ArtifitialIntelegenceTeam>()
+					.Where(t => t._currentTeam == AritifitialIntelegenceTeam.ENEMY && t.GetComponent<AritifitialInteligence>() != null)
+					.OrderBy(t => Vector3.Distance(t.transform.position, Aircraft.transform.position)).FirstOrDefault();
+				if (target == null) return;
+				float distance = Vector3.Distance(target.transform.position, Aircraft.transform.position);
+				away = distance < 50f || away && distance < 150f;
+				if (away) host.Execute("mouse 640 360");
+				else Steer(host, target.transform.position);
+				var sight = Aircraft.GetProximalToSightTarget();
+				host.Execute(sight != null && sight.Target != null && distance < 200f ? "key Mouse0 0.1" : "wait 0.1");
+			}
 		}
 
 		static ArtifitialIntelegenceTeam TargetTeam(AritifitialInteligence ai)
@@ -38,23 +67,24 @@ namespace Game.Tests
 		public void EachKindOfAiFindsAHostileTargetFiresTakesDamageDiesAndPaysItsReward()
 		{
 			var host = Host.Start("ArmyBattle");
-			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false, groundChases = false;
+			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false, groundChases = false, aircraftDies = false;
 			var wallet = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
 			var heights = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Where(ai => ai.GetComponent<NavMeshAgent>() != null).ToDictionary(ai => ai, ai => ai.transform.position.y);
 			var attacks = new HashSet<AritifitialInteligenceAssigment>();
-			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
+			for (int i = 0; i < 300 && !(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases && aircraftDies && wallet.GetCurency(CurrencyType.SOFT).Value > 0); i++)
 			{
 				host.Execute("wait 0.2");
 				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>(), ai => TargetTeam(ai) != null && !Hostile(ai));
 				Assert.All(heights.Where(unit => unit.Key != null), unit => Assert.Equal(unit.Value, unit.Key.transform.position.y));
 				groundChases |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(g => g._currentAssigment is AritifitialInteligenceAssigmentAttackTarget && !attacks.Add(g._currentAssigment));
 				groundAttacks |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(Hostile);
+				aircraftDies |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Length < 2;
 				aircraftAttacks |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(Hostile);
 				turretFires |= UnityEngine.Object.FindObjectsOfType<TurretAritifitialInteligence>().Any(t => t._weapon._openFire);
 				aircraftFires |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Any(a => a.GetComponent<VehShip>()._controlFirePrimary);
 				patrolFires |= UnityEngine.Object.FindObjectOfType<VehicleAI>().GetComponentInChildren<VehWeapon>()._openFire;
 			}
-			Assert.True(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases);
+			Assert.True(groundAttacks && aircraftAttacks && turretFires && aircraftFires && patrolFires && groundChases && aircraftDies);
 			int dead = 6 - UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Length;
 			Assert.InRange(dead, 1, 6);
 			Assert.Equal(50 * dead, (int)wallet.GetCurency(CurrencyType.SOFT).Value);
@@ -99,8 +129,7 @@ namespace Game.Tests
 			FlyTo(host, landing.position, 90f);
 			host.Execute("key C");
 			Assert.False(Aircraft.GetLandingProcess());
-			foreach (var ai in UnityEngine.Object.FindObjectsOfType<ArtifitialIntelegenceTeam>().Where(t => t._currentTeam == AritifitialIntelegenceTeam.ENEMY))
-				ai.GetComponent<FireableObjects>().AddDamage(null, 1000f);
+			Hunt(host);
 			host.Execute("wait 3");
 			Assert.Equal("Land your aircraft on flying fortress", TextOf("Task(Clone)/Text"));
 			FlyTo(host, landing.position, 90f);
@@ -113,6 +142,7 @@ namespace Game.Tests
 		[Fact]
 		public void SurvivalCountsDownThenSpawnsGrowingWavesAtAlternatingPointsAndCountsTheKills()
 		{
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
 			var host = Host.Start("MainMenu");
 			host.Execute("wait 0.5");
 			host.Execute("click PlayButton");
@@ -132,6 +162,9 @@ namespace Game.Tests
 			Assert.Equal(2, wave.Count(ai => ai.name == "SurvivalAircraft(Clone)"));
 			Assert.True(Vector3.Distance(wave[0].transform.position, wave[1].transform.position) > 100f);
 			Assert.Equal(1, PlayerPrefs.GetInt("Statistic.Survival"));
+			Hunt(host);
+			for (int i = 0; i < 80 && !(Shown("Survival/WaveText") && TextOf("Survival/WaveText") == "第3波攻击已开始!"); i++) host.Execute("wait 0.1");
+			Assert.Equal("第3波攻击已开始!", TextOf("Survival/WaveText"));
 		}
 	
 		[Fact]
