@@ -200,7 +200,8 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
         base.OnChangeCurrentTarget(target);
         if (target != null && IsHostile(target.Target))
         {
-            Order_AttackTarget(target, false);
+            // Breaks off the patrol leg, so the aircraft turns in as soon as it finds a target.
+            Order_AttackTarget(target, true);
         }
     }
 
