@@ -51,6 +51,7 @@ public class UW_Dialogue : MonoBehaviour
 
 
 		// The queue is polled ten times a second, not every frame.
+		CancelInvoke("Update1Time");
 		InvokeRepeating("Update1Time", 0.1f, 0.1f);
 	}
 	
@@ -267,6 +268,7 @@ public class UW_Dialogue : MonoBehaviour
 		// here.
 		ResetCurrentVoice();
 		CancelInvoke("Update1Time");
+		InvokeRepeating("Update1Time", 0.1f, 0.1f);
 	}
 
 	protected void OnDisable ()

@@ -57,6 +57,7 @@ public class UW_Speech : MonoBehaviour
 		
 		
 		// Polls ten times a second, as UW_Dialogue does.
+		CancelInvoke("Update1Time");
 		InvokeRepeating("Update1Time", 0.1f, 0.1f);
 	}
 	
@@ -207,6 +208,7 @@ public class UW_Speech : MonoBehaviour
 	{
 		ResetCurrentVoice();
 		CancelInvoke("Update1Time");
+		InvokeRepeating("Update1Time", 0.1f, 0.1f);
 	}
 	
 	protected void OnDisable ()

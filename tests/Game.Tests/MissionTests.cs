@@ -147,10 +147,17 @@ namespace Game.Tests
 			host.Execute("wait 0.5");
 			host.Execute("click PlayButton");
 			host.Execute("click SurvivalButton");
-			host.Execute("wait 3");
+			host.Execute("wait 1");
+			var radio = Host.Find("Radio");
+			radio.SetActive(false);
+			host.Execute("wait 0.5");
+			radio.SetActive(true);
+			UW_Speech.Voice(new AudioClip { name = "RadioCheck", length = 1f }, null);
+			host.Execute("wait 1.5");
 			Assert.StartsWith("下波攻击即将开始", TextOf("Survival/WaveText"));
 			host.Execute("wait 3");
 			Assert.Equal("Hold them off, pilot. Waves are coming in from the sea and the air.", TextOf("DialogPanel/Line"));
+			Assert.Empty(UW_Speech.instance.SpeechStack);
 			host.Execute("wait 2");
 			Assert.Equal("第1波攻击已开始!", TextOf("Survival/WaveText"));
 			var wave = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>();
