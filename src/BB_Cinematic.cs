@@ -55,6 +55,7 @@ public class BB_Cinematic : MonoBehaviour
 		// Setting _bB_Cinematic from outside is enough to start or stop the scene; this check
 		// applies the change on the next frame.
 		if (_cinemaTrue != _bB_Cinematic) {
+			if (_bB_Cinematic) _cinemaTime = _maxTime;
 			Cinematic(_bB_Cinematic);
 				}
 
@@ -168,8 +169,7 @@ public class BB_Cinematic : MonoBehaviour
 				}
 			}
 		} else {
-			// Entries are never removed, so a ship blocked in an earlier scene is handed control
-			// again each time a scene ends.
+			// Only the ships blocked for this scene get control back; the list is then emptied.
 			foreach(GameObject o in _blockControlled) {
 
 				if (o != null && o.GetComponent<Player>() != null && o.GetComponent<Player>().IsGlobalPlayer) {
@@ -180,6 +180,7 @@ public class BB_Cinematic : MonoBehaviour
 					o.GetComponent<VehShip>()._enableControl = state;
 				}
 			}
+			_blockControlled.Clear();
 		}
 	}
 

@@ -20,7 +20,7 @@ public class BB_CinematicHelper : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		TimeOut -= Time.time;
+		TimeOut -= Time.fixedDeltaTime;
 	}
 
 	public void ActivateHelper(bool state)

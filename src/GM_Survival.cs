@@ -80,7 +80,7 @@ public class GameModeSurvival : GameModeBase
 
     public override void OnPlayerDestroyTarget()
     {
-        base.OnPlayerLaunchMissile();
+        base.OnPlayerDestroyTarget();
 
         string phraseID         = "TargetDestroy" + UnityEngine.Random.Range(1, 2);
         float percent           = UnityEngine.Random.Range(0.0f, 1.0f);

@@ -30,12 +30,17 @@ public class MissionBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for the global player to exist before starting mission logic; if GameMode.instance is
-    /// null, reading GlobalPlayer throws.
+    /// Waits for the game mode and its global player to exist before starting mission logic.
     /// </summary>
     IEnumerator SearchPlayer()
     {
         GameMode gblInfo = GameMode.instance;
+
+        while (gblInfo == null)
+        {
+            yield return null;
+            gblInfo = GameMode.instance;
+        }
 
         if (gblInfo != null)
         {

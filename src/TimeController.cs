@@ -100,15 +100,12 @@ public class TimeController : MonoBehaviour
 	/// </summary>
 	public void StartTimer ( float duration = 120, TimerOptionsEnum option = TimerOptionsEnum.Decrement )
 	{
-		DurationTime = duration;
-		TimerOptions = option;
-
-		switch ( TimerOptions )
+		switch ( option )
 		{
 			case TimerOptionsEnum.Decrement:
 
 				// для таймера с обратным отчетом необходимо задать больше 0 секунд
-				if ( DurationTime <= 0 )
+				if ( duration <= 0 )
 					return; 
 				break;
 
@@ -118,6 +115,9 @@ public class TimeController : MonoBehaviour
 
 
 		}
+
+		DurationTime = duration;
+		TimerOptions = option;
 
 		if ( !TimerIsGoing )
 			StartCoroutine ( UpdateTimer () ); // запускаем исполнение процесса (корутин) таймера
