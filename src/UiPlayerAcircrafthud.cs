@@ -217,7 +217,7 @@ public class UiPlayerAcircrafthud : MonoBehaviour
     void UpdateHeight()
     {
         int height = (int)_vehicle.GetVehcileHeight();
-        string color = " <color=ffffff>";
+        string color = " <color=#ffffff>";
         // Height of 60 or less turns red.
         if (height <= 60)
         {
@@ -239,7 +239,7 @@ public class UiPlayerAcircrafthud : MonoBehaviour
 
     void UpdateSpeed()
     {
-        _speedText.text = _speedLocalize + ": " + "<color=ffffff>" + _vehicle.GetVehicleSpeedInMetrics() + "</color>";
+        _speedText.text = _speedLocalize + ": " + "<color=#ffffff>" + _vehicle.GetVehicleSpeedInMetrics() + "</color>";
     }
 
    public float _crosshairSpeed;

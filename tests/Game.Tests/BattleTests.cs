@@ -65,6 +65,8 @@ namespace Game.Tests
 			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
 			Assert.Contains("SPEED", TextOf("AircraftHud/Speed"));
 			Assert.Matches(@"HEIGHT:.*>4\d\d<", TextOf("AircraftHud/Height"));
+			Assert.Contains("<color=#ffffff>", TextOf("AircraftHud/Speed"));
+			Assert.Contains("<color=#ffffff>", TextOf("AircraftHud/Height"));
 			Assert.Equal("4", TextOf("Missiles/Count"));
 		}
 
