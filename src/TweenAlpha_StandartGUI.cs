@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Fades the alpha of a sibling Image or Text. RGB stays at DefaultColor, which Start copies from
+/// Fades the alpha of a sibling Image or Text. RGB stays at DefaultColor, which Awake copies from
 /// that component.
 /// </summary>
 public class TweenAlpha_StandartGUI : MonoBehaviour {
@@ -78,7 +78,7 @@ public class TweenAlpha_StandartGUI : MonoBehaviour {
         IsCompleted = false;
     }
 
-    void Start() {
+    void Awake() {
         if (gameObject.GetComponent<Image>() != null) {
             TweenTarget = TweenTargetType.Image;
         }

@@ -157,6 +157,8 @@ namespace Game.Tests
 			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
 			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
 			Assert.StartsWith("Enemy", navigator.g.name);
+			var fuelFill = UnityEngine.Object.FindObjectOfType<UiPlayerAcircrafthud>().FuelFillRect.color;
+			Assert.Equal(new[] { 1f, 1f, 1f }, new[] { fuelFill.r, fuelFill.g, fuelFill.b });
 			Assert.True(Vector3.Angle(navigator.transform.forward, navigator.g.transform.position - navigator.transform.position) < 1f);
 			host.Execute("click ScoresButton");
 			host.Execute("wait 0.5");
