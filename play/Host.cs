@@ -70,6 +70,7 @@ namespace Play
 				case "click": Click(arg); break;
 				case "mouse": Mouse(arg, rest); break;
 				case "drag": Drag(arg, rest); break;
+				case "pinch": Pinch(arg, rest); break;
 				case "type": Type(arg, rest ?? ""); break;
 				case "toggle": SetToggle(arg, rest); break;
 				case "select": Select(arg, rest); break;
@@ -105,6 +106,7 @@ namespace Play
 			Console.WriteLine("click OBJECT          click the button named OBJECT (a name or a path a/b/c), or an OnGUI button by its caption");
 			Console.WriteLine("mouse X Y             move the mouse to X Y (pixels; the screen's centre is the default)");
 			Console.WriteLine("drag X1 Y1 X2 Y2 [S]  put a finger down at X1 Y1, move it to X2 Y2, hold it S seconds, lift it");
+			Console.WriteLine("pinch X Y D1 D2       put two fingers down D1 apart around X Y, move them D2 apart, lift them");
 			Console.WriteLine("type OBJECT TEXT      type TEXT into the input field OBJECT");
 			Console.WriteLine("toggle OBJECT on|off  set the toggle or checkbox OBJECT");
 			Console.WriteLine("select OBJECT ITEM    pick ITEM in the popup list OBJECT");
@@ -159,6 +161,24 @@ namespace Play
 			int frames = Frames(words.Length > 4 ? words[4] : null, 0f);
 			for (int i = 0; i < frames; i++) { Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Stationary }); Engine.Frame(); }
 			Input.SetTouches(new Touch { fingerId = 1, position = end, phase = TouchPhase.Ended });
+			Engine.Frame();
+			Input.SetTouches();
+			Engine.Frame();
+		}
+
+		/// <summary>Two fingers put down on either side of X Y, D1 apart, moved until they are D2 apart, then lifted.</summary>
+		static void Pinch(string from, string rest)
+		{
+			var p = (from + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+			if (p.Length < 4) { Console.WriteLine("pinch X Y D1 D2"); return; }
+			var centre = new Vector2(p[0], p[1]);
+			var start = new Vector2(p[2] / 2f, 0f);
+			var end = new Vector2(p[3] / 2f, 0f);
+			Input.SetTouches(new Touch { fingerId = 1, position = centre - start, phase = TouchPhase.Began }, new Touch { fingerId = 2, position = centre + start, phase = TouchPhase.Began });
+			Engine.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = centre - end, deltaPosition = start - end, phase = TouchPhase.Moved }, new Touch { fingerId = 2, position = centre + end, deltaPosition = end - start, phase = TouchPhase.Moved });
+			Engine.Frame();
+			Input.SetTouches(new Touch { fingerId = 1, position = centre - end, phase = TouchPhase.Ended }, new Touch { fingerId = 2, position = centre + end, phase = TouchPhase.Ended });
 			Engine.Frame();
 			Input.SetTouches();
 			Engine.Frame();

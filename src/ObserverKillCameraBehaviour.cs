@@ -183,7 +183,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 
                     // Fingers moving apart give a negative difference and bring the camera closer;
                     // 0.2 scales pixels into distance units.
-                    distance = Mathf.Clamp(distance - deltaMagnitudeDiff * 0.2f, distanceMin, distanceMax);
+                    distance = Mathf.Clamp(distance + deltaMagnitudeDiff * 0.2f, distanceMin, distanceMax);
 
                 }else
                 {

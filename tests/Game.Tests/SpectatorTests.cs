@@ -66,6 +66,16 @@ namespace Game.Tests
 			Assert.Contains("ВКЛЮЧЕН", TextOf("Observer/Block"));
 			host.Execute("key Mouse0 1");
 			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<WeapBullet>(), b => b.Vehicle == GameMode.instance.GlobalPlayer.Vehicle);
+
+			Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+			host = Host.Start("Harbour");
+			host.Execute("wait 3");
+			host.Execute("join Rival 1");
+			host.Execute("click ScoresButton");
+			host.Execute("click SpectatorButton");
+			host.Execute("wait 0.5");
+			host.Execute("pinch 640 360 100 120");
+			Assert.True(UnityEngine.Object.FindObjectOfType<ObserverKillCameraBehaviour>().distance < 10f);
 		}
 	}
 }
