@@ -73,7 +73,7 @@ public class CameraOrbitMouse : MonoBehaviour
 			{
 				// The shortened distance is kept, and next frame's clamp holds it at distanceMin
 				// or more.
-				distance -= hit.distance;
+				distance = hit.distance;
 			}
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
             Vector3 position = rotation * negDistance  + target.position;

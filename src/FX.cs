@@ -24,8 +24,8 @@ public class Fx : MonoBehaviour
             }
 
 
-            // Power grows with distance: at 50 of 100 units it is 0.5, and at the edge it is 1.
-            power = 1.0f / _shakeDistance * distance;
+            // Power falls with distance: at 25 of 100 units it is 0.75, and at the edge it is 0.
+            power = 1.0f - distance / _shakeDistance;
 
             CameraControl.instance.Shake(power, 0.00f);
         }

@@ -169,7 +169,7 @@ public class Hud : MonoBehaviour {
                                 }
                                 else
                                 {
-                                    if ((int) ship.Pilot.Plyer_GetTeam() == (int) Vehicle.Pilot.Plyer_GetTeam())
+                                    if (ship.Pilot != null && Vehicle.Pilot != null && (int) ship.Pilot.Plyer_GetTeam() == (int) Vehicle.Pilot.Plyer_GetTeam())
                                         isEnemy = false;
                                 }
                             }

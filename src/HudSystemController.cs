@@ -68,6 +68,7 @@ public class HudSystemController : MonoBehaviour
 		while (mode == null || mode.GlobalPlayer == null) 
 		{
 			yield return null;
+			mode = GameMode.instance;
 		}
 
 		HudSystem.LocalPlayer = mode.GlobalPlayer.transform;

@@ -34,8 +34,8 @@ public class PlayerJoystick : MonoBehaviour
 		// gives 0.
 		_player._controlMoveForward = 1 - (int)SpeedAxis;
 		_player.Vehicle_Control_Forsage((int)Mathf.Clamp(SpeedAxis < 0 ? 0 : SpeedAxis, 0, 1));
-		// Toggles on every frame the axis stays above zero, not once per press.
-		if (Input.GetAxis("Fire3") > 0)
+		// Toggles once per press of the button.
+		if (Input.GetButtonDown("Fire3"))
 		{
 			_player.Vehicle_ToogleSpecial_MP(!_player.GetSpecialStatus());
 		}

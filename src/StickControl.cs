@@ -92,12 +92,11 @@ public class StickControl : MonoBehaviour
 	private void HandleTouches()
 	{
 		Touch[] touches = Input.touches;
-		// Rect takes width and height as its last two arguments, but the anchorMax corners are
-		// passed there. The rect is therefore correct only when anchorMin is (0,0).
+		// Rect takes width and height as its last two arguments: the span between the anchors.
 		Rect uiRect = new Rect(_uiTransform.anchorMin.x * Screen.width,
 			_uiTransform.anchorMin.y * Screen.height,
-			_uiTransform.anchorMax.x * Screen.width,
-			_uiTransform.anchorMax.y * Screen.height);
+			(_uiTransform.anchorMax.x - _uiTransform.anchorMin.x) * Screen.width,
+			(_uiTransform.anchorMax.y - _uiTransform.anchorMin.y) * Screen.height);
 
 		foreach (var touch in touches)
 		{

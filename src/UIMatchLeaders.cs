@@ -60,13 +60,13 @@ public class UIMatchLeaders : MonoBehaviour
             lP.SetName(name);
             lP.SetFrags(frags);
             lP.SetPing(Mathf.Clamp(ping,0,99));
-            if (deaths > 0 && frags > 0)
+            if (deaths > 0)
             {
                 lP.SetKD(((float)frags/(float)deaths));
             }
             else
             {
-                lP.SetKD(1.0f);
+                lP.SetKD(frags);
             }
 
             lP.SetLevel(lvl);

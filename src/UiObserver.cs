@@ -116,7 +116,7 @@ public class UiObserver : MonoBehaviour
             _uiTournament.gameObject.SetActive(false);
         }
 
-        PhotonPlayer player = _killCamera._currentPlayerTarger.photonView.owner;
+        PhotonPlayer player = _killCamera._currentPlayerTarger != null ? _killCamera._currentPlayerTarger.photonView.owner : null;
 
         VehShip vehicle = _killCamera._currentPlayerTarger;
         if (vehicle != null)
@@ -239,7 +239,7 @@ public class UiObserver : MonoBehaviour
     public void OnChoose()
     {
         // Team values are taken to be 0 or 1, so 1 - team gives the opposite side.
-        PhotonPlayer player = _killCamera._currentPlayerTarger.photonView.owner;
+        PhotonPlayer player = _killCamera._currentPlayerTarger != null ? _killCamera._currentPlayerTarger.photonView.owner : null;
         VehShip vehicle = _killCamera._currentPlayerTarger;
         if (vehicle != null)
         {
