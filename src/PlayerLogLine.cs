@@ -18,7 +18,7 @@ public class PlayerLogLine : MonoBehaviour
 
             this.PlayerName.text = photonPlayer.name;
             // Used when the player has no frag score.
-            string scores = "- 0";
+            string scores = "0";
 
             if (photonPlayer.customProperties.ContainsKey(CustomProperties.FRAG_SCORE.ToString()))
             {

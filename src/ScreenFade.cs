@@ -23,10 +23,10 @@ public class ScreenFade : MonoBehaviour
 
 	private void OnGUI()
 	{
-		// OnGUI runs more than once per frame (layout and repaint events), and each run advances
-		// the fade.
-		if(_fadeIn)	FadeToBlack();
-		if(_fadeOut) FadeToClear();
+		// OnGUI runs more than once per frame (layout and repaint events); only the repaint
+		// advances the fade.
+		if(_fadeIn && Event.current.type == EventType.Repaint)	FadeToBlack();
+		if(_fadeOut && Event.current.type == EventType.Repaint) FadeToClear();
 
 		if(_alpha > 0.0f)
 		{

@@ -62,8 +62,7 @@ public class UiReloadingWidget : MonoBehaviour
     public void Input(string text, float procent, bool empty)
     {
         ReloadingTextTitle.text = text;
-        // The empty flag is set after the redraw, so it takes effect on the next call.
-        ReloadProcent = procent;
         _isEmpty = empty;
+        ReloadProcent = procent;
     }
 }
