@@ -82,6 +82,7 @@ namespace Play
 					break;
 				case "join": Join(arg, rest); break;
 				case "hit": Hit(arg, rest); break;
+				case "leave": Leave(arg); break;
 				case "quit": Application.Quit(); break;
 				default: Console.WriteLine("unknown command: " + parts[0] + " (try help)"); break;
 			}
@@ -115,6 +116,7 @@ namespace Play
 			Console.WriteLine("scene [NAME]          the loaded scene, or load NAME");
 			Console.WriteLine("join NAME [TEAM]      another client named NAME joins the online room and spawns its aircraft");
 			Console.WriteLine("hit NAME DAMAGE       the client NAME hits this client's aircraft (and counts the kill)");
+			Console.WriteLine("leave NAME            the client NAME leaves the online room, and its aircraft with it");
 			Console.WriteLine("quit                  leave");
 		}
 
@@ -288,6 +290,17 @@ namespace Play
 			// The kill this client is told of (AddKill) counts on its own side.
 			if (GameMode.instance.GlobalPlayer.Vehicle.Vehicle_GetDeathStatus())
 				other.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { CustomProperties.FRAG_SCORE.ToString(), (int)other.customProperties[CustomProperties.FRAG_SCORE.ToString()] + 1 } });
+			Engine.Frame();
+		}
+
+		/// <summary>The client NAME leaves the room; its aircraft goes with it, as Photon cleans up a leaving player's objects.</summary>
+		static void Leave(string name)
+		{
+			var other = PhotonNetwork.playerList.FirstOrDefault(p => p.name == name && !p.isLocal);
+			if (other == null) { Console.WriteLine("no client named " + name); return; }
+			foreach (var view in UnityEngine.Object.FindObjectsOfType<PhotonView>().Where(v => v.ownerId == other.ID))
+				UnityEngine.Object.Destroy(view.gameObject);
+			PunServer.RemovePlayer(other);
 			Engine.Frame();
 		}
 

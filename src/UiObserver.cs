@@ -153,8 +153,9 @@ public class UiObserver : MonoBehaviour
                 continue;
             }
 
-            // The local player's own vehicle is left out of both team sums.
-            if (targetVehicle._isGlobalPlayer)
+            // The local player's own vehicle, and one whose owner has left, are left out of both
+            // team sums.
+            if (targetVehicle._isGlobalPlayer || targetVehicle.photonView.owner == null)
             {
                 continue;
             }

@@ -76,6 +76,11 @@ namespace Game.Tests
 			host.Execute("wait 0.5");
 			host.Execute("pinch 640 360 100 120");
 			Assert.True(UnityEngine.Object.FindObjectOfType<ObserverKillCameraBehaviour>().distance < 10f);
+			var log = new System.IO.StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(log);
+			try { host.Execute("leave Rival"); host.Execute("wait 0.5"); } finally { Console.SetOut(stdout); }
+			Assert.DoesNotContain("Exception", log.ToString());
 		}
 	}
 }
