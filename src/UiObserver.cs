@@ -116,7 +116,7 @@ public class UiObserver : MonoBehaviour
             _uiTournament.gameObject.SetActive(false);
         }
 
-        PhotonPlayer player = _killCamera._currentPlayerTarger.photonView.owner;
+        PhotonPlayer player = _killCamera._currentPlayerTarger != null ? _killCamera._currentPlayerTarger.photonView.owner : null;
 
         VehShip vehicle = _killCamera._currentPlayerTarger;
         if (vehicle != null)
@@ -153,8 +153,9 @@ public class UiObserver : MonoBehaviour
                 continue;
             }
 
-            // The local player's own vehicle is left out of both team sums.
-            if (targetVehicle._isGlobalPlayer)
+            // The local player's own vehicle, and one whose owner has left, are left out of both
+            // team sums.
+            if (targetVehicle._isGlobalPlayer || targetVehicle.photonView.owner == null)
             {
                 continue;
             }
@@ -239,7 +240,7 @@ public class UiObserver : MonoBehaviour
     public void OnChoose()
     {
         // Team values are taken to be 0 or 1, so 1 - team gives the opposite side.
-        PhotonPlayer player = _killCamera._currentPlayerTarger.photonView.owner;
+        PhotonPlayer player = _killCamera._currentPlayerTarger != null ? _killCamera._currentPlayerTarger.photonView.owner : null;
         VehShip vehicle = _killCamera._currentPlayerTarger;
         if (vehicle != null)
         {
