@@ -55,14 +55,14 @@ public class BB_Settings : MonoBehaviour
     {
         Debug.Log("Setup settings post fx");
         // Only the component list is cleared; the states list keeps growing with each scene, so
-        // index 0..5 always hold the states captured from the first scene that registered them.
+        // index 0..6 always hold the states captured from the first scene that registered them.
         _CmpPostFXList.Clear();
 
 		Component aa = Camera.main.GetComponent<AntialiasingAsPostEffect>();
 
 		// Registration order fixes the index into _CmpPostFXStatesList that OnPostFxPresetChange
-		// reads, e.g. SunShafts is 1 and bloom is 5. A missing component shifts every later index
-		// down by one.
+		// reads, e.g. SunShafts is 1 and bloom is 5. A missing component keeps its index, with the
+		// state off.
 		RegisterPostFX(Camera.main.GetComponent<AntialiasingAsPostEffect>());	//0
 		RegisterPostFX(Camera.main.GetComponent<SunShafts>());
 		RegisterPostFX(Camera.main.GetComponent<ContrastStretchEffect>());
@@ -77,17 +77,15 @@ public class BB_Settings : MonoBehaviour
         if (fx!=null)
 		{
             _CmpPostFXList.Add(fx);
-			// The state recorded is the one set on the camera in the scene, which the "High"
-			// preset restores.
-			_CmpPostFXStatesList.Add(fx.enabled);
 		}
+		// The state recorded is the one set on the camera in the scene, which the "High"
+		// preset restores.
+		_CmpPostFXStatesList.Add(fx!=null && fx.enabled);
     }
 	
 	void Update()
 	{
-		// GetKey is true on every frame the key is held, so holding F8 toggles fullscreen once per
-		// frame.
-		if (Input.GetKey(KeyCode.F8))
+		if (Input.GetKeyDown(KeyCode.F8))
 		{
 			ToggleFullScreen();
 		}
@@ -256,8 +254,7 @@ public class BB_Settings : MonoBehaviour
         switch (newChange)
         { 
             case "High":
-				// Indices 0 to 4 are read without a count check, so fewer than five registered
-				// effects throws here.
+				// Every effect has its index once a scene has registered them, missing or not.
 				if (aa!=null) { aa.enabled = 			_CmpPostFXStatesList[0]; }
 				if (sunShafts!=null) { sunShafts.enabled = 		_CmpPostFXStatesList[1]; }
 				if (contr!=null) { contr.enabled = 		_CmpPostFXStatesList[2]; }

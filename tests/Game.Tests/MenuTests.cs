@@ -59,6 +59,8 @@ namespace Game.Tests
 			host.Execute("toggle FxCheckBox off");
 			host.Execute("toggle InverseControls on");
 			Assert.True(Shown("Save"));
+			host.Execute("key F8 0.5");
+			Assert.True(BB_Settings.instance._fullscreenMode);
 			host.Execute("toggle MusicCheckBox on");
 			host.Execute("wait 0.1");
 			Assert.False(BB_AudioSys.instance._soundTrackCurrent.isPlaying);
