@@ -63,13 +63,12 @@ public class BB_PriceMangerControl : MonoBehaviour {
 	
 	/// <summary>
 	/// Runs every frame, so the cost and button state follow the input live; text that is not all
-	/// digits hides the transfer button.
+	/// digits, or a number beyond int range, hides the transfer button.
 	/// </summary>
 	public void OnSubmit(){
-		if (string.IsNullOrEmpty(GoldInput.text) == false && Check(GoldInput.text) == 0) {
+		int _get;
+		if (string.IsNullOrEmpty(GoldInput.text) == false && Check(GoldInput.text) == 0 && int.TryParse(GoldInput.text, out _get)) {
 			
-			// Throws on values beyond int range.
-			int _get = System.Convert.ToInt32(GoldInput.text);
 			// Each gold unit costs the transfer price: 3 gold gives 450 money.
 			int _cost = _get * BB_PlayerInfo.instance.GetTransferPrice();
 			
@@ -85,7 +84,8 @@ public class BB_PriceMangerControl : MonoBehaviour {
 	}
 	
 	private bool CheckMoney(){
-		int _get = System.Convert.ToInt32(GoldInput.text);
+		int _get;
+		int.TryParse(GoldInput.text, out _get);
 		
 		return (BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE) >= _get && _get > 0);
 	}

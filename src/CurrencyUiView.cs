@@ -54,9 +54,8 @@ public class CurrencyUiView : MonoBehaviour {
         if(AutoGetValueFromProfile) {
             RealValue = (int)_currency.Value;
         }
-        // The step grows with total time since startup, not frame time, so later in a session the
-        // counter jumps almost at once.
-        this._lerpedValue = (int)Mathf.MoveTowards(_lerpedValue, RealValue, Time.time * 5);
+        // The step follows frame time: 300 a second, 5 a frame at 60 frames a second.
+        this._lerpedValue = (int)Mathf.MoveTowards(_lerpedValue, RealValue, Time.deltaTime * 300);
         this.Value.text = this._lerpedValue.ToString(CultureInfo.InvariantCulture);
     }
 }

@@ -68,10 +68,11 @@ public class UIUpgrades : MonoBehaviour
 			_upgradeLevel = BB_PlayerInfo.instance.FindBuyedItem(itemClass._dBidx);
 
             
-            // Level n lights slider n-1, so level 3 lights index 2.
-            CurentUpgradeSlider[Mathf.Clamp(_upgradeLevel-1,0,_upgradeLevel-1)].SetActive(true);
+            // Level n lights slider n-1, so level 3 lights index 2; an item not owned lights none
+            // and shows no level name.
+            if (_upgradeLevel > 0) CurentUpgradeSlider[Mathf.Clamp(_upgradeLevel-1,0,_upgradeLevel-1)].SetActive(true);
             UICurretItemName.text = itemClass._name;
-            UICurretModifyLevel.text = LevelNames[Mathf.Clamp(_upgradeLevel - 1, 0, _upgradeLevel - 1)].text;
+            UICurretModifyLevel.text = _upgradeLevel > 0 ? LevelNames[Mathf.Clamp(_upgradeLevel - 1, 0, _upgradeLevel - 1)].text : string.Empty;
 
             // StatParametrs rows 0-3 are the stat kinds, and their label index is the upgrade
             // level. In the price row, the column for the current level shows the owned mark

@@ -93,6 +93,15 @@ namespace Game.Tests
 			host.Execute("wait 0.1");
 			Assert.Equal(0, PlayerPrefs.GetInt("zjzvideotimesplane", 0));
 			Assert.False(UnityEngine.Object.FindObjectOfType<PlayerInventory>().HaveItem("item_c_x1"));
+
+			PlayerPrefs.SetInt("Currency.HARD", 1000);
+			host = Menu();
+			host.Execute("wait 10");
+			host.Execute("scene MainMenu");
+			host.Execute("wait 0.5");
+			Assert.NotEqual("1000", TextOf("Gold/Value"));
+			host.Execute("wait 3");
+			Assert.Equal("1000", TextOf("Gold/Value"));
 		}
 
 		[Fact]
@@ -112,6 +121,10 @@ namespace Game.Tests
 			host.Execute("click StorePreview");
 			Assert.Equal("Flanker", TextOf("Characteristics/ShipName"));
 			Assert.Contains("\"smx\": \",item_c_ch,", Server);
+			host.Execute("click StoreTable/StoreRow(Clone)1");
+			host.Execute("click StoreParams");
+			Assert.Equal("", Host.Find("UICurretModifyLevel").GetComponent<UILabel>().text);
+			Assert.False(Shown("UpgradeLevel1"));
 
 			host = Menu();
 			host.Execute("click StoreShipTab");
@@ -141,6 +154,8 @@ namespace Game.Tests
 			Assert.False(Shown("Waiting"));
 			Assert.Equal(1300, BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_STANDARTMONEYTYPE));
 			Assert.Equal(98, BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE));
+			host.Execute("type GoldInput 99999999999");
+			Assert.False(Shown("TransferButton"));
 
 			host.Execute("click GoldPackButton");
 			host.Execute("wait 0.2");
