@@ -6,6 +6,7 @@ using System.Collections;
 public class MainMenuUiDayTimer : MonoBehaviour
 {
     public const string PLAYER_TIMER_DESC = "PlayerDayTimerValue";
+    public const string PLAYER_TIMER_SAVED = "PlayerDayTimerSaved";
     private int _time;
     private int Time
     {
@@ -19,7 +20,16 @@ public class MainMenuUiDayTimer : MonoBehaviour
 
 	    if (ObscuredPrefs.HasKey(PLAYER_TIMER_DESC))
 	    {
+	        // The time that passed since the last save, with the game closed, counts down too; it is
+	        // read first because setting Time saves the current time.
+	        long saved;
+	        bool wasSaved = long.TryParse(PlayerPrefs.GetString(PLAYER_TIMER_SAVED), out saved);
 	        Time = ObscuredPrefs.GetInt(PLAYER_TIMER_DESC);
+	        int passed = (int)((System.DateTime.UtcNow.Ticks - saved) / System.TimeSpan.TicksPerSecond % 86400);
+	        if (wasSaved && passed > 0)
+	        {
+	            Time = Time > passed ? Time - passed : Time - passed + 86400;
+	        }
 	    }
 
         StartCoroutine(Timer());
@@ -28,6 +38,7 @@ public class MainMenuUiDayTimer : MonoBehaviour
     void Save()
     {
         ObscuredPrefs.SetInt(PLAYER_TIMER_DESC, Time);
+        PlayerPrefs.SetString(PLAYER_TIMER_SAVED, System.DateTime.UtcNow.Ticks.ToString());
     }
 
     IEnumerator Timer()

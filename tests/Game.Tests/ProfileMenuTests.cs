@@ -26,6 +26,11 @@ namespace Game.Tests
 			host.Execute("wait 1.5");
 			Assert.Equal(86340, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
 			Assert.Equal("2", TextOf("Gold/Value"));
+
+			PlayerPrefs.SetString(MainMenuUiDayTimer.PLAYER_TIMER_SAVED, System.DateTime.UtcNow.AddHours(-2).Ticks.ToString());
+			host = Host.Start("MainMenu");
+			host.Execute("wait 1.5");
+			Assert.Equal(86340 - 7200 - 1, Object.FindObjectOfType<MainMenuUiDayTimer>().GetTimer());
 		}
 
 		[Fact]
