@@ -838,11 +838,12 @@ public class BB_Customizer : MonoBehaviour {
 
             var near = false;
 
-            // Ascending sort by cost and then Last picks the most expensive owned item. Last
-            // throws InvalidOperationException when nothing of this category is owned, and every
-            // item needs a CurrencyOffer.
+            // Ascending sort by cost and then Last picks the most expensive owned item; every item
+            // needs a CurrencyOffer. When nothing of this category is owned the category is left as
+            // it is.
             BB_Item item =
-                sortedListByType.OrderBy(go => go.GetComponent<CurrencyOffer>().GetCostMagnitude()).ToList().Last();
+                sortedListByType.OrderBy(go => go.GetComponent<CurrencyOffer>().GetCostMagnitude()).ToList().LastOrDefault();
+            if (item == null) return;
 
             // When the slider is showing this category, the item is selected in the slider and not
             // equipped here.

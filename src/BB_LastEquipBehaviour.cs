@@ -18,8 +18,8 @@ public class BB_LastEquipBehaviour : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Each slot only takes the current item's idx when the inventory owns it; otherwise the
-	/// previously remembered value is kept and saved again.
+	/// Each slot only takes the current item's idx when the inventory owns it; otherwise, or when the
+	/// loadout slot is empty, the previously remembered value is kept and saved again.
 	/// </summary>
 	public void SaveAll()
 	{
@@ -32,30 +32,35 @@ public class BB_LastEquipBehaviour : MonoBehaviour {
 			switch(item.Type)
 			{
 				case ItemType.SHIP:
+					if(_customizer.GetShip() == null) break;
 					idx = _customizer.GetShip().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 				
 				case ItemType.PRIMARYGUN:
+					if(_customizer.GetPrimaryWeapon() == null) break;
 					idx = _customizer.GetPrimaryWeapon().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.SECONDARYGUN:
+					if(_customizer.GetSecondaryWeapon() == null) break;
 					idx = _customizer.GetSecondaryWeapon().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.ABILITY:
+					if(_customizer.GetAbility() == null) break;
 					idx = _customizer.GetAbility().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.COLOR:
+					if(_customizer.GetMaterial() == null) break;
 					idx = _customizer.GetMaterial().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }

@@ -19,6 +19,8 @@ public class BB_RequestOperator : MonoBehaviour {
 	
 	public bool isActivate = false;
 
+	private bool menusHidden = false;
+
 	/// <summary>
 	/// The last instance to wake wins; there is no duplicate guard.
 	/// </summary>
@@ -45,10 +47,10 @@ public class BB_RequestOperator : MonoBehaviour {
 	}
 	
 	public void HideMenus(bool isTrue){
-		if(isTrue)
+		if(isTrue && !menusHidden)
 		{
-			// A new snapshot is taken on each hide; hiding twice in a row records the already
-			// hidden state, so a later restore keeps everything hidden.
+			// The snapshot is taken only while the menus are shown; hiding twice in a row keeps the
+			// first one, so a later restore brings the menus back.
 			AnchorsStatus = new bool[Anchors.Length];
 			
 			if(Anchors.Length > 0){
@@ -57,6 +59,7 @@ public class BB_RequestOperator : MonoBehaviour {
 				}
 			}
 		}
+		menusHidden = isTrue;
 		
 		HideStatusOperation(!isTrue);
 	}

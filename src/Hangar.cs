@@ -152,6 +152,7 @@ public class Hangar : Photon.MonoBehaviour
 		}
 		if (_buttonPressed && !_enterProcess)
 		{
+			_buttonPressed = false;
 			Enter();
 		}
 		// The enter effect lasts until _enterTimer runs out, which clears _enterProcess.
@@ -167,6 +168,7 @@ public class Hangar : Photon.MonoBehaviour
 
 	private void ActivateLoading(bool a = true)
 	{
+		activateLoading = a;
 	}
 
 	public bool IsLoading()
@@ -406,6 +408,12 @@ public class Hangar : Photon.MonoBehaviour
 		while (!PhotonNetwork.room.customProperties.ContainsKey("level"))
 		{
 			yield return null;
+		}
+		// Created rooms fire both OnCreatedRoom and OnJoinedRoom, and offline the create methods load
+		// the level themselves, so only the first move in online mode loads it.
+		if (activateLoading || PhotonNetwork.offlineMode)
+		{
+			yield break;
 		}
 		string levelname = (string)PhotonNetwork.room.customProperties["level"];
 		// The message queue is paused before the scene load starts so incoming network messages

@@ -60,11 +60,13 @@ public class MainMenuUiRewardItemReachWindow : MonoBehaviour
         // same window.
         _windowRectTransform.gameObject.SetActive(false);
 
-        if(OnEndEvent != null)
-        {
-            OnEndEvent();
-        }
-        // Cleared after the call so a later coroutine cannot run the same callback twice.
+        // Cleared before the call so a later coroutine cannot run the same callback twice, and a
+        // next message that the callback opens keeps its own callback.
+        System.Action onEndEvent = OnEndEvent;
         OnEndEvent = null;
+        if(onEndEvent != null)
+        {
+            onEndEvent();
+        }
     }
 }

@@ -44,8 +44,10 @@ public class SkillItemUI : MonoBehaviour {
 			Debug.LogError("No skill system founded");
 			return ;
 		}
-		// If the ID is unknown this is null, and OnSkillReferenceLoaded will throw reading the
-		// icon.
+		if(_skillSystem.GetSkill(Id)==null){
+			Debug.LogError("No skill founded: "+Id);
+			return ;
+		}
 		SkillReference=_skillSystem.GetSkill(Id);
 
 

@@ -19,6 +19,7 @@ namespace I2.Loc
 				index = 0;
 			else
 				index = (index+1)%langs.Count;
+			LocalizationManager.CurrentLanguage = langs[index];
 
 			Invoke ("test", 3);
 		}
