@@ -49,22 +49,28 @@ public class OdnoklassnikiAPI : SocialAPI
         Debug.Log("3. uploader.text.Trim() = " + uploader.text.Trim());
 
         //парсим ответ
-        var result = (Hashtable)JSON.JsonDecode(uploader.text);
+        var result = JSON.JsonDecode(uploader.text) as Hashtable;
         var photos = (Hashtable) result.GetHashtable("photos");
         var photo = (Hashtable) photos.GetHashtable(photoId);
         var token = photo.GetString("token");
+        if (token == null)
+        {
+            if (onEndCallback != null) onEndCallback(false, "Пост в альбом не выполнен");
+            yield break;
+        }
 
         //подтверждаем загрузку
         request = Api(new
         {
             method = "photosV2.commit",
             token = token,
-            photoId = message
+            photoId = photoId
         }, r => { });
 
         while (!request.isDone) yield return null;
 
-        var res = (Hashtable)request.answer.GetHashtable("response").GetArray("photos")[0];
+        var committed = request.answer.GetHashtable("response").GetArray("photos");
+        var res = committed == null || committed.Count == 0 ? null : committed[0] as Hashtable;
         
         if (res.GetString("status") == "SUCCESS")
         {
