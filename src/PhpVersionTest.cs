@@ -758,7 +758,7 @@ public class PhpVersionTest : MonoBehaviour
                 case "convmng.php":
                     break;
                 case "leads50.php":
-                    GetLeads();
+                    Invoke("GetLeads", 5f);
                     break;
             }
         }

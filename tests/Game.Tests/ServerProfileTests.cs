@@ -83,6 +83,14 @@ namespace Game.Tests
 			Assert.True(Shown("NoFleet") && !Shown("FleetPanel"));
 			host.Execute("click CreateFleetButton");
 			Assert.Equal("Test", Label("FleetPanel/FleetName"));
+
+			host = Menu("device-1");
+			PhpVersionTest.baseUrl = "127.0.0.1:1/";
+			var log = new StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(log);
+			try { host.Execute("click ProfileButton"); host.Execute("wait 1"); } finally { Console.SetOut(stdout); }
+			Assert.Single(log.ToString().Split('\n'), l => l.Trim() == "Failed: leads50.php");
 		}
 
 		[Fact]
