@@ -55,7 +55,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
     public void OnJoinedLobby()
     {
         Debug.Log("OnJoinedLobby");
-		if(PhotonNetwork.countOfRooms > 0)
+		if(System.Array.Exists(PhotonNetwork.GetRoomList(), r => r.open && (r.maxPlayers == 0 || r.playerCount < r.maxPlayers)))
         {
             Debug.LogError("JOIN");
 			PhotonNetwork.JoinRandomRoom();

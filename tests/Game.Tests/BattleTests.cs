@@ -66,6 +66,12 @@ namespace Game.Tests
 			Assert.Contains("SPEED", TextOf("AircraftHud/Speed"));
 			Assert.Matches(@"HEIGHT:.*>4\d\d<", TextOf("AircraftHud/Height"));
 			Assert.Equal("4", TextOf("Missiles/Count"));
+
+			host = Host.Start("Harbour");
+			PunServer.OpenRoom("FullRoom", 1, null, "Bob");
+			host.Execute("wait 3");
+			Assert.NotEqual("FullRoom", PhotonNetwork.room.name);
+			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
 		}
 
 		[Fact]
