@@ -90,11 +90,11 @@ public class MainMenuUIChatWindow : MonoBehaviour
     void OnReciveMessage(string msg, bool highlight = true)
     {
         int nickLength = _playerName.Name.Length;
-        // Only the opening tag plus the name's length is searched for the sender. For example, the
-        // name "Ace" gives 14 + 3 = 17 characters. Min keeps Substring in range for short
-        // messages.
-        string nick = msg.Substring(0, Mathf.Min(msg.Length, "<color=orange>".Length + nickLength));
-        bool meSender = nick.ToLower().Contains(_playerName.Name.ToLower());
+        // Only the opening tag, the name's length and the closing tag are compared for the sender.
+        // For example, the name "Ace" gives 14 + 3 + 8 = 25 characters. Min keeps Substring in
+        // range for short messages.
+        string nick = msg.Substring(0, Mathf.Min(msg.Length, "<color=orange>".Length + nickLength + "</color>".Length));
+        bool meSender = nick.ToLower() == ("<color=orange>" + _playerName.Name + "</color>").ToLower();
         // The player's own messages never count as addressed to them, even if the name appears
         // again later.
         bool forMe = meSender ? false : msg.ToLower().Contains(_playerName.Name.ToLower());

@@ -80,8 +80,8 @@ public class MainMenuUiFindGames : MonoBehaviour
 
 	public void UpdateServerList()
 	{
-        StopCoroutine("UpdateServerListCorutine");
-		StartCoroutine(UpdateServerListCoroutine());
+        StopCoroutine("UpdateServerListCoroutine");
+		StartCoroutine("UpdateServerListCoroutine");
 	}
 
 	
@@ -90,7 +90,7 @@ public class MainMenuUiFindGames : MonoBehaviour
         ClearServerList();
 		Loading = true;
         
-        if (PhotonNetwork.connectionState != ConnectionState.Connected)
+        while (PhotonNetwork.connectionState != ConnectionState.Connected)
         {
             yield return null;
         }

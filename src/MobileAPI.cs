@@ -53,7 +53,7 @@ public class MobileAPI : SocialAPI
     protected override SocialNetworkUser GetUserById(string userId)
     {
         SocialNetworkUser user;
-        if (SocialNetwork.Users.TryGetValue(userId, out user))
+        if (SocialNetwork.Users.TryGetValue(UserIdPrefix + userId, out user))
         {
             return user;
         }
