@@ -113,7 +113,8 @@ public class UIChatbox : Photon.MonoBehaviour
         
         ChatGrid.repositionNow = true;
 
-        CheckCommand(msg, Convert.ToBoolean(info.sender.customProperties["mod"]));
+        if (msg.StartsWith("!") && PhpVersionTest.I != null)
+            PhpVersionTest.I.CheckModerator(player.name, isAdmin => CheckCommand(msg, isAdmin));
     }
 
   
