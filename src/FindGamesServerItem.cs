@@ -69,12 +69,12 @@ public class FindGamesServerItem : MonoBehaviour
 			// Unlike the text fields, MapImage has no null check and must be assigned.
 			this.MapImage.sprite = level._serverImage;
 
-			// The lock icon only changes when the room has a "password" key; it shows only for a
+			// The lock icon only changes when the room has a "passwordHash" key; it shows only for a
 			// non-empty password.
-			if (customProperties.ContainsKey("password"))
+			if (customProperties.ContainsKey("passwordHash"))
 			{
-				bool hasPassword = customProperties.ContainsKey("password")
-							 && !string.IsNullOrEmpty(customProperties["password"].ToString());
+				bool hasPassword = customProperties.ContainsKey("passwordHash")
+							 && !string.IsNullOrEmpty(customProperties["passwordHash"].ToString());
 				if (this.Password != null)
 				{
 					this.Password.gameObject.SetActive(hasPassword);

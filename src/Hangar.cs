@@ -276,11 +276,11 @@ public class Hangar : Photon.MonoBehaviour
 			OnPhotonJoinRoomFailed();
 			return;
 		}
-		// The filters narrow one list in turn. Rooms that lack serverIdx or password pass both
+		// The filters narrow one list in turn. Rooms that lack serverIdx or passwordHash pass both
 		// filters, so rooms without those properties can still be joined.
 		list = ExpectRoomsFromList(list, "serverIdx", serverIdx);
 		UnityEngine.Debug.Log("Rooms count after idx sort" + list.Count);
-		list = ExpectRoomsFromList(list, "password", string.Empty);
+		list = ExpectRoomsFromList(list, "passwordHash", string.Empty);
 		UnityEngine.Debug.Log("Rooms count after password sort" + list.Count);
 		if (useRoundType)
 		{
@@ -564,7 +564,7 @@ public class Hangar : Photon.MonoBehaviour
 			"level",
 			"diff",
 			"prop",
-			"password",
+			"passwordHash",
 			"tournament",
 			"aircraft",
 			"guns",
@@ -576,6 +576,7 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("diff", num);
 		hashtable.Add("prop", prop);
 		hashtable.Add("password", password);
+		hashtable.Add("passwordHash", string.IsNullOrEmpty(password) ? string.Empty : Md5.Md5Sum(name + password));
 		hashtable.Add("tournament", tournament);
 		hashtable.Add("aircraft", aircraft);
 		hashtable.Add("guns", guns);

@@ -225,9 +225,9 @@ public class MainMenuUiFindGames : MonoBehaviour
 
         bool needShowTeamchoosePanel = true;
 
-        if (serverItem.Reference.customProperties.ContainsKey("password"))
+        if (serverItem.Reference.customProperties.ContainsKey("passwordHash"))
         {
-            string requestPassword = serverItem.Reference.customProperties["password"].ToString();
+            string requestPassword = serverItem.Reference.customProperties["passwordHash"].ToString();
             if (!string.IsNullOrEmpty(requestPassword))
             {
                 needShowPassword = true;
@@ -245,10 +245,10 @@ public class MainMenuUiFindGames : MonoBehaviour
                     if (enterReference != null)
                     {
                         bool passwordIsEntered = true;
-                        if (enterReference.customProperties.ContainsKey("password"))
+                        if (enterReference.customProperties.ContainsKey("passwordHash"))
                         {
-                            object gamePassword = enterReference.customProperties["password"];
-                            if (gamePassword.ToString() != PasswordField.text.ToString())
+                            object gamePassword = enterReference.customProperties["passwordHash"];
+                            if (gamePassword.ToString() != Md5.Md5Sum(enterReference.name + PasswordField.text.ToString()))
                             {
                                 passwordIsEntered = false;
                             }
