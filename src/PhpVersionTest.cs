@@ -632,20 +632,6 @@ public class PhpVersionTest : MonoBehaviour
         StartCoroutine(WaitingForResponse(www, OnFindPlayer, "findplayer.php", rdn));
     }
 
-    public void CheckModerator(string nick, Action<bool> onChecked)
-    {
-        WWWForm form = new WWWForm();
-        form.AddField("user_id", uid);
-        form.AddField("nick", nick);
-
-        int rdn = GetRandomValue();
-        form.AddField("rnd", rdn);
-        form.AddField("hash", Md5.Md5Sum(uid + "-" + nick + "-" + rdn + "-" + hashKey));
-
-        WWW www = new WWW(db_url + "getadm.php", form);
-        StartCoroutine(WaitingForResponse(www, (response, request_name, real_rdn) => onChecked(response == "1"), "getadm.php", rdn));
-    }
-
     private void OnFindPlayer(string response, string request_name, int real_rdn)
     {
         FindResponce = response;

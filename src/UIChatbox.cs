@@ -113,8 +113,7 @@ public class UIChatbox : Photon.MonoBehaviour
         
         ChatGrid.repositionNow = true;
 
-        if (msg.StartsWith("!") && PhpVersionTest.I != null)
-            PhpVersionTest.I.CheckModerator(player.name, isAdmin => CheckCommand(msg, isAdmin));
+        CheckCommand(msg, Convert.ToBoolean(info.sender.customProperties["mod"]));
     }
 
   

@@ -61,7 +61,6 @@ namespace GameServer
 			{ "setpremium.php", new[] { "gold" } },
 			{ "seteq.php", new string[0] },
 			{ "findplayer.php", new[] { "nick" } },
-			{ "getadm.php", new[] { "nick" } },
 			{ "buyitem_new.php", new[] { "price", "priceGold", "cnt", "itemidx" } },
 			{ "convmng.php", new[] { "cnvmoney", "cnvgold" } },
 		};
@@ -302,11 +301,6 @@ namespace GameServer
 				{
 					string nick = form["nick"] ?? "";
 					return nick != "" && NickTaken(p, nick) ? "founded" : "not found";
-				}
-				case "getadm.php":
-				{
-					string nick = form["nick"] ?? "";
-					return data.players.Any(o => o.status_adm == 1 && nick != "" && string.Equals(o.nick, nick, StringComparison.OrdinalIgnoreCase)) ? "1" : "0";
 				}
 				case "buyitem_new.php":
 				{
