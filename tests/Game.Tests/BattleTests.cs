@@ -68,6 +68,12 @@ namespace Game.Tests
 			Assert.Contains("<color=#ffffff>", TextOf("AircraftHud/Speed"));
 			Assert.Contains("<color=#ffffff>", TextOf("AircraftHud/Height"));
 			Assert.Equal("4", TextOf("Missiles/Count"));
+
+			host = Host.Start("Harbour");
+			PunServer.OpenRoom("FullRoom", 1, null, "Bob");
+			host.Execute("wait 3");
+			Assert.NotEqual("FullRoom", PhotonNetwork.room.name);
+			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
 		}
 
 		[Fact]
