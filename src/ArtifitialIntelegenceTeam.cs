@@ -17,17 +17,15 @@ public class ArtifitialIntelegenceTeam : MonoBehaviour {
 	/// </summary>
 	IEnumerator WaitingPlayer() {
 		GameMode game = GameMode.instance;
-		if (game != null) {
-			while (true) {
-				if (game.GlobalPlayer != null) {
-					break;
-				}
-
-				yield return null;
+		while (true) {
+			if (game != null && game.GlobalPlayer != null) {
+				break;
 			}
+
+			yield return null;
+			game = GameMode.instance;
 		}
 
-		// If GameMode.instance is null, the wait is skipped and game is null when it is read here.
 		Player player = game.GlobalPlayer;
 
 		Targetable _targetable = this.GetComponent<Targetable>();

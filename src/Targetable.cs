@@ -64,6 +64,8 @@ public class Targetable : MonoBehaviour {
 		// The local player's own craft never registers itself as a target or gets a HUD marker.
 		if (_player != null)
 		{
+			// OnEnable has already added it, before this flag was known.
+			if (_player.IsGlobalPlayer) RemoveFromTargets();
 			_isGlobalPlayer = _player.IsGlobalPlayer;
 
 			if (_isGlobalPlayer) return; 
@@ -97,11 +99,10 @@ public class Targetable : MonoBehaviour {
 	{
 		GameMode gameMode = GameMode.instance;
 
-		if (gameMode != null)
+		while (gameMode == null || gameMode.GlobalPlayer == null)
 		{
-
-			while (gameMode.GlobalPlayer == null)
-				yield return null;
+			yield return null;
+			gameMode = GameMode.instance;
 		}
 
 		_globalPlayer = gameMode.GlobalPlayer;

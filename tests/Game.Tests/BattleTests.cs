@@ -153,6 +153,7 @@ namespace Game.Tests
 		{
 			var host = QuickGame("QuickDMButton");
 			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
+			Assert.DoesNotContain(GameMode.instance.Targets, t => t.gameObject == Aircraft.gameObject);
 			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
 			Assert.StartsWith("Enemy", navigator.g.name);
 			Assert.True(Vector3.Angle(navigator.transform.forward, navigator.g.transform.position - navigator.transform.position) < 1f);
