@@ -1303,10 +1303,10 @@ public class VehShip : Photon.MonoBehaviour
                     PhotonView pov = _vehicleTarget.GetPhotonView();
                     if (pov != null) _vehicleTargetNet = PhotonPlayer.Find(pov.ownerId);
                 }
-                if (offset > 0.800f)
+                if (offset > 0.800f && iter < BB_MAXTARGETLIST)
                 {
-                    iter += 1;
                     _vehicleTargetSec[iter] = t.gameObject;
+                    iter += 1;
                 }
             }
         }
@@ -1644,6 +1644,10 @@ public class VehShip : Photon.MonoBehaviour
         if (_engineSound != null)
         {
             _engineSound.volume = 0.1f + (_orientAX * 2f);
+        }
+
+        if (_forsageSound != null)
+        {
             _forsageSound.volume = _forsageSpeed;
         }
 
@@ -2428,6 +2432,7 @@ public class VehShip : Photon.MonoBehaviour
                         var reward = _rewardTracker.AddReward(killReward._rewardName, (int)killReward._level);
                         ObscuredInt rewVal = reward.GetRewardValue(type);
                         OnKIllEvent(rewVal);
+                        break;
                     }
                     else throw new NullReferenceException("no statistic reward to add reward");
                 }
@@ -2607,7 +2612,8 @@ public class VehShip : Photon.MonoBehaviour
                 FireableObjects f = vehicleObject.GetComponent<FireableObjects>();
                 if (f.AddDamage(vehicleObject, System.Convert.ToInt32(args[0])))
                 {
-                    GameObject attacker = PhotonView.Find(System.Convert.ToInt32(args[2])).gameObject;
+                    PhotonView attackerView = PhotonView.Find(System.Convert.ToInt32(args[2]));
+                    GameObject attacker = attackerView != null ? attackerView.gameObject : null;
 
                     if (vehicleObject != attacker)
                     {
@@ -2670,7 +2676,8 @@ public class VehShip : Photon.MonoBehaviour
             return;
         }
 
-        GameObject go = PhotonView.Find(photonViewId).gameObject;
+        PhotonView targetView = PhotonView.Find(photonViewId);
+        GameObject go = targetView != null ? targetView.gameObject : null;
 
         if (go != null)
         {

@@ -141,9 +141,9 @@ public class WeapBullet : MonoBehaviour
 	                          (!Targetibles.Target.GetComponent<VehShip>()
 		                          ? 0
 		                          : Targetibles.Target.GetComponent<VehShip>().GetRealSpeed());
-	            var shooterV = Vehicle.transform.forward * Vehicle.GetRealSpeed();
-	            // Aims at the predicted meeting point using the shooter's velocity too, since the
-	            // projectile inherits no speed from the launcher here.
+	            // The projectile inherits no speed from the launcher, so the meeting point is reckoned
+	            // without the shooter's velocity.
+	            var shooterV = Vector3.zero;
 	            var intercept = FirstOrderIntercept(shooterP, shooterV, _bulletSpeed, targetP, targetV, _interceptPointFactor);
 	            
 	            targetdir = intercept;

@@ -66,6 +66,17 @@ namespace Game.Tests
 			Assert.Contains("SPEED", TextOf("AircraftHud/Speed"));
 			Assert.Matches(@"HEIGHT:.*>4\d\d<", TextOf("AircraftHud/Height"));
 			Assert.Equal("4", TextOf("Missiles/Count"));
+
+			host = Host.Start("Harbour");
+			var prefab = Catalogue.PlayerAircraft.GetComponent<VehShip>();
+			prefab._AudioSoundEnable = true;
+			prefab._EngineSound = new AudioClip { name = "Engine", length = 2f };
+			var log = new StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(log);
+			try { host.Execute("wait 3"); } finally { Console.SetOut(stdout); }
+			Assert.True(Aircraft._AudioSoundEnable);
+			Assert.DoesNotContain("Exception", log.ToString());
 		}
 
 		[Fact]
@@ -110,7 +121,12 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
 			var host = QuickGame("QuickDMButton");
+			Assert.NotNull(Aircraft._vehicleTargetSec[0]);
+			var missile = Aircraft.GetSecondaryWeapons()[0].WeaponBullet.GetComponent<WeapBullet>();
+			missile._forvardShoot = missile._bulletGuidanceOnInit = true;
 			host.Execute("key Mouse1 0.2");
+			var launched = UnityEngine.Object.FindObjectsOfType<WeapBullet>().Single(b => b.Vehicle == Aircraft);
+			Assert.True(Vector3.Angle(launched.transform.forward, launched.Targetibles.Target.transform.position - launched.transform.position) < 1f);
 			host.Execute("wait 6");
 			Assert.Equal("3", TextOf("Missiles/Count"));
 			float afterMissile = EnemiesHealth;
@@ -194,6 +210,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLATFORM", "LinuxPlayer");
 			var host = QuickGame("QuickDMButton");
+			foreach (var reward in UnityEngine.Object.FindObjectsOfType<KillReward>()) reward.GetRewardCosts().Add(CurrencyType.EXPIRIENCE);
 			host.Execute("key Mouse0 3");
 			host.Execute("wait 1");
 			int wrecks = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "ShipWreck(Clone)");
