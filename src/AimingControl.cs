@@ -141,8 +141,8 @@ using UnityEngine;
 
 		public void Reset()
 		{
-			// Elevation always restarts at 0; only the world yaw of the azimuth node is kept.
-			Vector2 current = new Vector2(_azimuthNode.eulerAngles.y, 0);
+			// Elevation always restarts at 0; only the local yaw of the azimuth node is kept.
+			Vector2 current = new Vector2(_azimuthNode.localEulerAngles.y, 0);
 
 			_currentRotationEuler = current;
 			_targetRotationEuler = current;

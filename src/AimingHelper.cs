@@ -99,16 +99,16 @@ public class AimingHelper
         else
         {
             // Above or below the rect, the x pulls toward the centre and the y is the gap to the
-            // nearest edge. The y uses aim minus edge, opposite in sign to the x.
+            // nearest edge, both from the aim point toward the target.
             if (aimPoint.y > projection.yMax)
             {
                 Vector2 pCenter = projection.center;
-                return new Vector2(pCenter.x - aimPoint.x, aimPoint.y - projection.yMax);
+                return new Vector2(pCenter.x - aimPoint.x, projection.yMax - aimPoint.y);
             }
 
             if (aimPoint.y < projection.yMin)
             {
-                return new Vector2(projection.center.x - aimPoint.x, aimPoint.y - projection.yMin);
+                return new Vector2(projection.center.x - aimPoint.x, projection.yMin - aimPoint.y);
             }
         }
 
