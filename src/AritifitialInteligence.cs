@@ -150,14 +150,15 @@ public class AritifitialInteligence : MonoBehaviour
     }
 
     /// <summary>
-    /// Setting the same target again does not call OnChangeCurrentTarget.
+    /// Setting the same target again, or a new entry for the same object (each scan makes new
+    /// entries), does not call OnChangeCurrentTarget.
     /// </summary>
     public VehicelTargetibles CurrentTarget {
         get {
             return _currentTargetible;
         }
         set {
-            if (_currentTargetible != value) {
+            if (_currentTargetible != value && (_currentTargetible == null || value == null || _currentTargetible.Target != value.Target)) {
                 _currentTargetible = value;
                 OnChangeCurrentTarget(_currentTargetible);
             }
@@ -418,8 +419,8 @@ public class AritifitialInteligence : MonoBehaviour
     /// Update method for search targets!
     /// </summary>
     protected IEnumerator SearchTargets() {
-        // Every scan appends new wrappers without clearing _targetiblesList, so the list grows
-        // with each pass.
+        // Each scan starts from an empty list, so it holds only the targets of the latest pass.
+        _targetiblesList.Clear();
         yield return StartCoroutine(GameMode.instance.PerformActionOnAllTargetable((target) => {
             if (IsIgnoreTarget(target)) return;
 

@@ -105,7 +105,9 @@ public class VehicleAI : Photon.MonoBehaviour {
             int viewId = (int)stream.ReceiveNext();
             if (viewId != 0)
             {
-                trg = PhotonView.Find(viewId).gameObject;
+                PhotonView view = PhotonView.Find(viewId);
+                if (view != null)
+                    trg = view.gameObject;
                 Target = trg;
             }
 
@@ -384,7 +386,8 @@ public class VehicleAI : Photon.MonoBehaviour {
             if (trt.gameObject.collider != null)
             {
                 trt.gameObject.collider.enabled = status;
-                trt.gameObject.rigidbody.isKinematic = !status;
+                if (trt.gameObject.rigidbody != null)
+                    trt.gameObject.rigidbody.isKinematic = !status;
                 
             }
 

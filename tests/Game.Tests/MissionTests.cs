@@ -67,6 +67,16 @@ namespace Game.Tests
 		public void EachKindOfAiFindsAHostileTargetFiresTakesDamageDiesAndPaysItsReward()
 		{
 			var host = Host.Start("ArmyBattle");
+			host.Execute("wait 1");
+			var patrol = UnityEngine.Object.FindObjectOfType<VehicleAI>();
+			var hull = new GameObject("Hull");
+			hull.transform.parent = patrol.transform;
+			hull.AddComponent<BoxCollider>();
+			var hullMesh = new GameObject("HullMesh").AddComponent<MeshRenderer>();
+			hullMesh.transform.parent = hull.transform;
+			patrol.GetComponent<FireableObjects>().AddDamage(null, 1000f);
+			host.Execute("wait 0.1");
+			Assert.False(hull.GetComponent<BoxCollider>().enabled || hullMesh.enabled);
 			bool groundAttacks = false, aircraftAttacks = false, turretFires = false, aircraftFires = false, patrolFires = false, groundChases = false, aircraftDies = false;
 			var wallet = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
 			var heights = UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>().Where(ai => ai.GetComponent<NavMeshAgent>() != null).ToDictionary(ai => ai, ai => ai.transform.position.y);
@@ -76,6 +86,7 @@ namespace Game.Tests
 				host.Execute("wait 0.2");
 				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>(), ai => TargetTeam(ai) != null && !Hostile(ai));
 				Assert.All(heights.Where(unit => unit.Key != null), unit => Assert.Equal(unit.Value, unit.Key.transform.position.y));
+				Assert.All(UnityEngine.Object.FindObjectsOfType<AritifitialInteligence>(), ai => Assert.Equal(ai._targetiblesList.Count, ai._targetiblesList.Select(t => t.Target).Distinct().Count()));
 				groundChases |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(g => g._currentAssigment is AritifitialInteligenceAssigmentAttackTarget && !attacks.Add(g._currentAssigment));
 				groundAttacks |= UnityEngine.Object.FindObjectsOfType<GroundUnitArtifitialIntelegence>().Any(Hostile);
 				aircraftDies |= UnityEngine.Object.FindObjectsOfType<AircraftAritifitialInteligence>().Length < 2;
