@@ -80,10 +80,9 @@ public abstract class BB_Distruction_Base : MonoBehaviour {
 	        }
 		}
 
-        if(explode)
+        // The random explosion picks one of the SfxList entries, so an empty list has none.
+        if(explode && SfxList.Length != 0)
         {
-            // explode requires SfxList to have at least one entry. An empty array makes index 0
-            // out of range.
             Distruction_GenerateRandomExplosion();
         }
 

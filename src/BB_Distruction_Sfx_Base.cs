@@ -49,10 +49,10 @@ public  abstract class BB_Distruction_Sfx_Base : MonoBehaviour{
             distr_status[0] = false;
         }
 
-        // After this check both flags always match; index 0 takes the value of index 1.
+        // After this check both flags always match; index 1 keeps the status just computed.
         if (distr_status[0] != distr_status[1])
         {
-            distr_status[0] = distr_status[1];
+            distr_status[1] = distr_status[0];
         }
     }
 

@@ -199,6 +199,11 @@ namespace Game.Tests
 			Assert.True(wrecks >= 1);
 			Assert.Equal(wrecks, PhotonNetwork.player.customProperties[CustomProperties.FRAG_SCORE.ToString()]);
 			Assert.Equal(50 * wrecks, (int)UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>().GetCurency(CurrencyType.SOFT).Value);
+
+			var model = Aircraft._ship.DistructionModel;
+			model.SfxList = new BB_Distruction_Sfx[0];
+			Aircraft._fireable.AddDamage(null, 200f);
+			Assert.Null(model.PxList[0].distr_Chunk.transform.parent);
 		}
 
 		[Fact]
