@@ -58,9 +58,11 @@ public class AircraftFuelBehaviour : MonoBehaviour
 		_currentShip = ship;
 
 		MissionBase mission = FindObjectOfType<MissionBase>();
-		// Missions that opt out of fuel get a full tank and start no drain or regen coroutine.
+		// Missions that opt out of fuel get a full tank and start no drain or regen coroutine; the
+		// aircraft's saved fuel is left as it was.
 		if(mission != null && mission._missionUseFuel == false)
 		{
+			_currentShip = null;
 			Refuel();
 			return;
 		}

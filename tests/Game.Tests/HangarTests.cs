@@ -42,6 +42,13 @@ namespace Game.Tests
 				Assert.Equal("40%", TextOf("FuelText"));
 				host.Execute("click PlayButton");
 				Assert.Equal("燃料不足", TextOf("MessageBox/Text"));
+				host = Host.Start("Training");
+				UnityEngine.Object.FindObjectOfType<MissionBase>()._missionUseFuel = false;
+				host.Execute("wait 2");
+				Assert.Equal(100, (int)GameMode.instance.GlobalPlayer.Vehicle._ship.Fuel.CurrentFuel);
+				host.Execute("scene MainMenu");
+				host.Execute("wait 0.5");
+				Assert.Equal("40%", TextOf("FuelText"));
 				host.Execute("click RefuelButton");
 				host.Execute("click item_c_xa");
 				host.Execute("click item_c_ch");
