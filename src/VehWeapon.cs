@@ -233,6 +233,7 @@ public class VehWeapon: MonoBehaviour {
                 if (aiship == null)
                 {
                     Debug.LogError("Ship is null for pilons");
+                    return;
                 }
                 // The list is cleared but earlier clones are not destroyed here.
                 MainPilons.Clear();
@@ -721,7 +722,7 @@ public class VehWeapon: MonoBehaviour {
             GameObject fireEff, caseEff;
 
                 //single target effects
-                if (!Vehicle._Optimize)
+                if (Vehicle != null && !Vehicle._Optimize)
                 {
                     if (fxState)
                     {

@@ -87,7 +87,7 @@ public abstract class BB_Consumable_Base : MonoBehaviour
 			// The spawned weapon's reload time equals the ability's duration.
 			_abWpn._reloadTimeMax = _abTimer;
 			
-			if (_abVehicle.Aero.transform != null)
+			if (_abVehicle.Aero != null)
 			{
 				_abWpn.transform.parent = _abVehicle.Aero.transform;
 			}
