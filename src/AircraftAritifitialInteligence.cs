@@ -186,13 +186,13 @@ public class AircraftAritifitialInteligence : AritifitialInteligence
     }
 
     /// <summary>
-    /// Before the nearest target is chosen, the list keeps one entry per hostile target.
+    /// Before the nearest target is chosen, the list keeps only the hostile targets (each scan
+    /// starts from an empty list, so every target is in it once).
     /// </summary>
     protected override void OnTargetsSearchComplete()
     {
         base.OnTargetsSearchComplete();
-        HashSet<Targetable> seen = new HashSet<Targetable>();
-        _targetiblesList.RemoveAll(t => t == null || !IsHostile(t.Target) || !seen.Add(t.Target));
+        _targetiblesList.RemoveAll(t => t == null || !IsHostile(t.Target));
     }
 
     protected override void OnChangeCurrentTarget(VehicelTargetibles target)
