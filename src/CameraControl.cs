@@ -18,10 +18,10 @@ public class CameraControl : MonoBehaviour {
     private float _translateSmoothness = 10.0f;
     public bool OnLateUpdate;
 	/// <summary>
-	/// Starts at 1 and only SetTransSmAdd changes it. It multiplies the follow smooth time in
+	/// Starts at 0 and only SetTransSmAdd changes it. It multiplies the follow smooth time in
 	/// CameraTranslate.
 	/// </summary>
-	private float _translateSmoothnessAdd = 1.0f;
+	private float _translateSmoothnessAdd;
 
     public bool _shakeEnable = true;
 

@@ -61,11 +61,10 @@ public class Targetable : MonoBehaviour {
         _player = GetComponent<Player>();
 		_vehicle = GetComponent<VehShip>();
 
-		// The local player's own craft never registers itself as a target or gets a HUD marker.
+		// The local player's own craft gets no HUD marker; it stays among the targets that OnEnable
+		// put it in, where the AI finds it.
 		if (_player != null)
 		{
-			// OnEnable has already added it, before this flag was known.
-			if (_player.IsGlobalPlayer) RemoveFromTargets();
 			_isGlobalPlayer = _player.IsGlobalPlayer;
 
 			if (_isGlobalPlayer) return; 

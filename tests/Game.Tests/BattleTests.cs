@@ -77,7 +77,15 @@ namespace Game.Tests
 			var log = new StringWriter();
 			var stdout = Console.Out;
 			Console.SetOut(log);
-			try { host.Execute("wait 3"); } finally { Console.SetOut(stdout); }
+			Vector3 camera;
+			try
+			{
+				for (int i = 0; i < 30 && CameraControl.instance.Vehicle == null; i++) host.Execute("wait 0.1");
+				camera = Aircraft.transform.InverseTransformPoint(CameraControl.instance.transform.position);
+				host.Execute("wait 3");
+			}
+			finally { Console.SetOut(stdout); }
+			Assert.True(camera.z < 0f && camera.magnitude < 30f, camera.ToString());
 			Assert.NotEqual("FullRoom", PhotonNetwork.room.name);
 			Assert.Same(Aircraft, CameraControl.instance.Vehicle);
 			Assert.True(Aircraft._AudioSoundEnable);
@@ -174,7 +182,6 @@ namespace Game.Tests
 		{
 			var host = QuickGame("QuickDMButton");
 			Assert.True(UnityEngine.Object.FindObjectOfType<bl_Common.bl_HudManager>().Huds.Count(h => h.m_Target.name.StartsWith("EnemyShip")) == 4);
-			Assert.DoesNotContain(GameMode.instance.Targets, t => t.gameObject == Aircraft.gameObject);
 			var navigator = Aircraft.GetComponentInChildren<VehicleNavigator>();
 			Assert.StartsWith("Enemy", navigator.g.name);
 			var fuelFill = UnityEngine.Object.FindObjectOfType<UiPlayerAcircrafthud>().FuelFillRect.color;

@@ -180,6 +180,9 @@ namespace Game.Tests
 			Assert.Equal(2, wave.Count(ai => ai.name == "SurvivalAircraft(Clone)"));
 			Assert.True(Vector3.Distance(wave[0].transform.position, wave[1].transform.position) > 100f);
 			Assert.Equal(1, PlayerPrefs.GetInt("Statistic.Survival"));
+			Func<AritifitialInteligence, bool> onPlayer = ai => ai.CurrentTarget != null && ai.CurrentTarget.Target != null && ai.CurrentTarget.Target.gameObject == Aircraft.gameObject;
+			for (int i = 0; i < 50 && !wave.Any(onPlayer); i++) host.Execute("wait 0.1");
+			Assert.Contains(wave, ai => onPlayer(ai));
 			Hunt(host);
 			for (int i = 0; i < 80 && !(Shown("Survival/WaveText") && TextOf("Survival/WaveText") == "第3波攻击已开始!"); i++) host.Execute("wait 0.1");
 			Assert.Equal("第3波攻击已开始!", TextOf("Survival/WaveText"));
