@@ -50,8 +50,8 @@ public class OdnoklassnikiAPI : SocialAPI
 
         //парсим ответ
         var result = JSON.JsonDecode(uploader.text) as Hashtable;
-        var photos = (Hashtable) result.GetHashtable("photos");
-        var photo = (Hashtable) photos.GetHashtable(photoId);
+        var photos = result.GetHashtable("photos");
+        var photo = photos.GetHashtable(photoId);
         var token = photo.GetString("token");
         if (token == null)
         {
