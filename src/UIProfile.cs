@@ -29,8 +29,8 @@ public class UIProfile : MonoBehaviour {
         ExpiLeft.text = "0";
         ExpiRight.text = (BB_PlayerInfo.instance.GetRankExpirincesNeed(BB_PlayerInfo.instance.GetLevel() + 1) - BB_PlayerInfo.instance.GetRankExpirincesNeed(BB_PlayerInfo.instance.GetLevel())).ToString();
         Expiriences.text = BB_PlayerInfo.instance.GetKills().ToString();
-        Money.text = BB_PlayerInfo.instance.GetMoney(0).ToString();
-        Gold.text = BB_PlayerInfo.instance.GetMoney(1).ToString();
+        Money.text = BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_STANDARTMONEYTYPE).ToString();
+        Gold.text = BB_PlayerInfo.instance.GetMoney(BB_PlayerInfo.BB_GOLDMONEYTYPE).ToString();
         Kills.text = BB_PlayerInfo.instance.GetKills().ToString();
         Level.text = BB_PlayerInfo.instance.GetLevel().ToString();
         needKills.text = (BB_PlayerInfo.instance.GetRankExpirincesNeed(BB_PlayerInfo.instance.GetLevel() + 1) - BB_PlayerInfo.instance.GetKills()).ToString();
