@@ -70,7 +70,7 @@ public class bBPhotonGame : Photon.MonoBehaviour
 	        ExitGames.Client.Photon.Hashtable customRoomProperties =new ExitGames.Client.Photon.Hashtable() { 
 												{ "level", level}, 
 												{ "serverIdx", server },
-				 								{ "prop", 1 },
+				 								{ "prop", GameMode.BB_DEATHMATCH },
 				 								{ "diff", diff }
 	            								} ;
 

@@ -101,15 +101,15 @@ public class MainMenuUiCreateGame : MainMenuUiPanelBase
         string gameName = ServerName.text;
         string passwordText = Password.text;
         bool isTournamentEnabled = _tournamentEnabledToggle.isOn;
-        int gameTypeInt = 1;
+        int gameTypeInt = GameMode.BB_DEATHMATCH;
         if (gameType == "BB_DEATHMATCH")
         {
-            gameTypeInt = 1;
+            gameTypeInt = GameMode.BB_DEATHMATCH;
         }
 
         if (gameType == "BB_TEAMDEATHMATCH")
         {
-            gameTypeInt = 2;
+            gameTypeInt = GameMode.BB_TEAMDEATHMATCH;
         }
 
         _photonMainMenu.CreateMatch(gameTypeInt, gameMap, gameName, passwordText, isTournamentEnabled, MainMenuUiTournament.DefaultAicraft,
