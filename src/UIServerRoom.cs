@@ -53,7 +53,7 @@ public class UIServerRoom : MonoBehaviour
 		// 8 or below.
 		if (newbie == "1")
 		{
-			if (BB_PlayerInfo.instance.GetLevel() > 8)
+			if (BB_PlayerInfo.instance.GetLevel() > Hangar.levelNoob)
 				{
 					_joinBut.gameObject.SetActive(false);
 					_noobs.gameObject.SetActive(true);
@@ -62,7 +62,7 @@ public class UIServerRoom : MonoBehaviour
 		}
 		else
 		{
-			if (BB_PlayerInfo.instance.GetLevel() <= 8)
+			if (BB_PlayerInfo.instance.GetLevel() <= Hangar.levelNoob)
 			{
 				   _joinBut.gameObject.SetActive(false);
 				  _noobs.gameObject.SetActive(false);
