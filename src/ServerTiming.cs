@@ -77,8 +77,7 @@ public class ServerTiming : MonoBehaviour {
 			
 			// The response body must be a bare integer; any other text makes int.Parse throw and
 			// the coroutine stops before isinitilized is set.
-			var newtime = FromUnixTime(int.Parse(www.text));
-			dateTime = newtime;
+			dateTime = FromUnixTime(int.Parse(www.text));
 			this._timer = int.Parse(www.text);
 			
 			isinitilized = true;

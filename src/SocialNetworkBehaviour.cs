@@ -28,10 +28,7 @@ public class SocialNetworkBehaviour : MonoBehaviour {
                 continue;
             }
 
-            ObscuredString url = group.GroupUrl;
-
-
-            Application.OpenURL(url);
+            Application.OpenURL(group.GroupUrl);
         }
     }
 
