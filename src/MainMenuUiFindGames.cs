@@ -115,7 +115,6 @@ public class MainMenuUiFindGames : MonoBehaviour
             {
                 RoomInfo roomInfo = roomList[i];
                 if(roomInfo.visible == false) continue;
-                Hashtable props = roomInfo.customProperties;
 				if(roomInfo.maxPlayers == 0) continue;
 				
 				GameObject serverItem = Instantiate(ScrollItem.gameObject, ScrollContent.transform.position, ScrollContent.transform.rotation) as GameObject;
@@ -222,8 +221,6 @@ public class MainMenuUiFindGames : MonoBehaviour
     IEnumerator JoinRoute(FindGamesServerItem serverItem)
     {
         bool needShowPassword = false;
-
-        bool needShowTeamchoosePanel = true;
 
         if (serverItem.Reference.customProperties.ContainsKey("passwordHash"))
         {

@@ -68,13 +68,10 @@ public class ServerTiming : MonoBehaviour {
 
 		yield return www;
 		
-		string text = string.Empty;
 		if (!string.IsNullOrEmpty (www.error)) {
 			print ("There was an error saving the level: " + www.error);
 			isError = true;
 		} else {
-			text = www.text;
-			
 			// The response body must be a bare integer; any other text makes int.Parse throw and
 			// the coroutine stops before isinitilized is set.
 			dateTime = FromUnixTime(int.Parse(www.text));

@@ -36,7 +36,6 @@ public class UIChatbox : Photon.MonoBehaviour
             {
                 SelectChat(false);
                 string chatInput = ChatInput.label.text;
-                string[] splitArray   = chatInput.Split(char.Parse("|"));
                 if (chatInput.Length > 0 && chatInput != " ")
                 {
                     SendChat(PhotonTargets.All, chatInput);
