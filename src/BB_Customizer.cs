@@ -446,29 +446,29 @@ public class BB_Customizer : MonoBehaviour {
 	public void  SetPlaneCusimozeMode (){
 	    if (!isHangar) return;
         if (BB_LodoutCamera.instance != null)
-		BB_LodoutCamera.instance.SetCameraLookMode (0);
+		BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_STD);
 	}
 	
     public void  SetSecondaryWeaponsCusimozeMode (){
 	    
         if (BB_LodoutCamera.instance != null)
-		BB_LodoutCamera.instance.SetCameraLookMode (1);
+		BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_MISSILES);
 	}
 	
     public void  SetPrimaryWeaponCusimozeMode (){
 	    
-        BB_LodoutCamera.instance.SetCameraLookMode (2);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_GUNS);
 	}
 	
     public void  SetAbilityCusimozeMode (){
 	    
-        BB_LodoutCamera.instance.SetCameraLookMode (3);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_DECALS);
 	}
 	
     public void  SetColorCusimozeMode (){
 	    
         // Colour shares camera mode 3 with abilities.
-        BB_LodoutCamera.instance.SetCameraLookMode (3);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_DECALS);
 	}
 
 	public GameObject GetShip()

@@ -125,7 +125,7 @@ public class BB_LodoutCamera : MonoBehaviour
 	/// Any mode other than LOOK_CUSTOM also leaves rotate mode, keeping the flag in step with the
 	/// mode.
 	/// </summary>
-	public void SetCameraLookMode(int mode = 0)
+	public void SetCameraLookMode(int mode = LOOK_STD)
 	{
 		CameraMode = mode;
         if (mode != LOOK_CUSTOM)
