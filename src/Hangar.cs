@@ -241,7 +241,7 @@ public class Hangar : Photon.MonoBehaviour
 		else
 		{
 			UnityEngine.Debug.Log("room is founded, run is beggining..");
-			int prop = (BB_PlayerInfo.instance.GetLevel() <= 8) ? 1 : 0;
+			int prop = (BB_PlayerInfo.instance.GetLevel() <= levelNoob) ? 1 : 0;
 			JoinRandomRoom(RoundType.BB_DEATHMATCH, true);
 		}
 	}
@@ -450,18 +450,18 @@ public class Hangar : Photon.MonoBehaviour
 		string levelName = randomLevelByCategoy._levelName;
 		int num = 0;
 		int prop = 3;
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
 			num = 1;
 		}
-		int num2 = Convert.ToInt32(8);
-		if (num2 > 9)
+		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (num2 > SERVER_MAXPLAYERS)
 		{
-			num2 = 9;
+			num2 = SERVER_MAXPLAYERS;
 		}
 		else if (num2 <= 1)
 		{
-			num2 = 8;
+			num2 = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -497,18 +497,18 @@ public class Hangar : Photon.MonoBehaviour
 		string levelName = randomLevelByCategoy._levelName;
 		int num = 0;
 		int prop = 5;
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
 			num = 1;
 		}
-		int num2 = Convert.ToInt32(8);
-		if (num2 > 9)
+		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (num2 > SERVER_MAXPLAYERS)
 		{
-			num2 = 9;
+			num2 = SERVER_MAXPLAYERS;
 		}
 		else if (num2 <= 1)
 		{
-			num2 = 8;
+			num2 = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -545,7 +545,7 @@ public class Hangar : Photon.MonoBehaviour
 		int num = 0;
 		int prop = mode;
 		// diff is 1 for players at or below level 8, the same threshold as levelNoob.
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
 			num = 1;
 		}
@@ -557,14 +557,14 @@ public class Hangar : Photon.MonoBehaviour
 		}
 		// Gives 8 slots, or 9 for "TestPilot"; the clamp keeps the result within 2..9, with
 		// SERVER_MAXPLAYERS as the top.
-		int num3 = Convert.ToInt32(8 + num2);
-		if (num3 > 9)
+		int num3 = Convert.ToInt32(SERVER_STDPLAYERS + num2);
+		if (num3 > SERVER_MAXPLAYERS)
 		{
-			num3 = 9;
+			num3 = SERVER_MAXPLAYERS;
 		}
 		else if (num3 <= 1)
 		{
-			num3 = 8;
+			num3 = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[9]
 		{
