@@ -332,7 +332,7 @@ public class Hangar : Photon.MonoBehaviour
 		else
 		{
 			UnityEngine.Debug.Log("room is founded, run is beggining..");
-			int prop = 2;
+			int prop = (int)RoundType.BB_TEAMDEATHMATCH;
 			Hashtable expectedCustomRoomProperties = new Hashtable
 			{
 				{
@@ -449,7 +449,7 @@ public class Hangar : Photon.MonoBehaviour
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
 		int num = 0;
-		int prop = 3;
+		int prop = (int)RoundType.BB_MISSION;
 		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
 			num = 1;
@@ -496,7 +496,7 @@ public class Hangar : Photon.MonoBehaviour
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
 		int num = 0;
-		int prop = 5;
+		int prop = (int)RoundType.BB_SURVIVAL;
 		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
 			num = 1;
