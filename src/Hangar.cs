@@ -475,9 +475,8 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("level", levelName);
 		hashtable.Add("diff", num);
 		hashtable.Add("prop", prop);
-		object customRoomProperties = hashtable;
 		// Tutorial rooms are created hidden and closed, so random joins never pick them.
-		PhotonNetwork.CreateRoom(name, false, false, num2, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
+		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
 		UnityEngine.Debug.Log("PlayTutorial() " + name + " - " + num2);
 		// In offline mode the scene is loaded right after the room is created, without going
 		// through MoveToGameScene.
@@ -522,9 +521,8 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("level", levelName);
 		hashtable.Add("diff", num);
 		hashtable.Add("prop", prop);
-		object customRoomProperties = hashtable;
 		// Like the tutorial, survival rooms are hidden and closed, so they stay single-session.
-		PhotonNetwork.CreateRoom(name, false, false, num2, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
+		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
 		UnityEngine.Debug.Log("PlaySurvival() " + name + " - " + num2);
 		if (PhotonNetwork.offlineMode)
 		{
@@ -589,10 +587,9 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("aircraft", aircraft);
 		hashtable.Add("guns", guns);
 		hashtable.Add("missiles", missiles);
-		object customRoomProperties = hashtable;
 		// Matches are created visible and open so JoinRandomRoom on other clients can find them.
 		// The lobby key list exposes these properties in the room list the filters read.
-		PhotonNetwork.CreateRoom(name, true, true, num3, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
+		PhotonNetwork.CreateRoom(name, true, true, num3, hashtable, customRoomPropertiesForLobby);
 		UnityEngine.Debug.Log("CreateMatch() " + name + " - " + num3);
 		if (PhotonNetwork.offlineMode)
 		{
