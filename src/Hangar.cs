@@ -359,8 +359,7 @@ public class Hangar : Photon.MonoBehaviour
 
 	private string GetLevelName(string levelname)
 	{
-		GameLevel[] levelContainer = LevelContainer;
-		foreach (GameLevel gameLevel in levelContainer)
+		foreach (GameLevel gameLevel in LevelContainer)
 		{
 			if (gameLevel.GetLevelName() == levelname)
 			{
@@ -436,8 +435,7 @@ public class Hangar : Photon.MonoBehaviour
 	public string GenerateRandomRoomName()
 	{
 		// Names range from Room0 to Room64999, so two rooms can end up with the same name.
-		string text = "Room" + UnityEngine.Random.Range(0, 65000);
-		return text;
+		return "Room" + UnityEngine.Random.Range(0, 65000);
 	}
 
 	public void PlayTutorial()
