@@ -446,11 +446,11 @@ public class Hangar : Photon.MonoBehaviour
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.TUTORIAL);
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
-		int num = 0;
+		int diff = 0;
 		int prop = (int)RoundType.BB_MISSION;
 		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
 		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
 		if (num2 > SERVER_MAXPLAYERS)
@@ -471,7 +471,7 @@ public class Hangar : Photon.MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
 		hashtable.Add("level", levelName);
-		hashtable.Add("diff", num);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		// Tutorial rooms are created hidden and closed, so random joins never pick them.
 		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
@@ -492,11 +492,11 @@ public class Hangar : Photon.MonoBehaviour
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.SURVIVAL);
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
-		int num = 0;
+		int diff = 0;
 		int prop = (int)RoundType.BB_SURVIVAL;
 		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
 		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
 		if (num2 > SERVER_MAXPLAYERS)
@@ -517,7 +517,7 @@ public class Hangar : Photon.MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
 		hashtable.Add("level", levelName);
-		hashtable.Add("diff", num);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		// Like the tutorial, survival rooms are hidden and closed, so they stay single-session.
 		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
@@ -538,12 +538,12 @@ public class Hangar : Photon.MonoBehaviour
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.ONLINE);
 		string name = (!string.IsNullOrEmpty(serverName)) ? serverName : GenerateRandomRoomName();
 		string text = (!string.IsNullOrEmpty(map)) ? map : randomLevelByCategoy._levelName;
-		int num = 0;
+		int diff = 0;
 		int prop = mode;
 		// diff is 1 for players at or below level 8, the same threshold as levelNoob.
 		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
 		int num2 = 0;
 		PlayerName playerName = UnityEngine.Object.FindObjectOfType<PlayerName>();
@@ -577,7 +577,7 @@ public class Hangar : Photon.MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
 		hashtable.Add("level", text);
-		hashtable.Add("diff", num);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		hashtable.Add("password", password);
 		hashtable.Add("passwordHash", string.IsNullOrEmpty(password) ? string.Empty : Md5.Md5Sum(name + password));
