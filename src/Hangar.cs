@@ -452,14 +452,14 @@ public class Hangar : Photon.MonoBehaviour
 		{
 			diff = 1;
 		}
-		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
-		if (num2 > SERVER_MAXPLAYERS)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num2 = SERVER_MAXPLAYERS;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num2 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num2 = SERVER_STDPLAYERS;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -474,8 +474,8 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		// Tutorial rooms are created hidden and closed, so random joins never pick them.
-		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("PlayTutorial() " + name + " - " + num2);
+		PhotonNetwork.CreateRoom(name, false, false, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("PlayTutorial() " + name + " - " + maxPlayers);
 		// In offline mode the scene is loaded right after the room is created, without going
 		// through MoveToGameScene.
 		if (PhotonNetwork.offlineMode)
@@ -498,14 +498,14 @@ public class Hangar : Photon.MonoBehaviour
 		{
 			diff = 1;
 		}
-		int num2 = Convert.ToInt32(SERVER_STDPLAYERS);
-		if (num2 > SERVER_MAXPLAYERS)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num2 = SERVER_MAXPLAYERS;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num2 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num2 = SERVER_STDPLAYERS;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -520,8 +520,8 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		// Like the tutorial, survival rooms are hidden and closed, so they stay single-session.
-		PhotonNetwork.CreateRoom(name, false, false, num2, hashtable, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("PlaySurvival() " + name + " - " + num2);
+		PhotonNetwork.CreateRoom(name, false, false, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("PlaySurvival() " + name + " - " + maxPlayers);
 		if (PhotonNetwork.offlineMode)
 		{
 			Application.LoadLevel(levelName);
@@ -553,14 +553,14 @@ public class Hangar : Photon.MonoBehaviour
 		}
 		// Gives 8 slots, or 9 for "TestPilot"; the clamp keeps the result within 2..9, with
 		// SERVER_MAXPLAYERS as the top.
-		int num3 = Convert.ToInt32(SERVER_STDPLAYERS + num2);
-		if (num3 > SERVER_MAXPLAYERS)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS + num2);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num3 = SERVER_MAXPLAYERS;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num3 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num3 = SERVER_STDPLAYERS;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[9]
 		{
@@ -587,8 +587,8 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("missiles", missiles);
 		// Matches are created visible and open so JoinRandomRoom on other clients can find them.
 		// The lobby key list exposes these properties in the room list the filters read.
-		PhotonNetwork.CreateRoom(name, true, true, num3, hashtable, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("CreateMatch() " + name + " - " + num3);
+		PhotonNetwork.CreateRoom(name, true, true, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("CreateMatch() " + name + " - " + maxPlayers);
 		if (PhotonNetwork.offlineMode)
 		{
 			// In offline mode the chosen map is loaded directly here.
