@@ -545,15 +545,15 @@ public class Hangar : Photon.MonoBehaviour
 		{
 			diff = 1;
 		}
-		int num2 = 0;
+		int testPilotSlot = 0;
 		PlayerName playerName = UnityEngine.Object.FindObjectOfType<PlayerName>();
 		if (playerName != null && playerName.Name == "TestPilot")
 		{
-			num2 = 1;
+			testPilotSlot = 1;
 		}
 		// Gives 8 slots, or 9 for "TestPilot"; the clamp keeps the result within 2..9, with
 		// SERVER_MAXPLAYERS as the top.
-		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS + num2);
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS + testPilotSlot);
 		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
 			maxPlayers = SERVER_MAXPLAYERS;
