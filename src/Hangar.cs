@@ -537,7 +537,7 @@ public class Hangar : Photon.MonoBehaviour
 	{
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.ONLINE);
 		string name = (!string.IsNullOrEmpty(serverName)) ? serverName : GenerateRandomRoomName();
-		string text = (!string.IsNullOrEmpty(map)) ? map : randomLevelByCategoy._levelName;
+		string levelName = (!string.IsNullOrEmpty(map)) ? map : randomLevelByCategoy._levelName;
 		int diff = 0;
 		int prop = mode;
 		// diff is 1 for players at or below level 8, the same threshold as levelNoob.
@@ -576,7 +576,7 @@ public class Hangar : Photon.MonoBehaviour
 		};
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
-		hashtable.Add("level", text);
+		hashtable.Add("level", levelName);
 		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		hashtable.Add("password", password);
@@ -592,7 +592,7 @@ public class Hangar : Photon.MonoBehaviour
 		if (PhotonNetwork.offlineMode)
 		{
 			// In offline mode the chosen map is loaded directly here.
-			Application.LoadLevel(text);
+			Application.LoadLevel(levelName);
 		}
 	}
 
