@@ -27,7 +27,7 @@ public class SkillTowerExpirienceGenerator : SkillBase {
 			Text=GetLocalizationBylevel(level);
 
 			// Level 5 is treated as the cap, so no "next level" preview is appended there.
-			if(Level!=5){
+			if(Level!=MaxLevel){
 				Text+=GetNewLine(2)+GetLocalizedNewLevel()+":"+GetNewLine(2)+GetLocalizationBylevel(GetNextLevel());
 			}
 		}
