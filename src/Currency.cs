@@ -22,7 +22,7 @@ public class Currency {
         set {
             // Negative results clamp to 0, so overspending empties the currency rather than going
             // below zero.
-            this._value = (ObscuredInt)Mathf.Clamp(value, 0, Int32.MaxValue);
+            this._value = Mathf.Clamp(value, 0, Int32.MaxValue);
             Save();
         }
     }
@@ -46,10 +46,10 @@ public class Currency {
     public void AddValue(int value) {
         // The int sum can overflow past Int32.MaxValue and wrap negative, which the clamp then
         // turns into 0.
-        this.Value = (ObscuredInt)((int)Value + value);
+        this.Value = (int)Value + value;
     }
 
     public void CleareMoney() {
-        this.Value = (ObscuredInt)0;
+        this.Value = 0;
     }
 }

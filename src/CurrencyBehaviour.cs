@@ -49,7 +49,7 @@ public class CurrencyBehaviour : MonoBehaviour {
             return;
 
         // Spending does not check the balance; going below zero clamps to 0.
-        c.Value = (ObscuredInt)((int)c.Value - value);
+        c.Value = (int)c.Value - value;
     }
 
     [ContextMenu("Add SOFT")]
