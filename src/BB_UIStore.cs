@@ -47,7 +47,7 @@ public class BB_UIStore : MonoBehaviour
     void Update()
 	{
 		// The count plus one keeps the divisor at 1 or more, even with an empty list.
-		float f = ((float) this.CustomItems.Count) + 1f;
+		float f = this.CustomItems.Count + 1f;
         // The step shrinks as the list grows, so one wheel notch moves about the same distance per
         // row. Example: 9 items and speed 3 turn a 0.1 notch into 0.3 / 10 = 0.03.
         float speeds = (Input.GetAxis("Mouse ScrollWheel") * this.scrollSpeed) / f;
@@ -90,7 +90,7 @@ public class BB_UIStore : MonoBehaviour
         foreach (GameObject var in ItemList)
         {
             GameObject item = var as GameObject;
-            BB_Item itemClass = (BB_Item)item.GetComponent<BB_Item>();
+            BB_Item itemClass = item.GetComponent<BB_Item>();
          
             // Keeps only inactive store items of this class that are not hidden and not already
             // listed by name.
