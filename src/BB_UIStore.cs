@@ -87,9 +87,8 @@ public class BB_UIStore : MonoBehaviour
         // FindObjectsOfTypeAll also returns assets and inactive objects. This is how store items
         // are found without being in the scene.
         UnityEngine.Object[] ItemList = Resources.FindObjectsOfTypeAll(typeof(GameObject));
-        foreach (GameObject var in ItemList)
+        foreach (GameObject item in ItemList)
         {
-            GameObject item = var as GameObject;
             BB_Item itemClass = item.GetComponent<BB_Item>();
          
             // Keeps only inactive store items of this class that are not hidden and not already
