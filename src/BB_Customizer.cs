@@ -809,7 +809,7 @@ public class BB_Customizer : MonoBehaviour {
 
     private void UseBestItemFromListByCategory(List<BB_Item> _allItems,ItemClass category = ItemClass.SHIP)
     {
-        var furniture = FindObjectOfType<MainMenuUiAircraftSliderMenu>();
+        var sliderMenu = FindObjectOfType<MainMenuUiAircraftSliderMenu>();
         var lodout = BB_LodoutData.instance;
         GameObject curItem = null;
         switch (category)
@@ -847,9 +847,9 @@ public class BB_Customizer : MonoBehaviour {
 
             // When the slider is showing this category, the item is selected in the slider and not
             // equipped here.
-            if (furniture != null && furniture.SortCategory == category)
+            if (sliderMenu != null && sliderMenu.SortCategory == category)
             {
-                furniture.SelectScrollViewitem(furniture.GetScrollViewWithItem(item));
+                sliderMenu.SelectScrollViewitem(sliderMenu.GetScrollViewWithItem(item));
                 near = true;
             }
 
