@@ -836,7 +836,7 @@ public class BB_Customizer : MonoBehaviour {
                 _allItems.Where(go => go._itemClass == category).ToList();
 
 
-            var near = false;
+            var selectedInSlider = false;
 
             // Ascending sort by cost and then Last picks the most expensive owned item; every item
             // needs a CurrencyOffer. When nothing of this category is owned the category is left as
@@ -850,10 +850,10 @@ public class BB_Customizer : MonoBehaviour {
             if (sliderMenu != null && sliderMenu.SortCategory == category)
             {
                 sliderMenu.SelectScrollViewitem(sliderMenu.GetScrollViewWithItem(item));
-                near = true;
+                selectedInSlider = true;
             }
 
-            if (!near)
+            if (!selectedInSlider)
             {
                 UseItemByDBX(item.GetComponent<BB_Item>().GetDBidx());
             }
