@@ -789,8 +789,8 @@ public class BB_Customizer : MonoBehaviour {
             GameObject go = lodout.GetItemById(item._id);
             if (go != null)
             {
-                var lol = go.GetComponent<BB_Item>();
-                if (lol != null) _allItems.Add(lol);
+                var bbItem = go.GetComponent<BB_Item>();
+                if (bbItem != null) _allItems.Add(bbItem);
             }
         }
 
