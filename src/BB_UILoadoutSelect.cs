@@ -28,8 +28,8 @@ public class BB_UILoadoutSelect : MonoBehaviour
     {
         // Scroll step shrinks as the list grows: with 5 items and speed 6 one wheel unit moves 6/6
         // = 1.0 of the bar, with 11 items 0.5.
-        float may = CustomItems.Count+1;
-        float scrollImpulse = Input.GetAxis("Mouse ScrollWheel") * scrollSpeed/may;
+        float divisor = CustomItems.Count+1;
+        float scrollImpulse = Input.GetAxis("Mouse ScrollWheel") * scrollSpeed/divisor;
         if (scrollImpulse != 0)
         {
             // Wheel up gives a positive axis, which lowers the scroll value; the result is kept in
