@@ -6,12 +6,12 @@ using System.Collections.Generic;
 /// </summary>
 public class BB_LastEquipBehaviour : MonoBehaviour {
 	
-	private BB_LodoutData _customizer;
+	private BB_LodoutData _lodoutData;
 	public List<LastEquipItem> _lastEquip;
 	
 	private void Awake()
 	{
-		_customizer =  FindObjectOfType(typeof(BB_LodoutData)) as BB_LodoutData;
+		_lodoutData =  FindObjectOfType(typeof(BB_LodoutData)) as BB_LodoutData;
 		foreach(LastEquipItem item in _lastEquip)
 		{
 			item.Load();
@@ -32,36 +32,36 @@ public class BB_LastEquipBehaviour : MonoBehaviour {
 			switch(item.Type)
 			{
 				case ItemType.SHIP:
-					if(_customizer.GetShip() == null) break;
-					idx = _customizer.GetShip().GetComponent<BB_Item>().GetDBidx();
+					if(_lodoutData.GetShip() == null) break;
+					idx = _lodoutData.GetShip().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 				
 				case ItemType.PRIMARYGUN:
-					if(_customizer.GetPrimaryWeapon() == null) break;
-					idx = _customizer.GetPrimaryWeapon().GetComponent<BB_Item>().GetDBidx();
+					if(_lodoutData.GetPrimaryWeapon() == null) break;
+					idx = _lodoutData.GetPrimaryWeapon().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.SECONDARYGUN:
-					if(_customizer.GetSecondaryWeapon() == null) break;
-					idx = _customizer.GetSecondaryWeapon().GetComponent<BB_Item>().GetDBidx();
+					if(_lodoutData.GetSecondaryWeapon() == null) break;
+					idx = _lodoutData.GetSecondaryWeapon().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.ABILITY:
-					if(_customizer.GetAbility() == null) break;
-					idx = _customizer.GetAbility().GetComponent<BB_Item>().GetDBidx();
+					if(_lodoutData.GetAbility() == null) break;
+					idx = _lodoutData.GetAbility().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
 
 				case ItemType.COLOR:
-					if(_customizer.GetMaterial() == null) break;
-					idx = _customizer.GetMaterial().GetComponent<BB_Item>().GetDBidx();
+					if(_lodoutData.GetMaterial() == null) break;
+					idx = _lodoutData.GetMaterial().GetComponent<BB_Item>().GetDBidx();
 					have = inventory.HaveItem(idx);
 					if(have) { item.SetValue(idx); }
 				break;
