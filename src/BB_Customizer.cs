@@ -446,29 +446,29 @@ public class BB_Customizer : MonoBehaviour {
 	public void  SetPlaneCusimozeMode (){
 	    if (!isHangar) return;
         if (BB_LodoutCamera.instance != null)
-		BB_LodoutCamera.instance.SetCameraLookMode (0);
+		BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_STD);
 	}
 	
     public void  SetSecondaryWeaponsCusimozeMode (){
 	    
         if (BB_LodoutCamera.instance != null)
-		BB_LodoutCamera.instance.SetCameraLookMode (1);
+		BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_MISSILES);
 	}
 	
     public void  SetPrimaryWeaponCusimozeMode (){
 	    
-        BB_LodoutCamera.instance.SetCameraLookMode (2);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_GUNS);
 	}
 	
     public void  SetAbilityCusimozeMode (){
 	    
-        BB_LodoutCamera.instance.SetCameraLookMode (3);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_DECALS);
 	}
 	
     public void  SetColorCusimozeMode (){
 	    
         // Colour shares camera mode 3 with abilities.
-        BB_LodoutCamera.instance.SetCameraLookMode (3);
+        BB_LodoutCamera.instance.SetCameraLookMode (BB_LodoutCamera.LOOK_DECALS);
 	}
 
 	public GameObject GetShip()
@@ -789,8 +789,8 @@ public class BB_Customizer : MonoBehaviour {
             GameObject go = lodout.GetItemById(item._id);
             if (go != null)
             {
-                var lol = go.GetComponent<BB_Item>();
-                if (lol != null) _allItems.Add(lol);
+                var bbItem = go.GetComponent<BB_Item>();
+                if (bbItem != null) _allItems.Add(bbItem);
             }
         }
 
@@ -809,7 +809,7 @@ public class BB_Customizer : MonoBehaviour {
 
     private void UseBestItemFromListByCategory(List<BB_Item> _allItems,ItemClass category = ItemClass.SHIP)
     {
-        var furniture = FindObjectOfType<MainMenuUiAircraftSliderMenu>();
+        var sliderMenu = FindObjectOfType<MainMenuUiAircraftSliderMenu>();
         var lodout = BB_LodoutData.instance;
         GameObject curItem = null;
         switch (category)
@@ -836,7 +836,7 @@ public class BB_Customizer : MonoBehaviour {
                 _allItems.Where(go => go._itemClass == category).ToList();
 
 
-            var near = false;
+            var selectedInSlider = false;
 
             // Ascending sort by cost and then Last picks the most expensive owned item; every item
             // needs a CurrencyOffer. When nothing of this category is owned the category is left as
@@ -847,13 +847,13 @@ public class BB_Customizer : MonoBehaviour {
 
             // When the slider is showing this category, the item is selected in the slider and not
             // equipped here.
-            if (furniture != null && furniture.SortCategory == category)
+            if (sliderMenu != null && sliderMenu.SortCategory == category)
             {
-                furniture.SelectScrollViewitem(furniture.GetScrollViewWithItem(item));
-                near = true;
+                sliderMenu.SelectScrollViewitem(sliderMenu.GetScrollViewWithItem(item));
+                selectedInSlider = true;
             }
 
-            if (!near)
+            if (!selectedInSlider)
             {
                 UseItemByDBX(item.GetComponent<BB_Item>().GetDBidx());
             }

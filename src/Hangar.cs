@@ -241,7 +241,7 @@ public class Hangar : Photon.MonoBehaviour
 		else
 		{
 			UnityEngine.Debug.Log("room is founded, run is beggining..");
-			int prop = (BB_PlayerInfo.instance.GetLevel() <= 8) ? 1 : 0;
+			int prop = (BB_PlayerInfo.instance.GetLevel() <= levelNoob) ? 1 : 0;
 			JoinRandomRoom(RoundType.BB_DEATHMATCH, true);
 		}
 	}
@@ -332,7 +332,7 @@ public class Hangar : Photon.MonoBehaviour
 		else
 		{
 			UnityEngine.Debug.Log("room is founded, run is beggining..");
-			int prop = 2;
+			int prop = (int)RoundType.BB_TEAMDEATHMATCH;
 			Hashtable expectedCustomRoomProperties = new Hashtable
 			{
 				{
@@ -359,8 +359,7 @@ public class Hangar : Photon.MonoBehaviour
 
 	private string GetLevelName(string levelname)
 	{
-		GameLevel[] levelContainer = LevelContainer;
-		foreach (GameLevel gameLevel in levelContainer)
+		foreach (GameLevel gameLevel in LevelContainer)
 		{
 			if (gameLevel.GetLevelName() == levelname)
 			{
@@ -436,8 +435,7 @@ public class Hangar : Photon.MonoBehaviour
 	public string GenerateRandomRoomName()
 	{
 		// Names range from Room0 to Room64999, so two rooms can end up with the same name.
-		string text = "Room" + UnityEngine.Random.Range(0, 65000);
-		return text;
+		return "Room" + UnityEngine.Random.Range(0, 65000);
 	}
 
 	public void PlayTutorial()
@@ -448,20 +446,20 @@ public class Hangar : Photon.MonoBehaviour
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.TUTORIAL);
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
-		int num = 0;
-		int prop = 3;
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		int diff = 0;
+		int prop = (int)RoundType.BB_MISSION;
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
-		int num2 = Convert.ToInt32(8);
-		if (num2 > 9)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num2 = 9;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num2 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num2 = 8;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -473,12 +471,11 @@ public class Hangar : Photon.MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
 		hashtable.Add("level", levelName);
-		hashtable.Add("diff", num);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
-		object customRoomProperties = hashtable;
 		// Tutorial rooms are created hidden and closed, so random joins never pick them.
-		PhotonNetwork.CreateRoom(name, false, false, num2, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("PlayTutorial() " + name + " - " + num2);
+		PhotonNetwork.CreateRoom(name, false, false, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("PlayTutorial() " + name + " - " + maxPlayers);
 		// In offline mode the scene is loaded right after the room is created, without going
 		// through MoveToGameScene.
 		if (PhotonNetwork.offlineMode)
@@ -495,20 +492,20 @@ public class Hangar : Photon.MonoBehaviour
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.SURVIVAL);
 		string name = GenerateRandomRoomName();
 		string levelName = randomLevelByCategoy._levelName;
-		int num = 0;
-		int prop = 5;
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		int diff = 0;
+		int prop = (int)RoundType.BB_SURVIVAL;
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
-		int num2 = Convert.ToInt32(8);
-		if (num2 > 9)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num2 = 9;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num2 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num2 = 8;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[4]
 		{
@@ -520,12 +517,11 @@ public class Hangar : Photon.MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
 		hashtable.Add("level", levelName);
-		hashtable.Add("diff", num);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
-		object customRoomProperties = hashtable;
 		// Like the tutorial, survival rooms are hidden and closed, so they stay single-session.
-		PhotonNetwork.CreateRoom(name, false, false, num2, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("PlaySurvival() " + name + " - " + num2);
+		PhotonNetwork.CreateRoom(name, false, false, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("PlaySurvival() " + name + " - " + maxPlayers);
 		if (PhotonNetwork.offlineMode)
 		{
 			Application.LoadLevel(levelName);
@@ -541,30 +537,30 @@ public class Hangar : Photon.MonoBehaviour
 	{
 		Level randomLevelByCategoy = _levelSystem.GetRandomLevelByCategoy(GameTypeMode.ONLINE);
 		string name = (!string.IsNullOrEmpty(serverName)) ? serverName : GenerateRandomRoomName();
-		string text = (!string.IsNullOrEmpty(map)) ? map : randomLevelByCategoy._levelName;
-		int num = 0;
+		string levelName = (!string.IsNullOrEmpty(map)) ? map : randomLevelByCategoy._levelName;
+		int diff = 0;
 		int prop = mode;
 		// diff is 1 for players at or below level 8, the same threshold as levelNoob.
-		if (BB_PlayerInfo.instance.GetLevel() <= 8)
+		if (BB_PlayerInfo.instance.GetLevel() <= levelNoob)
 		{
-			num = 1;
+			diff = 1;
 		}
-		int num2 = 0;
+		int testPilotSlot = 0;
 		PlayerName playerName = UnityEngine.Object.FindObjectOfType<PlayerName>();
 		if (playerName != null && playerName.Name == "TestPilot")
 		{
-			num2 = 1;
+			testPilotSlot = 1;
 		}
 		// Gives 8 slots, or 9 for "TestPilot"; the clamp keeps the result within 2..9, with
 		// SERVER_MAXPLAYERS as the top.
-		int num3 = Convert.ToInt32(8 + num2);
-		if (num3 > 9)
+		int maxPlayers = Convert.ToInt32(SERVER_STDPLAYERS + testPilotSlot);
+		if (maxPlayers > SERVER_MAXPLAYERS)
 		{
-			num3 = 9;
+			maxPlayers = SERVER_MAXPLAYERS;
 		}
-		else if (num3 <= 1)
+		else if (maxPlayers <= 1)
 		{
-			num3 = 8;
+			maxPlayers = SERVER_STDPLAYERS;
 		}
 		string[] customRoomPropertiesForLobby = new string[9]
 		{
@@ -580,8 +576,8 @@ public class Hangar : Photon.MonoBehaviour
 		};
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("serverIdx", serverIdx.ToString());
-		hashtable.Add("level", text);
-		hashtable.Add("diff", num);
+		hashtable.Add("level", levelName);
+		hashtable.Add("diff", diff);
 		hashtable.Add("prop", prop);
 		hashtable.Add("password", password);
 		hashtable.Add("passwordHash", string.IsNullOrEmpty(password) ? string.Empty : Md5.Md5Sum(name + password));
@@ -589,15 +585,14 @@ public class Hangar : Photon.MonoBehaviour
 		hashtable.Add("aircraft", aircraft);
 		hashtable.Add("guns", guns);
 		hashtable.Add("missiles", missiles);
-		object customRoomProperties = hashtable;
 		// Matches are created visible and open so JoinRandomRoom on other clients can find them.
 		// The lobby key list exposes these properties in the room list the filters read.
-		PhotonNetwork.CreateRoom(name, true, true, num3, (Hashtable)customRoomProperties, customRoomPropertiesForLobby);
-		UnityEngine.Debug.Log("CreateMatch() " + name + " - " + num3);
+		PhotonNetwork.CreateRoom(name, true, true, maxPlayers, hashtable, customRoomPropertiesForLobby);
+		UnityEngine.Debug.Log("CreateMatch() " + name + " - " + maxPlayers);
 		if (PhotonNetwork.offlineMode)
 		{
 			// In offline mode the chosen map is loaded directly here.
-			Application.LoadLevel(text);
+			Application.LoadLevel(levelName);
 		}
 	}
 
