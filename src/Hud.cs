@@ -162,14 +162,14 @@ public class Hud : MonoBehaviour {
                                 if (tPlayer != null)
                                 {
                                     if (Vehicle != null && Vehicle.Pilot != null)
-                                        if (((int) tPlayer.customProperties["team"] == (int) Vehicle.Pilot.Plyer_GetTeam()))
+                                        if (((int) tPlayer.customProperties["team"] == Vehicle.Pilot.Plyer_GetTeam()))
                                         {
                                             isEnemy = false;
                                         }
                                 }
                                 else
                                 {
-                                    if (ship.Pilot != null && Vehicle.Pilot != null && (int) ship.Pilot.Plyer_GetTeam() == (int) Vehicle.Pilot.Plyer_GetTeam())
+                                    if (ship.Pilot != null && Vehicle.Pilot != null && ship.Pilot.Plyer_GetTeam() == Vehicle.Pilot.Plyer_GetTeam())
                                         isEnemy = false;
                                 }
                             }
