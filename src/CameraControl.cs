@@ -154,7 +154,7 @@ public class CameraControl : MonoBehaviour {
     /// </summary>
     public void ChangeCustom(Transform translate, Transform look)
     {
-        _translateSmoothness = (float)1;
+        _translateSmoothness = 1;
         FrontalVeiwObject = look;
         TranslateTargetObject = translate;
         CameraObject.rotation = translate.rotation;
