@@ -62,8 +62,8 @@ public class KillLogElementUI : MonoBehaviour
 
     void Update()
     {
-        // In mode 2 every name uses the deathmatch colour, whatever the teams are.
-        if (GameMode.instance.GetCurrentMode() == 2)
+        // In team deathmatch every name uses the deathmatch colour, whatever the teams are.
+        if (GameMode.instance.GetCurrentMode() == GameMode.BB_TEAMDEATHMATCH)
         {
             leftField.color = deathmatchPlayerColor;
             rightField.color = deathmatchPlayerColor;
