@@ -521,17 +521,14 @@ public class Hud : MonoBehaviour {
     public static void DrawLine(Camera cam, Vector3 pointA, Vector3 pointB, Color color, float width)
     {
         Vector2 A = Vector2.zero;
-        var transform = cam.WorldToScreenPoint(pointA);
-        A.x = transform.x; 
-        var worldToScreenPoint = cam.WorldToScreenPoint(pointA);
-        A.y = worldToScreenPoint.y;
+        A.x = cam.WorldToScreenPoint(pointA).x; 
+        A.y = cam.WorldToScreenPoint(pointA).y;
 
 
 
         Vector2 B;
         B = Vector2.zero;
-        var screenPoint = cam.WorldToScreenPoint(pointB);
-        B.x = screenPoint.x;
+        B.x = cam.WorldToScreenPoint(pointB).x;
         B.y = cam.WorldToScreenPoint(pointB).y;
 
         DrawLine(A, B, color, width);
