@@ -222,8 +222,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
         // hit distance so it stays in front of the obstacle.
         if(Physics.Linecast (targetpos, transform.position + new Vector3(0, -0.9f, 0), out collision, IgnoreLayers.value))
         {
-            var posZ = (targetpos - (rotation * Vector3.forward * collision.distance));
-            position = posZ;
+            position = (targetpos - (rotation * Vector3.forward * collision.distance));
             
             transform.position = position;
         }
