@@ -57,11 +57,9 @@ public class ObserverKillCameraBehaviour : ObserverCamera
     /// </summary>
     public VehShip GetNextObserverPlayer(bool calculateNextCamera, int step = 1)
 	{
-	    var listVV = _allPlayersList;
-
 		var listV = new List<VehShip>();
 
-	    foreach (var vehShip in listVV)
+	    foreach (var vehShip in _allPlayersList)
 	    {
 		    if (vehShip._isGlobalPlayer)
 		    {
