@@ -57,7 +57,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
     /// </summary>
     public VehShip GetNextObserverPlayer(bool calculateNextCamera, int step = 1)
 	{
-		var listV = new List<VehShip>();
+		var players = new List<VehShip>();
 
 	    foreach (var vehShip in _allPlayersList)
 	    {
@@ -66,10 +66,10 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 			    continue;
 		    }
 
-		    listV.Add(vehShip);
+		    players.Add(vehShip);
 	    }
 
-	    var playersCount = listV.Count;
+	    var playersCount = players.Count;
 		if (playersCount == 0)
 	    {
 		    return null;
@@ -86,7 +86,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 	    }
 	    if (_currentPlayerIndex < 0) _currentPlayerIndex = playersCount - 1;
 
-	    var nextplayer = listV[_currentPlayerIndex];
+	    var nextplayer = players[_currentPlayerIndex];
 
 	    Debug.Log ("Observe kill camera on player: " + nextplayer.name);
 
