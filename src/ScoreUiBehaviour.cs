@@ -212,8 +212,8 @@ public class ScoreUiBehaviour : MonoBehaviour
 		PhotonPlayer[] playerList = PhotonNetwork.playerList;
 		// Assumes the local player's "team" property is set and holds an int. Team 0 is the
 		// opposing team for any non-zero team, and team 1 is the opposing team for team 0.
-		int num = (int)PhotonNetwork.player.customProperties["team"];
-		int num2 = (num != 0) ? 0 : 1;
+		int playerTeam = (int)PhotonNetwork.player.customProperties["team"];
+		int oppositeTeam = (playerTeam != 0) ? 0 : 1;
 		for (int i = 0; i < this._teamNames.Count; i++)
 		{
 			RectTransform rectTransform = this._teamNames[i];
@@ -228,7 +228,7 @@ public class ScoreUiBehaviour : MonoBehaviour
 			}
 			// The first header always names the local player's team, which goes in the left table.
 			// Team 0 is shown as ALPHA and any other team as BRAVO.
-			if (num != 0)
+			if (playerTeam != 0)
 			{
 				if (i == 0)
 				{
@@ -241,14 +241,14 @@ public class ScoreUiBehaviour : MonoBehaviour
 			}
 			rectTransform.GetComponent<Text>().text = text;
 		}
-		this._playerTeammates = this.GetTeam(num);
+		this._playerTeammates = this.GetTeam(playerTeam);
 		this._playerTeammates.Sort(new Comparison<PhotonPlayer>(this.PlayerTableSort));
 		this.SetPlayers(this._table, this._playerTeammates.ToArray());
-		this._oppositeTeammates = this.GetTeam(num2);
+		this._oppositeTeammates = this.GetTeam(oppositeTeam);
 		// The right column is hidden when the other team has no players.
-		bool flag = this._oppositeTeammates.Count > 0;
-		this._rightPart.SetActive(flag);
-		if (flag)
+		bool oppositeTeamHasPlayers = this._oppositeTeammates.Count > 0;
+		this._rightPart.SetActive(oppositeTeamHasPlayers);
+		if (oppositeTeamHasPlayers)
 		{
 			this._oppositeTeammates.Sort(new Comparison<PhotonPlayer>(this.PlayerTableSort));
 			this.SetPlayers(this._rightTable, this._oppositeTeammates.ToArray());
