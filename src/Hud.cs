@@ -162,14 +162,14 @@ public class Hud : MonoBehaviour {
                                 if (tPlayer != null)
                                 {
                                     if (Vehicle != null && Vehicle.Pilot != null)
-                                        if (((int) tPlayer.customProperties["team"] == (int) Vehicle.Pilot.Plyer_GetTeam()))
+                                        if (((int) tPlayer.customProperties["team"] == Vehicle.Pilot.Plyer_GetTeam()))
                                         {
                                             isEnemy = false;
                                         }
                                 }
                                 else
                                 {
-                                    if (ship.Pilot != null && Vehicle.Pilot != null && (int) ship.Pilot.Plyer_GetTeam() == (int) Vehicle.Pilot.Plyer_GetTeam())
+                                    if (ship.Pilot != null && Vehicle.Pilot != null && ship.Pilot.Plyer_GetTeam() == Vehicle.Pilot.Plyer_GetTeam())
                                         isEnemy = false;
                                 }
                             }
@@ -521,17 +521,14 @@ public class Hud : MonoBehaviour {
     public static void DrawLine(Camera cam, Vector3 pointA, Vector3 pointB, Color color, float width)
     {
         Vector2 A = Vector2.zero;
-        var transform = cam.WorldToScreenPoint(pointA);
-        A.x = transform.x; 
-        var worldToScreenPoint = cam.WorldToScreenPoint(pointA);
-        A.y = worldToScreenPoint.y;
+        A.x = cam.WorldToScreenPoint(pointA).x; 
+        A.y = cam.WorldToScreenPoint(pointA).y;
 
 
 
         Vector2 B;
         B = Vector2.zero;
-        var screenPoint = cam.WorldToScreenPoint(pointB);
-        B.x = screenPoint.x;
+        B.x = cam.WorldToScreenPoint(pointB).x;
         B.y = cam.WorldToScreenPoint(pointB).y;
 
         DrawLine(A, B, color, width);

@@ -57,21 +57,19 @@ public class ObserverKillCameraBehaviour : ObserverCamera
     /// </summary>
     public VehShip GetNextObserverPlayer(bool calculateNextCamera, int step = 1)
 	{
-	    var listVV = _allPlayersList;
+		var players = new List<VehShip>();
 
-		var listV = new List<VehShip>();
-
-	    foreach (var vehShip in listVV)
+	    foreach (var vehShip in _allPlayersList)
 	    {
 		    if (vehShip._isGlobalPlayer)
 		    {
 			    continue;
 		    }
 
-		    listV.Add(vehShip);
+		    players.Add(vehShip);
 	    }
 
-	    var playersCount = listV.Count;
+	    var playersCount = players.Count;
 		if (playersCount == 0)
 	    {
 		    return null;
@@ -88,7 +86,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
 	    }
 	    if (_currentPlayerIndex < 0) _currentPlayerIndex = playersCount - 1;
 
-	    var nextplayer = listV[_currentPlayerIndex];
+	    var nextplayer = players[_currentPlayerIndex];
 
 	    Debug.Log ("Observe kill camera on player: " + nextplayer.name);
 
@@ -222,8 +220,7 @@ public class ObserverKillCameraBehaviour : ObserverCamera
         // hit distance so it stays in front of the obstacle.
         if(Physics.Linecast (targetpos, transform.position + new Vector3(0, -0.9f, 0), out collision, IgnoreLayers.value))
         {
-            var posZ = (targetpos - (rotation * Vector3.forward * collision.distance));
-            position = posZ;
+            position = (targetpos - (rotation * Vector3.forward * collision.distance));
             
             transform.position = position;
         }
