@@ -156,7 +156,7 @@ public class GameMode : Photon.MonoBehaviour
     /// </summary>
     public void BB_Pause(int pause)
     {
-        if (GetCurrentMode() != 3 || BB_Cinematic.instance.InCinematic())
+        if (GetCurrentMode() != BB_MISSION || BB_Cinematic.instance.InCinematic())
         {
             return;
         }
