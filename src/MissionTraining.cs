@@ -60,8 +60,8 @@ public class MissionTraining : MissionBase
                 // The mothership's speeds are saved and set to zero so the player's landing
                 // happens on a stopped, level ship. They are restored once the landing process
                 // ends.
-                float _x = _skat._orientSpeed;
-                float _y = _skat._forwardSpeed;
+                float skatSpeedOrient = _skat._orientSpeed;
+                float skatSpeedForward = _skat._forwardSpeed;
                 _skat._orientSpeed = 0;
                 _skat._forwardSpeed = 0;
                 _skat._dontChangeAltitude = true;
@@ -77,8 +77,8 @@ public class MissionTraining : MissionBase
                 playerDamage.Invincible = true;
                 MissionTask task1 = AddTask("Task1", "Move to NAV-POINTS");
                 _way1.Initialization();
-                _skat._orientSpeed = _x;
-                _skat._forwardSpeed = _y;
+                _skat._orientSpeed = skatSpeedOrient;
+                _skat._forwardSpeed = skatSpeedForward;
                 _skat._dontChangeAltitude = false;
                 _playerVehShip.SetLandingTimeBlock(false);
                 yield return new WaitForSeconds(3.0f);
