@@ -48,10 +48,10 @@ public class MissionSurvival : MissionBase
             return;
         }
 
-        var levelUpScreen = FindObjectOfType<LeaveBattleBehaviour>();
-        if (levelUpScreen != null)
+        var leaveBehaviour = FindObjectOfType<LeaveBattleBehaviour>();
+        if (leaveBehaviour != null)
         {
-            levelUpScreen.LeaveGame();
+            leaveBehaviour.LeaveGame();
         }
     }
 }
