@@ -82,7 +82,7 @@ namespace Play
 			Transform canvas;
 			Level(out canvas, false);
 			Camera.main.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 5f }, "Intro");
-			var player = (GameObject)Object.Instantiate(Catalogue.PlayerAircraft, new Vector3(-100f, 300f, -500f), Quaternion.identity);
+			var player = Object.Instantiate(Catalogue.PlayerAircraft, new Vector3(-100f, 300f, -500f), Quaternion.identity);
 			player.name = "PlayerAircraft";
 
 			var go = new GameObject("Mission");

@@ -145,7 +145,7 @@ public static class JSONExtender
 					: null;
 				if (elementType == null) return false;
 
-				IList list = type.IsArray ? (IList)Array.CreateInstance(elementType, items.Count) : (IList)Activator.CreateInstance(type);
+				IList list = type.IsArray ? Array.CreateInstance(elementType, items.Count) : (IList)Activator.CreateInstance(type);
 				for (int i = 0; i < items.Count; i++)
 				{
 					object item;

@@ -395,7 +395,7 @@ public static class PhotonNetwork
 			v.SetIdentity(id, owner.ID);
 		}
 		GameObject go;
-		try { go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation); }
+		try { go = UnityEngine.Object.Instantiate(prefab, position, rotation); }
 		finally
 		{
 			for (int i = 0; i < views.Length; i++) views[i].SetIdentity(saved[i].Key, saved[i].Value);

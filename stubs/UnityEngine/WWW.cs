@@ -49,7 +49,7 @@ namespace UnityEngine
 		public Texture2D texture { get { return new Texture2D(1, 1) { name = url }; } }
 		public override bool keepWaiting { get { return !isDone; } }
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url) : this(url, null) { }
 
 		public WWW(string url, WWWForm form)
 		{
