@@ -283,28 +283,28 @@ public class ScoreUiBehaviour : MonoBehaviour
 	private int PlayerTableSort(PhotonPlayer first, PhotonPlayer second)
 	{
 		int scoresCount = this.GetScoresCount(first);
-		int num = this.GetScoresCount(second) - scoresCount;
-		if (num == 0)
+		int order = this.GetScoresCount(second) - scoresCount;
+		if (order == 0)
 		{
-			num = string.Compare(first.name, second.name);
+			order = string.Compare(first.name, second.name);
 		}
-		if (num == 0)
+		if (order == 0)
 		{
-			num = first.ID - second.ID;
+			order = first.ID - second.ID;
 		}
-		return num;
+		return order;
 	}
 
 	private void SetPlayers(GameObject coloumn, PhotonPlayer[] players)
 	{
 		this.SetRowCount(coloumn, players.Length);
-		int num = 0;
+		int index = 0;
 		// Relies on SetRowCount having made the child count equal players.Length, so each child
 		// gets exactly one player in array order.
 		foreach (object obj in coloumn.transform)
 		{
 			Transform transform = (Transform)obj;
-			PhotonPlayer data = players[num++];
+			PhotonPlayer data = players[index++];
 			transform.GetComponent<ScoreUiTableElement>().Data = data;
 		}
 	}
@@ -319,7 +319,7 @@ public class ScoreUiBehaviour : MonoBehaviour
 		}
 		// Direction is chosen from the count captured before the loop. Removal always takes the
 		// current last child, so surplus rows go from the bottom.
-		for (int num = Math.Abs(count - childCount), i = 0; i < num; i++)
+		for (int difference = Math.Abs(count - childCount), i = 0; i < difference; i++)
 		{
 			if (childCount < count)
 			{
