@@ -187,8 +187,8 @@ public class GameMode : Photon.MonoBehaviour
     {
         if (RespawnPoint.Length > 0)
         {
-            int num         = UnityEngine.Random.Range(0, RespawnPoint.Length);
-            return RespawnPoint[num].transform;
+            int index       = UnityEngine.Random.Range(0, RespawnPoint.Length);
+            return RespawnPoint[index].transform;
         }
 
         return null;
