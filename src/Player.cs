@@ -140,12 +140,12 @@ public class Player : MonoBehaviour
 		// Needs GameMode.instance set. Any other mode keeps the current team.
 		switch (GameMode.instance.GetCurrentMode())
 		{
-		case 1:	//FFA
+		case (int)RoundType.BB_DEATHMATCH:
 			// Free-for-all picks a random team in 0..64999, the upper bound being exclusive. Two
 			// players can still collide.
 			Plyer_SetTeam(UnityEngine.Random.Range(0, 65000));
 			break;
-		case 2:	//TDM
+		case (int)RoundType.BB_TEAMDEATHMATCH:
 			Plyer_SetTeam(GameMode.instance.GetBestTeam());
 			break;
 		}

@@ -10,8 +10,8 @@ public class VehicleNavigator : MonoBehaviour {
 
 
     void FixedUpdate() {
-        // Runs when there is a mission, or otherwise only in game modes 2 and below.
-        if (Mission != null || GameMode.instance.GetCurrentMode() <= 2)
+        // Runs when there is a mission, or otherwise only in game modes up to team deathmatch.
+        if (Mission != null || GameMode.instance.GetCurrentMode() <= (int)RoundType.BB_TEAMDEATHMATCH)
         {
             if (isActivated)
             {
