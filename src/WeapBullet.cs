@@ -620,20 +620,18 @@ public class WeapBullet : MonoBehaviour
             if (BB_Settings.instance != null)
                 _fxState = BB_Settings.instance.GetFxState();
 
-            bool _isWater = true;
+            bool _isNotWater = true;
 
             switch (g.tag)
             {
                 case "Water":
-                    // The flag is inverted: true means the surface is not water, so scorch marks
-                    // are not placed on water.
-                    _isWater = false;
+                    _isNotWater = false;
                     break;
                 default:
                     break;
             }
             
-            if (_isWater && _BulletScorch != null && Vehicle != null && !Vehicle._Optimize)
+            if (_isNotWater && _BulletScorch != null && Vehicle != null && !Vehicle._Optimize)
             {
                 if (_fxState)
                 {
