@@ -70,7 +70,7 @@ public class CasualTransformInterpolator : IPhotonSerializationReceiver
         }
         public void Interpolate(AttAcessor _for)
         {
-                double interpolationBackTime = PhotonNetwork.time - (double)InterpolationBackTime;
+                double interpolationBackTime = PhotonNetwork.time - InterpolationBackTime;
                 // When the newest sample is newer than the replay time, the code searches for the
                 // first older sample and blends toward its newer neighbour.
                 if (m_positions[0].Ts > interpolationBackTime)

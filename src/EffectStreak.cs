@@ -64,7 +64,7 @@ public class EffectStreak : MonoBehaviour
     {
         // At a 0.02 s step with force 1 and stage 3, power is 1*25*0.02 + 3/1.5 = 2.5. Each stage
         // adds about 0.67 regardless of force.
-        float power     = _force * 25 * Time.deltaTime + ( (float)curStag / 1.50f);
+        float power     = _force * 25 * Time.deltaTime + ( curStag / 1.50f);
 
         foreach (GameObject go in Fx)
         {

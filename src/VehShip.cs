@@ -245,7 +245,7 @@ public class VehShip : Photon.MonoBehaviour
             int PlayerRank;
             if (BB_PlayerInfo.instance != null)
             {
-                PlayerRank = BB_PlayerInfo.instance.RecalculateLevel( (int) _currencyBehaviour.GetCurency(CurrencyType.EXPIRIENCE).Value);
+                PlayerRank = BB_PlayerInfo.instance.RecalculateLevel( _currencyBehaviour.GetCurency(CurrencyType.EXPIRIENCE).Value);
             }
             else
             {
@@ -2429,7 +2429,7 @@ public class VehShip : Photon.MonoBehaviour
                 {
                     if (_rewardTracker != null)
                     {
-                        var reward = _rewardTracker.AddReward(killReward._rewardName, (int)killReward._level);
+                        var reward = _rewardTracker.AddReward(killReward._rewardName, killReward._level);
                         ObscuredInt rewVal = reward.GetRewardValue(type);
                         OnKIllEvent(rewVal);
                         break;
@@ -2785,7 +2785,7 @@ public class VehShip : Photon.MonoBehaviour
     [RPC]
     public void Vehicle_UseConsumable_MP(int[] args, string s, PhotonMessageInfo info)
     {
-        int consumablenum = (int)args[0];
+        int consumablenum = args[0];
         GameObject ear = Instantiate(BB_LodoutData.instance.Consumables[consumablenum - 1], transform.position, transform.rotation) as GameObject;
         ear.transform.parent = transform;
         ear.GetComponent<BB_Consumable_Base>()._abVehicle = this;

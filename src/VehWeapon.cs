@@ -878,7 +878,7 @@ public class VehWeapon: MonoBehaviour {
     /// </summary>
     void Weapon_CalculateFirePower()
     {
-        _firePower = (((_bulletDamage[0] + _bulletDamage[1]) / 2) * (float)_lauchCnt * (float)_lauchBurstCnt) / ((_reloadTimeMax > 0)? (_reloadTimeMax) : (1f));
+        _firePower = (((_bulletDamage[0] + _bulletDamage[1]) / 2) * _lauchCnt * _lauchBurstCnt) / ((_reloadTimeMax > 0)? (_reloadTimeMax) : (1f));
 
     }
 
