@@ -617,7 +617,6 @@ public class VehShip : Photon.MonoBehaviour
                 Vehicle_FlushInput();
             }
             float generateNewfOrthroSpeed = 0;
-            float hightSpeedMin = 0f;
             float speedDPSPeed = Mathf.Clamp(_controlMoveForsage, _ship.prop_forwardMin, 1f);
             if (_controlMoveForward == 1)
             {
@@ -2954,8 +2953,6 @@ public class VehShip : Photon.MonoBehaviour
 
             FreeLeaveProcess();
 
-            float speed = 200f;
-
             Transform spawnPoint = GameMode.instance.GetRepawnPoint();
 
             transform.position = spawnPoint.position;
@@ -3025,7 +3022,6 @@ public class VehShip : Photon.MonoBehaviour
                     Hud.instance.SetEnableDraw(false, true, true);
                 }
 
-                string WeapNameStat = string.Empty;
                 if (Hud.instance != null)
                 {
                     Hud.instance.SetKilledBy(this.name, string.Empty, string.Empty);

@@ -747,7 +747,7 @@ public class VehWeapon: MonoBehaviour {
         if (_fireSound != null)
         {
             // Unlike FireSound, this call does not check Camera.main for null.
-            AudioSource FireSound = BB_AudioSys.instance.Play(_fireSound, Camera.main.transform, 0.25f);
+            BB_AudioSys.instance.Play(_fireSound, Camera.main.transform, 0.25f);
         }
     }
 
