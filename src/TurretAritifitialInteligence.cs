@@ -78,10 +78,8 @@ public class TurretAritifitialInteligence : MonoBehaviour {
 		// Fires only when the first target exists and the last frame's aim check passed.
 		isFire = t!=null && t.Target!=null && _turretOnTarget;
 
-		bool mainWeaponIsFire = isFire;
-
 		// Called every frame so the weapon can also stop firing once the target is lost.
-		_weapon.Weapon_Fire(mainWeaponIsFire, CurrentTargetList, null);
+		_weapon.Weapon_Fire(isFire, CurrentTargetList, null);
     }
     #endregion
     #region functions
