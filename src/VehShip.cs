@@ -245,7 +245,7 @@ public class VehShip : Photon.MonoBehaviour
             int PlayerRank;
             if (BB_PlayerInfo.instance != null)
             {
-                PlayerRank = BB_PlayerInfo.instance.RecalculateLevel( (int) _currencyBehaviour.GetCurency(CurrencyType.EXPIRIENCE).Value);
+                PlayerRank = BB_PlayerInfo.instance.RecalculateLevel( _currencyBehaviour.GetCurency(CurrencyType.EXPIRIENCE).Value);
             }
             else
             {
@@ -617,7 +617,6 @@ public class VehShip : Photon.MonoBehaviour
                 Vehicle_FlushInput();
             }
             float generateNewfOrthroSpeed = 0;
-            float hightSpeedMin = 0f;
             float speedDPSPeed = Mathf.Clamp(_controlMoveForsage, _ship.prop_forwardMin, 1f);
             if (_controlMoveForward == 1)
             {
@@ -2429,7 +2428,7 @@ public class VehShip : Photon.MonoBehaviour
                 {
                     if (_rewardTracker != null)
                     {
-                        var reward = _rewardTracker.AddReward(killReward._rewardName, (int)killReward._level);
+                        var reward = _rewardTracker.AddReward(killReward._rewardName, killReward._level);
                         ObscuredInt rewVal = reward.GetRewardValue(type);
                         OnKIllEvent(rewVal);
                         break;
@@ -2785,7 +2784,7 @@ public class VehShip : Photon.MonoBehaviour
     [RPC]
     public void Vehicle_UseConsumable_MP(int[] args, string s, PhotonMessageInfo info)
     {
-        int consumablenum = (int)args[0];
+        int consumablenum = args[0];
         GameObject ear = Instantiate(BB_LodoutData.instance.Consumables[consumablenum - 1], transform.position, transform.rotation) as GameObject;
         ear.transform.parent = transform;
         ear.GetComponent<BB_Consumable_Base>()._abVehicle = this;
@@ -2954,8 +2953,6 @@ public class VehShip : Photon.MonoBehaviour
 
             FreeLeaveProcess();
 
-            float speed = 200f;
-
             Transform spawnPoint = GameMode.instance.GetRepawnPoint();
 
             transform.position = spawnPoint.position;
@@ -3025,7 +3022,6 @@ public class VehShip : Photon.MonoBehaviour
                     Hud.instance.SetEnableDraw(false, true, true);
                 }
 
-                string WeapNameStat = string.Empty;
                 if (Hud.instance != null)
                 {
                     Hud.instance.SetKilledBy(this.name, string.Empty, string.Empty);

@@ -747,7 +747,7 @@ public class VehWeapon: MonoBehaviour {
         if (_fireSound != null)
         {
             // Unlike FireSound, this call does not check Camera.main for null.
-            AudioSource FireSound = BB_AudioSys.instance.Play(_fireSound, Camera.main.transform, 0.25f);
+            BB_AudioSys.instance.Play(_fireSound, Camera.main.transform, 0.25f);
         }
     }
 
@@ -878,7 +878,7 @@ public class VehWeapon: MonoBehaviour {
     /// </summary>
     void Weapon_CalculateFirePower()
     {
-        _firePower = (((_bulletDamage[0] + _bulletDamage[1]) / 2) * (float)_lauchCnt * (float)_lauchBurstCnt) / ((_reloadTimeMax > 0)? (_reloadTimeMax) : (1f));
+        _firePower = (((_bulletDamage[0] + _bulletDamage[1]) / 2) * _lauchCnt * _lauchBurstCnt) / ((_reloadTimeMax > 0)? (_reloadTimeMax) : (1f));
 
     }
 
