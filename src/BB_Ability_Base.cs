@@ -51,7 +51,7 @@ public class BB_Ability_Base : MonoBehaviour
     {
         if (_abSfx != null)
         {
-            _abSfx = Instantiate(_abSfx, transform.position, transform.rotation);
+            _abSfx = Instantiate(_abSfx, transform.position, transform.rotation) as GameObject;
             _abSfx.transform.parent = transform;
         }
 
@@ -62,7 +62,7 @@ public class BB_Ability_Base : MonoBehaviour
 
         if (_abWeapon != null && _abVehicle != null)
         {
-            GameObject wpn = Instantiate(_abWeapon, transform.position, transform.rotation);
+            GameObject wpn = Instantiate(_abWeapon, transform.position, transform.rotation) as GameObject;
             _abWpn = wpn.GetComponent<VehWeapon>();
             _abWpn.Vehicle = _abVehicle;
             // One shot per use: the weapon is ready again only after the ability has ended.

@@ -49,7 +49,7 @@ public class MainMenuUiAircraftSliderMenu : MainMenuUiScrollViewBehaviour
 			BB_Item item = itemObject.GetComponent<BB_Item>();
 			if(item == null || item._itemClass != SortCategory || item.GetHidenStatus()) continue;
 
-			GameObject entry = Instantiate(_itemTemplate);
+			GameObject entry = (GameObject)Instantiate(_itemTemplate);
 			entry.name = item.GetDBidx();
 			entry.transform.SetParent(content, false);
 			entry.SetActive(true);
