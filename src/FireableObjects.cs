@@ -161,12 +161,12 @@ public class FireableObjects : MonoBehaviour
         return Health;
     }
 
-    public void SetCanHit(bool state)
+    public void SetCantHit(bool state)
     {
         _cantHit        = state;
     }
 
-    public bool GetCanHit()
+    public bool GetCantHit()
     {
         return _cantHit;
     }

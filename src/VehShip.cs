@@ -1163,7 +1163,7 @@ public class VehShip : Photon.MonoBehaviour
     {
         if (_fireable != null)
         {
-            _fireable.SetCanHit(isTrue);
+            _fireable.SetCantHit(isTrue);
         }
     }
 
@@ -1185,7 +1185,7 @@ public class VehShip : Photon.MonoBehaviour
         {
             if (_aero_Roll)
             {
-                _fireable.SetCanHit(false);
+                _fireable.SetCantHit(false);
                 _aero_Roll = false;
             }
 

@@ -512,7 +512,7 @@ public class WeapBullet : MonoBehaviour
                             // radius 50, distance 20 gives 0.6 of a random roll.
                             float damage = Mathf.Abs(1 - (1/RadiusDamageDistance)*Dist)*
                                            Random.Range(_bulletDamage[0], _bulletDamage[1]);
-                            if (vehship._fireable != null && vehship._fireable.GetCanHit())
+                            if (vehship._fireable != null && vehship._fireable.GetCantHit())
                                 damage *= 0.5f;
 
 	                        Vehicle.NetworkDamageHim(plyer.gameObject, damage, weaponName);
@@ -596,9 +596,9 @@ public class WeapBullet : MonoBehaviour
     {
         if (c != null)
         {
-            // Objects that cannot be hit, or any fireable when BulletSkipAero is set, detonate the
-            // projectile; a hittable fireable only stops guidance.
-            if (!c.GetCanHit() || BulletSkipAero)
+            // Objects that can be hit, or any fireable when BulletSkipAero is set, detonate the
+            // projectile; one that can't be hit (a rolling aircraft) only stops guidance.
+            if (!c.GetCantHit() || BulletSkipAero)
             {
                 // The shooter's own vehicle never detonates its projectile.
                 if (Vehicle == null || (Vehicle != null && g != Vehicle.gameObject))
