@@ -521,15 +521,17 @@ public class Hud : MonoBehaviour {
     public static void DrawLine(Camera cam, Vector3 pointA, Vector3 pointB, Color color, float width)
     {
         Vector2 A = Vector2.zero;
-        A.x = cam.WorldToScreenPoint(pointA).x; 
-        A.y = cam.WorldToScreenPoint(pointA).y;
+        var screenA = cam.WorldToScreenPoint(pointA);
+        A.x = screenA.x; 
+        A.y = screenA.y;
 
 
 
         Vector2 B;
         B = Vector2.zero;
-        B.x = cam.WorldToScreenPoint(pointB).x;
-        B.y = cam.WorldToScreenPoint(pointB).y;
+        var screenB = cam.WorldToScreenPoint(pointB);
+        B.x = screenB.x;
+        B.y = screenB.y;
 
         DrawLine(A, B, color, width);
     }
